@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Readable note that shows two lines of prop3 text above itself.
+/// </summary>
+public class BGNote1NPC : BaseNPC
+{
+    public override void OnTalk()
+    {
+        // Stops the player before dialogue so they do not slide during it.
+        p3d.ClearVelocities(true);
+
+        //start dialogue        
+        DialogueManager dm = main.GetComponent<DialogueManager>();
+
+        // temp is unused here.
+        Vector3 temp = new Vector3(0, 0, 0);
+
+        dm.push(new DialogueWait(30));
+        dm.push(new DialogueVoice(MainScr.GetVoice(Voice.System)));
+        dm.push(new DialogueText(MainScr.GetString("prop3_dia01"),
+            transform.gameObject, new Vector2(0, 2.5f), true));
+        dm.push(new DialogueText(MainScr.GetString("prop3_dia02"),
+            transform.gameObject, new Vector2(0, 2.5f), true));
+        dm.init();
+    }
+}

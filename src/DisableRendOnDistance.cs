@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it changes nothing.
+/// </summary>
+public class DisableRendOnDistance : MonoBehaviour {
+    
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GameDataEditor;
+
+/// <summary>
+/// Key item with no behaviour of its own; only its type is set.
+/// </summary>
+public class ItemAlmuItem : ItemDefinition
+{
+    public ItemAlmuItem()
+    {
+        itemType = ItemType.Key;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GameDataEditor;
+
+/// <summary>
+/// Equippable key item using special 2 with charge attack 0.
+/// </summary>
+public class ItemSwordDevoir : ItemDefinition
+{
+    public ItemSwordDevoir()
+    {
+        itemType = ItemType.Key;
+        equippable = true;
+        specialID = 2;
+        chargeAttackID = 0;
+    }
+}
