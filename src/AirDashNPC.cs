@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Grants the "itemdash" item through a queued dialogue sequence. sfx needs at least two clips,

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Talk handler for Annelitta. Flag 90 gates the one-time gift of the physdefenseup item; later

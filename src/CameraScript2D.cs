@@ -1,5 +1,4 @@
 using UnityEngine;
-using XboxCtrlrInput;
 
 public class CameraScript2D : MonoBehaviour {
 	//This script is used for processing camera position logic, and also screen shake.

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using UnityEngine.SceneManagement;
+using Fungus;
 
 /// <summary>
 /// Stages the meeting, gives the key item once and sets the story flags when it ends; the black

@@ -219,7 +219,7 @@ public class CellarIntroCutscene : BaseCutscene
 			MainScr.NPCFranObj.GetComponent<FranNPCProperties>().ResetToOOB();
 			MainScr.NPCFranObj.transform.position = new Vector3(MainScr.NPCFranObj.transform.position.x, MainScr.NPCFranObj.transform.position.y, -98);
 
-			MainScr.MusicControllerObj.GetComponent<MusicController>().PlaySong(MusicController.Jingle.Fran_ChurchYard, true, true);
+			MainScr.MusicControllerObj.GetComponent<MusicController>().PlaySong(1, true, true); // the Fran/churchyard area music, as FranIntroCutsceneB plays it
 			SavePoint.transform.gameObject.SetActive(true);
 			// Story flags 9 and 10 are changed together with the save point and the chat notice.
 			GameData.SetFlag(9, 0);

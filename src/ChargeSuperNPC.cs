@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Grants "itemsuper". It has no Explode step, so its second beat has no screen shake and no second

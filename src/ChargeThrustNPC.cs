@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Grants "itemthrust" through a queued sequence. Touch plays sfx[0] and Explode plays sfx[1], so

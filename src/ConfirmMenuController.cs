@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -235,12 +234,12 @@ public class ConfirmMenuController : TimeScaleIndependentUpdate
 
 	private void ReturnToTitle()
 	{
-		pauseScreen.Unpause(immediate: true);
+		pauseScreen.Unpause(silent: true);
 		MainScr.sys_combatpaused = 0f;
 		MainScr.PlayerObj.GetComponent<Platformer3D>().GameEnd();
 		MainScr.PlayerObj.transform.position = new Vector3(9999f, 9999f, 9999f);
-		MainScr.MainObj.GetComponent<DialogueManager>().EndDialogue(outroSFX: false, exitDialogue: false);
-		MainScr.MainObj.GetComponent<DialogueManager>().EndDialogue(outroSFX: false, exitDialogue: false);
+		MainScr.MainObj.GetComponent<DialogueManager>().EndDialogue(false, false);
+		MainScr.MainObj.GetComponent<DialogueManager>().EndDialogue(false, false);
 		FranChat.Disable();
 		ItemNotifications.active = false;
 		Scene activeScene = SceneManager.GetActiveScene();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using static CORE.PUBLIC.MainAPI;
 
 public class DevoirDLCBehaviour : CommonEnemy {
 

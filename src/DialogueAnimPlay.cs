@@ -11,7 +11,7 @@ public class DialogueAnimPlay : DialogueAction
 	private int animLayer;
 	private float animTime;
 	
-	public DialogueAnimPlay(Animator anim, string name, int layer, float time)
+	public DialogueAnimPlay(Animator anim, string name, int layer = -1, float time = 0f)
 	{
 		this.animAnimator = anim;
 		this.animName = name;

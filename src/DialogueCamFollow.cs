@@ -9,7 +9,7 @@ public class DialogueCamFollow : DialogueAction
 	private GameObject targetObj;
 	private float followSpeed;
 	
-	public DialogueCamFollow(GameObject target, float speed)
+	public DialogueCamFollow(GameObject target, float speed = 0f)
 	{
 		this.targetObj = target;
 		this.followSpeed = speed;

@@ -9,7 +9,7 @@ public class DialogueNPCFacing : DialogueAction
 	private GameObject targetObj;
 	private float facing;
 	
-	public DialogueNPCFacing(GameObject target, float f)
+	public DialogueNPCFacing(GameObject target, float f = -1f)
 	{
 		this.targetObj = target;
 		this.facing = f;

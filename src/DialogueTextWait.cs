@@ -20,7 +20,7 @@ public class DialogueTextWait : DialogueText
 		this.cutscene = cs;
 	}
 	
-	public DialogueTextWait(string text, Vector2 position, float time, bool cs=true) : base(text, position)
+	public DialogueTextWait(string text, Vector2 position, float time = 60f, bool cs=true) : base(text, position)
 	{
 		this.wait = time;
 		this.cutscene = cs;
@@ -44,7 +44,7 @@ public class DialogueTextWait : DialogueText
 		this.cutscene = cs;
 	}
 	
-	public DialogueTextWait(string text, GameObject target, Vector2 offset, float time, bool above=true, bool overrideOffset=false, bool cs=true) : base(text, target, offset, above, overrideOffset)
+	public DialogueTextWait(string text, GameObject target, Vector2 offset, float time, bool above, bool overrideOffset, bool cs=true) : base(text, target, offset, above, overrideOffset)
 	{
 		this.wait = time;
 		this.cutscene = cs;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Grants the "itemuppercut" item. sfx needs two clips: sfx[0] for Touch and sfx[1] for Explode.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Enemy that stops, winds up, strikes, and then either idles or dashes backward, chosen at random.

@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Fungus;
 
 /// <summary>
 /// First-launch brightness prompt: fades in text and slider, lets the player step brightness by 5

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Boss controller driven from FixedUpdate: "pattern" picks which PatternNN method runs, "step" is

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Fungus;
 
 /// <summary>
 /// Save state for one playthrough. The inventory, item database and shop list are static, so

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using System;
-using MoreMountains.Tools;
-using UnityStandardAssets.CinematicEffects;
 
 public class HUDMain : MonoBehaviour {
     public RectTransform canvasRect;

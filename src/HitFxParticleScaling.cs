@@ -1,5 +1,4 @@
 using UnityEngine;
-using MoreMountains.Tools;
 
 public class HitFxParticleScaling : MonoBehaviour {
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MoreMountains.Tools;
-using UnityStandardAssets.CinematicEffects;
 using UnityStandardAssets.ImageEffects;
 
 /// <summary>

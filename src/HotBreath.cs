@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MoreMountains.Tools;
-using UnityStandardAssets.CinematicEffects;
 using UnityStandardAssets.ImageEffects;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// HotBreathActive is static, so one flag switches the breath on or off for every instance at once.

@@ -6,6 +6,7 @@ using TMPro;
 public class InputBoxPrompt : MonoBehaviour {
     public static string text = "prompt_01";
     public static int mode = -1;
+    public enum Mode { Hide, Action } // the values of mode: 0 fades the prompt out, 1 in
 
     private CanvasGroup canvasGroup;
 
@@ -67,7 +68,7 @@ public class InputBoxPrompt : MonoBehaviour {
     /// </summary>
     public void UpdateButtonIcon () {
         HUDMain hScr = MainScr.GameHUDObj.GetComponent<HUDMain>();
-        if (MainScr.inputType == InputDeviceType.Keyboard) {
+        if (MainScr.inputType == InputType.Keyboard) {
             int i = 0;
             Vector2 size = new Vector2 (64f, 64f);
             // Index 17 of both the keyboard and gamepad mappings is the binding shown in this

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Pause-menu inventory page. equipMenu 0 moves between equip slots and equipMenu 1 moves through

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEditor;
 
 /// <summary>
 /// Equippable key item using special 11 and charge attack 1.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 //A gameobject for the item archive (that bellflower item collectible thing in the villager's church)
 //It also manages the item icon that materialize on the left top corner (above the Fleur de lis)

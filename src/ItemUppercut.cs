@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEditor;
 
 /// <summary>
 /// Key item with no behaviour of its own; only its type is set.

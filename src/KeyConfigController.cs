@@ -256,7 +256,7 @@ public class KeyConfigController : GenericMenuController
             if (!Controller.isFrozen())
             {
                 pauseScreen.OpenMenu(4, true, 0);
-                pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Select);
+                pauseScreen.PlaySFX(3); // Select Option
             }
             return;
         }
@@ -411,20 +411,20 @@ public class KeyConfigController : GenericMenuController
                 else if (selectOption[select] == MenuOption.Back)
                 {
                     pauseScreen.OpenMenu(4, true, 0);
-                    pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Cancel);
+                    pauseScreen.PlaySFX(4); // Cancel/return
                 }
                 else if (selectOption[select] == MenuOption.Default)
                 {
                     //reset settings to their default values
                     SetDefaultBindings();
                     ReloadIcons();
-                    pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Select);
+                    pauseScreen.PlaySFX(3); // Select Option
                 }
             }
             else if (Controller.isButtonPressedUpdate(Controller.Keys.Cancel, true))
             {
                 pauseScreen.OpenMenu(4, true, 0);
-                pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Cancel);
+                pauseScreen.PlaySFX(4); // Cancel/return
             }
             else if (Controller.isButtonPressedUpdate(Controller.Keys.Down, false) || Controller.isButtonPressedUpdate(Controller.Keys.LDown, false) || selectHold >= holdDelay && select < (dr - 1))
             {
@@ -432,7 +432,7 @@ public class KeyConfigController : GenericMenuController
                 select++;
                 if (select > (dr - 1)) select = 0;
                 SetSelect(select);
-                pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Move);
+                pauseScreen.PlaySFX(0); // Move Cursor
             }
             else if (Controller.isButtonPressedUpdate(Controller.Keys.Up, false) || Controller.isButtonPressedUpdate(Controller.Keys.LUp, false) || (selectHold <= -holdDelay && select > 0))
             {
@@ -440,7 +440,7 @@ public class KeyConfigController : GenericMenuController
                 select--;
                 if (select < 0) select = dr - 1;
                 SetSelect(select);
-                pauseScreen.PlaySFX((int)PauseScr.PauseSfx.Move);
+                pauseScreen.PlaySFX(0); // Move Cursor
             }
         }
     }

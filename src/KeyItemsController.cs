@@ -215,7 +215,7 @@ public class KeyItemsController : GenericMenuController
     {
         Clear();
 
-        keyItems = GameData.inventory.GetKeyItems(ItemDefinition.Type.KeyItem);
+        keyItems = GameData.inventory.GetKeyItems(1); // 1: equippables first, as the divider below needs
 
         // 0 means no equippable seen yet, 1 means inside the equippable run, and -1 means the
         // divider is placed. The divider is placed only once.

@@ -47,7 +47,7 @@ public class Lever : BaseNPC
 			// Close any open dialogue first so the lever text does not stack on it.
 			if (main.GetComponent<DialogueManager>().IsActive)
 				main.GetComponent<DialogueManager>().EndDialogue(true, true);
-			InputBoxPrompt.mode = InputBoxPrompt.MODE.NONE;
+			InputBoxPrompt.mode = (int)InputBoxPrompt.Mode.Hide;
 			MainScr.audioHandler.PlayOneShot(GetComponent<AudioSource>(), GetComponent<AudioSource>().clip, AudioHandler.AudioType.SFX,false,true,0f);
 			Controller.setRumble(0.5f,0.5f,0.1f,0);
 			CameraScript.shakeScreen(20,20,0, 30f);

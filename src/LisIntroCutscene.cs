@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DarkTonic.MasterAudio;
 using TMPro;
 //------------------------------
 //Behaviour :		See Event Cutscene Cheat Sheet

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Boss controller driven by an integer pattern and a frame-style step counter; each PatternNN runs

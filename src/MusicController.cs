@@ -23,7 +23,7 @@ public class MusicController : MonoBehaviour {
         source [0] = GetComponent<AudioSource> ();
     }
     
-    public void PlaySong (int bgmIndex, bool fade, bool looping)
+    public void PlaySong (int bgmIndex, bool fade = true, bool looping = true)
     {
         // Set the fadeInSpeed and fadeOutSpeed to the default value
         fadeInSpeed = 0.05f;

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Win32;
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Gives a bonus item when the matching earlier title is found in the Steam registry; Momo3 and

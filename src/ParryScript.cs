@@ -54,7 +54,7 @@ public class ParryScript : MonoBehaviour {
 					enemy = oed.enemy;
 					oed.DisableDamage();
 
-					if (player.PlayerChar == Platformer3D.PlayerCharacter.Empress) {
+					if (player.PlayerChar == Platformer3D.PlayerCharacter.Semilla) {
 
 						if (!oed.enemy.CanIgnoreParryStun) {
 							
@@ -127,7 +127,7 @@ public class ParryScript : MonoBehaviour {
 				bc.enabled = false;
 			}
 
-			// Only the Empress branch that stuns sets successfulParry. Each flag below makes its
+			// Only the Semilla branch that stuns sets successfulParry. Each flag below makes its
 			// stage run once, after 1 and 35 frames.
 			if (successfulParry) {
 

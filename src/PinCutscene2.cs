@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Second conversation; it may hand over an item and saves flags 95 and 98 when done.

@@ -238,7 +238,7 @@ public class PlayerDamage : MonoBehaviour {
 	/// Feeds the current values back in, so each call builds on the previous result.
 	/// </summary>
 	public void ApplyDamageMods(){
-		PhysDmg = p3d.GetCalculatedPhysAttack(PhysDmg,ensurePositiveOverflow: true);
-		MagDmg = p3d.GetCalculatedMagAttack(MagDmg,ensurePositiveOverflow: true);
+		PhysDmg = p3d.GetCalculatedPhysAttack(PhysDmg,add_phys_attack_stats: true);
+		MagDmg = p3d.GetCalculatedMagAttack(MagDmg,add_mag_attack_stats: true);
 	}
 }

@@ -40,7 +40,7 @@ public class RecordsMenuController : GenericMenuController
             switch((MenuOptions)select)
             {
                 case MenuOptions.Archives:
-                    pauseScreen.OpenMenu(PauseScreen.Menu.CharacterSelect, false, 0);
+                    pauseScreen.OpenMenu(PauseScreen.Menu.Archives, false, 0);
                     pauseScreen.PlaySFX(1, -1f);
                     break;
                 case MenuOptions.Map:
@@ -56,14 +56,14 @@ public class RecordsMenuController : GenericMenuController
                     pauseScreen.PlaySFX(1, -1f);
                     break;
                 case MenuOptions.Back:
-                    pauseScreen.OpenMenu(PauseScreen.Menu.Dashboard, false);
+                    pauseScreen.OpenMenu(PauseScreen.Menu.Pause, false);
                     pauseScreen.PlaySFX(2, -1f);
                     break;
             }
         }
         else if(Controller.isButtonPressedUpdate(Controller.Keys.Cancel, true))
         {
-            pauseScreen.OpenMenu(PauseScreen.Menu.Dashboard, false);
+            pauseScreen.OpenMenu(PauseScreen.Menu.Pause, false);
             pauseScreen.PlaySFX(2, -1f);
         }
         else if(Controller.isButtonPressedUpdate(Controller.Keys.Down, false) ||

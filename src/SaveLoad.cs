@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System;
 using UnityEngine.SceneManagement;
 using SimpleJSON;
+using Fungus;
 
 /// <summary>
 /// Persists settings, input bindings, achievements and save slots under

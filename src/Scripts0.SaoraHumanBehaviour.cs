@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Boss controller driven from FixedUpdate: the value of pattern picks which PatternNN method runs

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 
 /// <summary>
 /// Skeleton enemy, optionally a mini-boss, with an intro wake-up and three attacks picked at

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fungus;
 public class yordelNPC : BaseNPC
 {
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// When a conditional item comes on; the value of HealthBelow is a fraction of the max HP.
+/// </summary>
+public enum ItemCondition
+{
+    HealthBelow
+}

@@ -1,0 +1,6 @@
+public enum StatusEffectType
+{
+    CURSE,
+    POISON,
+    SILENCE
+}

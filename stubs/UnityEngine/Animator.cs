@@ -1,0 +1,254 @@
+// Stand-in for Unity's Animator and its state types: keeps states and parameters, time runs from Time.time; plays nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public float frameRate = 60f;
+        public bool isLooping;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public struct AnimatorClipInfo
+    {
+        internal AnimationClip m_Clip;
+        internal float m_Weight;
+        public AnimationClip clip => m_Clip;
+        public float weight => m_Weight;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int m_FullPath, m_Name, m_Tag;
+        internal float m_NormalizedTime, m_Length, m_Speed;
+        internal bool m_Loop;
+        public int fullPathHash => m_FullPath;
+        public int shortNameHash => m_Name;
+        public int nameHash => m_FullPath;
+        public int tagHash => m_Tag;
+        public float normalizedTime => m_NormalizedTime;
+        public float length => m_Length;
+        public float speed => m_Speed;
+        public float speedMultiplier => 1f;
+        public bool loop => m_Loop;
+        public bool IsName(string name)
+        {
+            int h = Animator.StringToHash(name);
+            return h == m_FullPath || h == m_Name;
+        }
+        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>Stand-in: state length in seconds by state name (1 s when absent); the start may fill it.</summary>
+        public static Dictionary<string, float> stateLengths = new Dictionary<string, float>();
+        /// <summary>Stand-in: names of looping states; the start may fill it.</summary>
+        public static HashSet<string> loopingStates = new HashSet<string>();
+        /// <summary>Stand-in: the state each layer starts in.</summary>
+        public string defaultState = "";
+
+        static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        static readonly Dictionary<string, int> hashes = new Dictionary<string, int>();
+        static uint[] crcTable;
+
+        class LayerState { public int hash; public string name; public float startTime, startNorm; public float weight; }
+        /// <summary>Runtime state; a copy made by Instantiate starts afresh, as Unity's does.</summary>
+        class State
+        {
+            internal Animator owner;
+            internal float speed = 1f;
+            internal readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+            internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+            internal readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+            internal readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        }
+        State state;
+        State S => state != null && ReferenceEquals(state.owner, this) ? state : (state = new State { owner = this });
+        Dictionary<int, LayerState> layers => S.layers;
+        Dictionary<int, float> floats => S.floats;
+        Dictionary<int, int> ints => S.ints;
+        Dictionary<int, bool> bools => S.bools;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool applyRootMotion { get; set; }
+        public AnimatorUpdateMode updateMode { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public bool keepAnimatorControllerStateOnDisable { get; set; }
+        public bool fireEvents { get; set; } = true;
+        public bool isInitialized => true;
+        public bool hasRootMotion => false;
+        public bool isHuman => false;
+        public int layerCount => Mathf.Max(1, layers.Count);
+        public int parameterCount => floats.Count + ints.Count + bools.Count;
+
+        /// <summary>CRC-32 of the name, as Unity hashes state and parameter names.</summary>
+        public static int StringToHash(string name)
+        {
+            if (name == null) name = "";
+            lock (hashes) if (hashes.TryGetValue(name, out int known)) return known;
+            if (crcTable == null)
+            {
+                var t = new uint[256];
+                for (uint i = 0; i < 256; i++)
+                {
+                    uint c = i;
+                    for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                    t[i] = c;
+                }
+                crcTable = t;
+            }
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name)) crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            int h = (int)(crc ^ 0xFFFFFFFFu);
+            lock (hashes) { names[h] = name; hashes[name] = h; }
+            return h;
+        }
+
+        static string NameOf(int hash)
+        {
+            lock (hashes) return names.TryGetValue(hash, out var n) ? n : null;
+        }
+
+        public string GetLayerName(int layerIndex) => layerIndex <= 0 ? "Base Layer" : "Layer " + layerIndex;
+        public int GetLayerIndex(string layerName)
+        {
+            if (layerName == "Base Layer") return 0;
+            return layerName != null && layerName.StartsWith("Layer ") && int.TryParse(layerName.Substring(6), out int i) ? i : -1;
+        }
+
+        float Now => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
+
+        LayerState Layer(int layer)
+        {
+            if (layer < 0) layer = 0;
+            if (!layers.TryGetValue(layer, out var s))
+            {
+                s = new LayerState { name = layer == 0 ? defaultState ?? "" : "", startTime = Now, weight = layer == 0 ? 1f : 0f };
+                s.hash = StringToHash(s.name);
+                layers[layer] = s;
+            }
+            return s;
+        }
+
+        static float LengthOf(string name) =>
+            name != null && stateLengths.TryGetValue(name, out float l) && l > 0f ? l : 1f;
+
+        float NormalizedTime(LayerState s) => s.startNorm + (Now - s.startTime) * S.speed / LengthOf(s.name);
+
+        public float speed
+        {
+            get => S.speed;
+            set
+            {
+                foreach (var s in layers.Values) { s.startNorm = NormalizedTime(s); s.startTime = Now; }
+                S.speed = value;
+            }
+        }
+
+        // States: switching happens at once (transitions take no time).
+        void Enter(int hash, string name, int layer, float normalizedTime)
+        {
+            var s = Layer(layer);
+            int dot = name != null ? name.LastIndexOf('.') : -1;
+            if (dot >= 0 && name.Substring(0, dot) == GetLayerName(layer < 0 ? 0 : layer)) name = name.Substring(dot + 1);
+            if (name != null) hash = StringToHash(name);
+            if (float.IsNegativeInfinity(normalizedTime) && s.hash == hash) return;
+            s.name = name ?? "";
+            s.hash = hash;
+            s.startTime = Now;
+            s.startNorm = float.IsNegativeInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
+            Enter(StringToHash(stateName), stateName, layer, normalizedTime);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
+            Enter(stateNameHash, NameOf(stateNameHash), layer, normalizedTime);
+        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) =>
+            Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / LengthOf(stateName));
+        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) =>
+            Play(stateNameHash, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / LengthOf(NameOf(stateNameHash)));
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
+            Play(stateName, layer, normalizedTimeOffset);
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
+            Play(stateHashName, layer, normalizedTimeOffset);
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
+            PlayInFixedTime(stateName, layer, fixedTimeOffset);
+        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
+            PlayInFixedTime(stateHashName, layer, fixedTimeOffset);
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            var s = Layer(layerIndex);
+            string full = s.name.Length > 0 ? GetLayerName(layerIndex) + "." + s.name : "";
+            return new AnimatorStateInfo
+            {
+                m_Name = s.hash, m_FullPath = full.Length > 0 ? StringToHash(full) : s.hash,
+                m_NormalizedTime = NormalizedTime(s), m_Length = LengthOf(s.name), m_Speed = S.speed,
+                m_Loop = loopingStates.Contains(s.name), m_Tag = StringToHash("")
+            };
+        }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+        public bool IsInTransition(int layerIndex) => false;
+        public bool HasState(int layerIndex, int stateID) => true;
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            var s = Layer(layerIndex);
+            var clip = new AnimationClip { name = s.name, length = LengthOf(s.name), isLooping = loopingStates.Contains(s.name) };
+            return new[] { new AnimatorClipInfo { m_Clip = clip, m_Weight = 1f } };
+        }
+        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+
+        public float GetLayerWeight(int layerIndex) => Layer(layerIndex).weight;
+        public void SetLayerWeight(int layerIndex, float weight) => Layer(layerIndex).weight = weight;
+
+        // Parameters, by name or hash.
+        public void SetFloat(string name, float value) => floats[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => floats[id] = value;
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
+        public void SetFloat(int id, float value, float dampTime, float deltaTime) => SetFloat(id, value);
+        public float GetFloat(string name) => GetFloat(StringToHash(name));
+        public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
+        public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => ints[id] = value;
+        public int GetInteger(string name) => GetInteger(StringToHash(name));
+        public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
+        public void SetBool(string name, bool value) => bools[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => bools[id] = value;
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
+        public void SetTrigger(string name) => bools[StringToHash(name)] = true;
+        public void SetTrigger(int id) => bools[id] = true;
+        public void ResetTrigger(string name) => bools[StringToHash(name)] = false;
+        public void ResetTrigger(int id) => bools[id] = false;
+
+        /// <summary>Back to the default state with cleared parameters.</summary>
+        public void Rebind()
+        {
+            layers.Clear(); floats.Clear(); ints.Clear(); bools.Clear();
+        }
+        public void Update(float deltaTime) { }
+        public void StopPlayback() { }
+        public void StartPlayback() { }
+
+        // IK and look-at: nothing is posed.
+        public void SetLookAtPosition(Vector3 lookAtPosition) { }
+        public void SetLookAtWeight(float weight) { }
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight = 0f, float eyesWeight = 0f, float clampWeight = 0.5f) { }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+    }
+}

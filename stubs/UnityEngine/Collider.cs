@@ -1,0 +1,96 @@
+// Stand-in for Unity's 3D colliders: each is an axis-aligned box in world space that Physics tests against.
+using System;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        bool m_Enabled = true;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool isTrigger { get; set; }
+        public float contactOffset { get; set; } = 0.01f;
+        public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
+        /// <summary>The collider's world box: its local shape scaled by lossyScale around TransformPoint(center), rotation ignored.</summary>
+        public Bounds bounds => transform != null ? WorldBox() : default;
+
+        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
+        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            return live && Physics.RayBox(this, bounds, ray.origin, ray.direction, maxDistance, out hitInfo);
+        }
+
+        internal bool live => !destroyed && m_Enabled && gameObject != null && !gameObject.destroyed && gameObject.activeInHierarchy;
+        internal virtual Bounds WorldBox() => new Bounds(transform.position, Vector3.zero);
+        internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 s = Vector3.Scale(size, t.lossyScale);
+            return new Bounds(t.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+        }
+        // A capsule along Y (or the given axis) as its enclosing box.
+        internal static Bounds Capsule(Transform t, Vector3 center, float radius, float height, int direction)
+        {
+            var size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
+            size[direction] = Math.Max(height, radius * 2f);
+            return Box(t, center, size);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds WorldBox() => Box(transform, center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds WorldBox()
+        {
+            Vector3 s = transform.lossyScale;
+            float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) * radius * 2f;
+            return new Bounds(transform.TransformPoint(center), new Vector3(k, k, k));
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        /// <summary>Axis of the capsule: 0 X, 1 Y, 2 Z.</summary>
+        public int direction { get; set; } = 1;
+        internal override Bounds WorldBox() => Capsule(transform, center, radius, height, Mathf.Clamp(direction, 0, 2));
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        internal override Bounds WorldBox()
+            => sharedMesh != null ? Box(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : Box(transform, Vector3.zero, Vector3.one);
+    }
+
+    /// <summary>What CharacterController.Move reports to OnControllerColliderHit for each collider it ran into.</summary>
+    public class ControllerColliderHit
+    {
+        internal CharacterController m_Controller;
+        internal Collider m_Collider;
+        internal Vector3 m_Point, m_Normal, m_MoveDirection;
+        internal float m_MoveLength;
+
+        public CharacterController controller => m_Controller;
+        public Collider collider => m_Collider;
+        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
+        public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
+        public Transform transform => m_Collider != null ? m_Collider.transform : null;
+        public Vector3 point => m_Point;
+        public Vector3 normal => m_Normal;
+        public Vector3 moveDirection => m_MoveDirection;
+        public float moveLength => m_MoveLength;
+    }
+}

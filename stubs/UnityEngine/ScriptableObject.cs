@@ -1,0 +1,28 @@
+// Stand-in for Unity's UnityEngine.ScriptableObject: data objects made by CreateInstance (Awake and OnEnable called).
+using System;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject() { }
+
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(string className)
+        {
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var t in a.GetTypes())
+                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
+            return null;
+        }
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.assets.Add(so);
+            Engine.Send(so, "Awake");
+            Engine.Send(so, "OnEnable");
+            return so;
+        }
+        public void SetDirty() { }
+    }
+}
