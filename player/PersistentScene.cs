@@ -20,7 +20,8 @@ namespace Player
             GameObject hud = GameHUD();
             GameObject player = PlayerObject();
             GameObject camMother = CameraRig(out Camera mainCam, out Camera perspCam);
-            GameObject main = Obj("Main", null, typeof(AudioSource), typeof(MainScr), typeof(DialogueManager), typeof(MapData));
+            GameObject main = Obj("Main", null, typeof(AudioSource), typeof(MainScr), typeof(DialogueManager), typeof(MapData),
+                typeof(DeltaTimeGetter), typeof(PauseScr), typeof(PlaytimeCounter), typeof(FogParticleManager), typeof(GameRes));
             MainScr ms = main.GetComponent<MainScr>();
             ms.player = player;
             ms.camMother = camMother;
@@ -80,6 +81,9 @@ namespace Player
             cc.height = 2f;
             cc.radius = 0.4f;
             Platformer3D p3d = p.GetComponent<Platformer3D>();
+            // Tuning as the debug key's "gravity mode 1" sets it (the world's gravity is 30 too).
+            p3d.playerAirGravity = p3d.playerGroundGravity = 30f;
+            p3d.jumpForce = 12.5f;
             p3d.model = Obj("Model", p.transform);
             p3d.Mesh_Semilla = Obj("Mesh_Semilla", p3d.model.transform);
             p3d.Mesh_Almu = Obj("Mesh_Almu", p3d.model.transform);
@@ -126,6 +130,26 @@ namespace Player
             h.tutorialMessage = Prompt<TutorialMessage>("TutorialMessage", hud.transform);
             Prompt<InputBoxPrompt>("InputBoxPrompt", hud.transform);
             UI("AreaName", hud.transform, typeof(Text), typeof(AreaNamesScr));
+            UI("CutsceneBlackScreen", hud.transform, typeof(Image), typeof(CutsceneBlackScreen));
+            UI("CutsceneLetterBox", hud.transform, typeof(CutsceneLetterBox));
+            UI("CutsceneSkipPrompt", hud.transform, typeof(CanvasGroup), typeof(CutsceneSkipPrompt));
+            UI("DateLocation", hud.transform, typeof(CanvasGroup), typeof(Text), typeof(DateLocationScr));
+            UI("BossHPBar", hud.transform, typeof(CanvasGroup), typeof(BossHPBarScr));
+            UI("BossName", hud.transform, typeof(Text), typeof(BossNamesScr));
+            UI("BossDefeated", hud.transform, typeof(Text), typeof(BossDefeatedMsg));
+            UI("Money", hud.transform, typeof(Text), typeof(MoneyDisplay));
+            UI("SaveNotification", hud.transform, typeof(CanvasGroup), typeof(Text), typeof(SaveNotificationScr));
+            UI("StaffRoll", hud.transform, typeof(CanvasGroup), typeof(StaffRoll));
+            UI("FranChatNotification", hud.transform, typeof(AudioSource), typeof(FranChatNotification));
+            GameObject chat = UI("FranChat", hud.transform);
+            UI("Background", chat.transform, typeof(Image));
+            UI("Text", chat.transform, typeof(TextMeshProUGUI));
+            UI("Icon", chat.transform, typeof(Image));
+            chat.AddComponent<FranChat>();
+            GameObject notes = UI("ItemNotification", hud.transform, typeof(AudioSource));
+            UI("Icon", notes.transform, typeof(Image));
+            UI("Text", notes.transform, typeof(Text));
+            notes.AddComponent<ItemNotifications>();
             GameObject items = UI("ItemHUD", hud.transform, typeof(CanvasGroup), typeof(ItemHUD));
             ItemHUD ih = items.GetComponent<ItemHUD>();
             ih.passiveIcons = new[] { UI<Image>("Passive0", items.transform), UI<Image>("Passive1", items.transform), UI<Image>("Passive2", items.transform) };
