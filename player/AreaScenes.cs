@@ -15,7 +15,133 @@ namespace Player
         {
             Room("ChurchA", 2, 1, "area_church");
             Obj("SpawnPoint", null, new Vector3(1f, 1f, Z));
-            Solid("Platform", new Vector3(12f, 2.5f, Z), new Vector3(4f, 0.5f, 4f));
+            Note(new Vector3(4f, 0f, Z));
+            SaveBell(new Vector3(7f, 0f, Z));
+            LeverAndGate(new Vector3(10f, 0f, Z), new Vector3(30.5f, 7f, Z));
+            HealingZoneAt(new Vector3(13f, 0f, Z));
+            Moving(new Vector3(17f, 2.5f, Z));
+            Slug(new Vector3(21f, 0f, Z));
+            LadderAt(new Vector3(26f, 0f, Z), 5f);
+            Solid("Ledge", new Vector3(29.5f, 4.75f, Z), new Vector3(5f, 0.5f, 4f));
+        }
+
+        // ---- placed objects ----
+
+        /// <summary>Common parts of a BaseNPC: a trigger box the player stands in to talk, and a model.</summary>
+        static T Npc<T>(string name, Vector3 pos, Vector3 box, string prompt) where T : BaseNPC
+        {
+            GameObject go = Obj(name, null, pos, typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(T));
+            BoxCollider bc = go.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.size = box;
+            bc.center = new Vector3(0f, box.y / 2, 0f);
+            T npc = go.GetComponent<T>();
+            npc.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
+            npc.promptString = prompt;
+            npc.main = MainScr.MainObj;
+            return npc;
+        }
+
+        /// <summary>A readable note: an NPC to talk to (Interact = Up) with two lines of text.</summary>
+        static void Note(Vector3 pos) { Npc<BGNote1NPC>("Note", pos, new Vector3(2f, 2f, 4f), "prompt_01"); }
+
+        /// <summary>The save bell: talking saves (SavePoint); hitting the bell swings it (BellSave).</summary>
+        static void SaveBell(Vector3 pos)
+        {
+            SavePoint sp = Npc<SavePoint>("SavePoint", pos, new Vector3(2f, 3f, 4f), "prompt_02");
+            GameObject bell = Obj("Bell", sp.transform, new Vector3(0f, 2.5f, 0f), typeof(BoxCollider), typeof(AudioSource), typeof(BellSave));
+            bell.GetComponent<BoxCollider>().isTrigger = true;
+            BellSave b = bell.GetComponent<BellSave>();
+            b.hingeRigidbody = Obj("Hinge", bell.transform, typeof(Rigidbody)).GetComponent<Rigidbody>();
+            b.audioSource = bell.GetComponent<AudioSource>();
+            b.HitFxPrefab = Prefab("BellHitFx", typeof(ParticleSystem));
+        }
+
+        /// <summary>A lever whose pull (event flag 500) raises a gate by switching it on.</summary>
+        static void LeverAndGate(Vector3 pos, Vector3 gatePos)
+        {
+            Lever l = Npc<Lever>("Lever", pos, new Vector3(2f, 2f, 4f), "prompt_03");
+            l.LeverObj = Obj("Handle", l.transform, new Vector3(0f, 1f, 0f), typeof(MeshRenderer));
+            l.EventFlag = 500;
+            l.GetComponent<AudioSource>().clip = BlankClip("lever");
+            l.objToActivate = Solid("Gate", gatePos, new Vector3(1f, 4f, 4f));
+            l.objToActivate.SetActive(false);
+        }
+
+        static void HealingZoneAt(Vector3 pos)
+        {
+            GameObject go = Obj("HealingZone", null, pos, typeof(BoxCollider), typeof(AudioSource));
+            BoxCollider bc = go.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.size = new Vector3(2f, 2f, 4f);
+            bc.center = new Vector3(0f, 1f, 0f);
+            go.AddComponent<HealingZone>().PlayerEffectInstance = Obj("HealFx", go.transform, typeof(ParticleSystem));
+        }
+
+        /// <summary>A platform going left and right (MovingPlatform carries what stands on it).</summary>
+        static void Moving(Vector3 pos)
+        {
+            GameObject go = Solid("MovingPlatform", pos, new Vector3(3f, 0.5f, 4f));
+            MovingPlatform m = go.AddComponent<MovingPlatform>();
+            m.preScriptedMovement = ScriptedMovements.HorizontalOscillation;
+            m.preScriptedSpeed = 0.05f; // units per 60th of a second
+            m.preScriptedRadius = 3f;  // swing, units
+        }
+
+        /// <summary>A common enemy (SlugBehaviour on CommonEnemy) with its contact-damage hitbox.</summary>
+        static void Slug(Vector3 pos)
+        {
+            GameObject go = Obj("Slug", null, pos, typeof(CharacterController), typeof(Animator), typeof(AudioSource), typeof(SlugBehaviour));
+            go.GetComponent<CharacterController>().height = 1f;
+            go.GetComponent<CharacterController>().center = new Vector3(0f, 0.5f, 0f);
+            SlugBehaviour e = go.GetComponent<SlugBehaviour>();
+            e.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
+            e.max_hp = 40f;
+            e.max_stun = 20f;
+            e.money = 20f;
+            e.vomitStep = 100f;
+            GameObject hit = Obj("Hitbox", go.transform, typeof(BoxCollider), typeof(EnemyDamage));
+            hit.GetComponent<BoxCollider>().isTrigger = true;
+            hit.GetComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+            EnemyDamage d = hit.GetComponent<EnemyDamage>();
+            d.enemy = e;
+            d.collisionDmg = d.alwaysActive = d.active = true;
+            d.AttackDmg = 20;
+            e.attackSpawnObj = Obj("Mouth", go.transform, new Vector3(0.5f, 0.5f, 0f));
+            e.attack_obj_prefab = EnemyAttackPrefab("SlugBite");
+            e.attack_obj_prefab2 = EnemyAttackPrefab("SlugSlime", typeof(SlugSlimeAttack));
+            e.attack_obj_prefab3 = EnemyAttackPrefab("SlugSlime2", typeof(SlugSlimeAttack));
+            e.MunnyPrefab = Prefab("Munny");
+            e.HitFxPrefab = Prefab("HitFx", typeof(ParticleSystem));
+            e.DeathFxPrefab = Prefab("DeathFx", typeof(ParticleSystem));
+            e.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
+            e.soundPrefab = Prefab("Sound", typeof(AudioSource));
+        }
+
+        static GameObject EnemyAttackPrefab(string name, params System.Type[] more)
+        {
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(EnemyDamage));
+            p.GetComponent<BoxCollider>().isTrigger = true;
+            EnemyDamage d = p.GetComponent<EnemyDamage>();
+            d.AttackDmg = 20;
+            d.last_active_frame = 20;
+            foreach (System.Type t in more) p.AddComponent(t);
+            return p;
+        }
+
+        /// <summary>A ladder of the given height: its trigger box, and LadderTriggers at its bottom and top.</summary>
+        static void LadderAt(Vector3 pos, float height)
+        {
+            GameObject go = Obj("Ladder", null, pos, typeof(BoxCollider));
+            BoxCollider bc = go.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.size = new Vector3(1f, height, 4f);
+            bc.center = new Vector3(0f, height / 2, 0f);
+            Ladder l = go.AddComponent<Ladder>();
+            l.height = height;
+            l.bottom = Obj("Bottom", go.transform, Vector3.zero, typeof(BoxCollider), typeof(LadderTrigger)).GetComponent<LadderTrigger>();
+            l.top = Obj("Top", go.transform, new Vector3(0f, height, 0f), typeof(BoxCollider), typeof(LadderTrigger)).GetComponent<LadderTrigger>();
+            l.bottom.GetComponent<BoxCollider>().isTrigger = l.top.GetComponent<BoxCollider>().isTrigger = true;
         }
 
         static void ChurchC()

@@ -290,19 +290,19 @@ public class TitleScreen : MonoBehaviour
     void UpdateTexts()
     {
         bool canContinue = ContinueSlot() >= 0;
-        string[] labels = { "Continue", "New Game", "Load Game", "Settings", "Quit" };
+        string[] labels = { "title_continue", "title_newgame", "title_load", "title_settings", "title_quit" };
         for (int i = 0; i < optionTexts.Length; i++)
         {
             bool usable = canContinue || (i != (int)MenuOption.Continue && i != (int)MenuOption.LoadGame);
-            optionTexts[i].text = i < labels.Length ? labels[i] : string.Empty;
+            optionTexts[i].text = i < labels.Length ? MainScr.GetString(labels[i]) : string.Empty;
             SetAlpha(optionTexts[i], !usable ? 0.25f : (!slotMode && select == i ? 1f : 0.5f));
         }
         for (int i = 0; i < slotTexts.Length && i < slots.Length; i++)
         {
             SaveSlotData d = slots[i];
-            string s = "Slot " + (i + 1) + "   ";
+            string s = MainScr.GetString("title_slot") + " " + (i + 1) + "   ";
             if (d.newGame)
-                s += "- Empty -";
+                s += MainScr.GetString("title_empty");
             else
             {
                 // The area is a string key; without a string for it the key itself is shown.

@@ -13,7 +13,7 @@ namespace Tests
             Game.Boot();
             Assert.True(SceneManager.GetSceneByName("Persistent").isLoaded);
             Assert.True(MainScr.TitleScreenObj.activeInHierarchy);
-            Assert.Equal("Yes", MainScr.GetString("sys_dia04"));
+            Assert.Equal("New Game", MainScr.TitleScreenObj.GetComponent<TitleScreen>().optionTexts[1].text);
             Assert.Empty(Game.Exceptions());
         }
 
