@@ -21,8 +21,13 @@ namespace Player
             HealingZoneAt(new Vector3(13f, 0f, Z));
             Moving(new Vector3(17f, 2.5f, Z));
             Slug(new Vector3(21f, 0f, Z));
+            BossGate(new Vector3(23.5f, 0f, Z));
             LadderAt(new Vector3(26f, 0f, Z), 5f);
             Solid("Ledge", new Vector3(29.5f, 4.75f, Z), new Vector3(5f, 0.5f, 4f));
+            AchievementObjects();
+            WorldA();
+            DialogueA();
+            ItemsA();
         }
 
         // ---- placed objects ----
@@ -54,6 +59,7 @@ namespace Player
             BellSave b = bell.GetComponent<BellSave>();
             b.hingeRigidbody = Obj("Hinge", bell.transform, typeof(Rigidbody)).GetComponent<Rigidbody>();
             b.audioSource = bell.GetComponent<AudioSource>();
+            b.audioSource.clip = BlankClip("bell");
             b.HitFxPrefab = Prefab("BellHitFx", typeof(ParticleSystem));
         }
 
@@ -116,6 +122,7 @@ namespace Player
             e.DeathFxPrefab = Prefab("DeathFx", typeof(ParticleSystem));
             e.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
             e.soundPrefab = Prefab("Sound", typeof(AudioSource));
+            EnemySenses(e);
         }
 
         static GameObject EnemyAttackPrefab(string name, params System.Type[] more)
@@ -148,6 +155,7 @@ namespace Player
         {
             Room("ChurchC", 1, 1, "area_church");
             Obj("SpawnPoint", null, new Vector3(2f, 1f, Z));
+            WorldC();
         }
 
         /// <summary>The boundary box of a room of w by h map cells with its lower-left corner at the

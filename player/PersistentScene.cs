@@ -43,14 +43,20 @@ namespace Player
             for (int i = 0; i < ms.voices.Length; i++) ms.voices[i] = BlankClip("voice" + i);
             ms.languageFonts = new[] { new LanguageFontPair { language = "EN", font = new Font("Placeholder"), tmpFont = (TMP_FontAsset)Blank(typeof(TMP_FontAsset), "Placeholder"), materialPresets = new[] { BlankMaterial("preset0"), BlankMaterial("preset1"), BlankMaterial("preset2") } } };
             main.GetComponent<MapData>().mapDataFile = Data("map.txt");
-            DialogueUI(main.GetComponent<DialogueManager>(), hud.transform);
+            // Dialogue has a canvas of its own: cutscenes hide the HUD (BaseCutscene.CheckSkip) while their lines show.
+            DialogueUI(main.GetComponent<DialogueManager>(), UI("DialogueCanvas", null, typeof(Canvas)).transform);
             Fran();
+            DialoguePersistent();
             for (int i = 1; i <= 4; i++) Obj("AfterImage" + i, null, typeof(AfterImage));
             Platformer3D p3d = player.GetComponent<Platformer3D>();
             p3d.gc = GameObject.Find("AfterImage1").GetComponent<AfterImage>();
             p3d.gc2 = GameObject.Find("AfterImage2").GetComponent<AfterImage>();
             p3d.gc3 = GameObject.Find("AfterImage3").GetComponent<AfterImage>();
             p3d.gc4 = GameObject.Find("AfterImage4").GetComponent<AfterImage>();
+            PauseMenus(main, ms.titleScreen.GetComponent<TitleScreen>());
+            StoreServices();
+            WorldPersistent(hud, main.GetComponent<MapData>());
+            ItemPersistent(p3d, main.GetComponent<DialogueManager>());
         }
 
         /// <summary>Fran, the companion NPC the loading code sends home (MainScr.NPCFranObj).</summary>
@@ -72,13 +78,37 @@ namespace Player
             return f;
         }
 
+        /// <summary>
+        /// The player's attack number i: a trigger box in front (the prefab turns to face the way
+        /// the player does) holding PlayerDamage, and an arc child; 22 and 25 fly (PlayerBullet).
+        /// </summary>
+        static GameObject AttackPrefab(int i)
+        {
+            GameObject a = Prefab("Attack" + i, typeof(BoxCollider), typeof(PlayerDamage));
+            BoxCollider bc = a.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.size = new Vector3(2f, 2f, 2f);
+            bc.center = new Vector3(0f, 1f, 1f);
+            PlayerDamage d = a.GetComponent<PlayerDamage>();
+            d.first_active_frame = 2;
+            d.last_active_frame = 10;
+            d.death_frame = 20;
+            d.PhysDmg = 10;
+            d.stun_amt = 5;
+            if (i == 22 || i == 25) a.AddComponent<PlayerBullet>();
+            Obj("Arc", a.transform);
+            return a;
+        }
+
         static GameObject PlayerObject()
         {
             GameObject p = Obj("Player", null, new Vector3(0, -1000, -100), typeof(CharacterController), typeof(Animator), typeof(AudioSource),
                 typeof(AudioSourcePooler), typeof(AnimMovement), typeof(PlayerScr), typeof(Platformer3D));
             p.tag = "Player";
             CharacterController cc = p.GetComponent<CharacterController>();
-            cc.height = 2f;
+            // Platformer3D's standing size (ccBaseheight), feet at the object's origin: a loaded game places the player without DefaultStats.
+            cc.height = 1.9f;
+            cc.center = new Vector3(0f, 0.95f, 0f);
             cc.radius = 0.4f;
             Platformer3D p3d = p.GetComponent<Platformer3D>();
             // Tuning as the debug key's "gravity mode 1" sets it (the world's gravity is 30 too).
@@ -94,10 +124,13 @@ namespace Player
             p3d.shieldFX1 = Obj("ShieldFX1", p.transform, typeof(ParticleSystem), typeof(ParusheeShieldManager)).GetComponent<ParticleSystem>();
             p3d.BuffParticle1 = Obj("BuffFX1", p.transform, typeof(ParticleSystem), typeof(BuffParticleControl)).GetComponent<BuffParticleControl>();
             p3d.BuffParticle2 = Obj("BuffFX2", p.transform, typeof(ParticleSystem), typeof(BuffParticleControl)).GetComponent<BuffParticleControl>();
+            p3d.attack_prefab = new GameObject[41];
+            for (int i = 0; i < p3d.attack_prefab.Length; i++) p3d.attack_prefab[i] = AttackPrefab(i);
             PlayerScr ps = p.GetComponent<PlayerScr>();
             ps.ScabbardBone = p3d.model.transform;
             ps.WeaponPrefab = new[] { Prefab("Weapon0"), Prefab("Weapon1") };
             ps.ScabbardPrefab = Prefab("Scabbard");
+            PlayerAttacks(p3d);
             return p;
         }
 
@@ -126,13 +159,14 @@ namespace Player
             HUDMain h = hud.GetComponent<HUDMain>();
             h.canvasRect = (RectTransform)hud.transform;
             h.parentObj = UI("DamageNumbers", hud.transform);
-            h.textPrefab = Prefab("DamageText", typeof(Text));
+            h.textPrefab = Prefab("DamageText", typeof(RectTransform), typeof(Text), typeof(Outline), typeof(HUDFx));
             h.tutorialMessage = Prompt<TutorialMessage>("TutorialMessage", hud.transform);
             Prompt<InputBoxPrompt>("InputBoxPrompt", hud.transform);
             UI("AreaName", hud.transform, typeof(Text), typeof(AreaNamesScr));
-            UI("CutsceneBlackScreen", hud.transform, typeof(Image), typeof(CutsceneBlackScreen));
-            UI("CutsceneLetterBox", hud.transform, typeof(CutsceneLetterBox));
-            UI("CutsceneSkipPrompt", hud.transform, typeof(CanvasGroup), typeof(CutsceneSkipPrompt));
+            Transform cut = UI("CutsceneCanvas", null, typeof(Canvas)).transform; // stays up while cutscenes hide the HUD
+            UI("CutsceneBlackScreen", cut, typeof(Image), typeof(CutsceneBlackScreen));
+            UI("CutsceneLetterBox", cut, typeof(CutsceneLetterBox));
+            UI("CutsceneSkipPrompt", cut, typeof(CanvasGroup), typeof(CutsceneSkipPrompt));
             UI("DateLocation", hud.transform, typeof(CanvasGroup), typeof(Text), typeof(DateLocationScr));
             UI("BossHPBar", hud.transform, typeof(CanvasGroup), typeof(BossHPBarScr));
             UI("BossName", hud.transform, typeof(Text), typeof(BossNamesScr));
@@ -173,10 +207,28 @@ namespace Player
         {
             dm.parentObject = UI("DialogueBoxes", hud);
             dm.answerParentObject = UI("DialogueAnswers", hud);
-            dm.prefab = Prefab("DialogueBox", typeof(DialogueBox)).GetComponent<DialogueBox>();
-            dm.dynamicPrefab = Prefab("DynamicDialogueBox", typeof(DialogueBox)).GetComponent<DialogueBox>();
-            dm.answerPrefab = Prefab("DialogueAnswer", typeof(DialogueBoxAnswer)).GetComponent<DialogueBoxAnswer>();
+            dm.prefab = DialogueBoxPrefab("DialogueBox");
+            dm.dynamicPrefab = DialogueBoxPrefab("DynamicDialogueBox");
+            dm.answerPrefab = DialogueAnswerPrefab();
             dm.menuButtonPrompt = UI("MenuButtonPrompt", hud, typeof(CanvasGroup), typeof(MenuButtonPrompt)).GetComponent<MenuButtonPrompt>();
+        }
+
+        /// <summary>A dialogue box: its graphic, speaker plate, tail, corner sign, answer box and a letter prefab.</summary>
+        static DialogueBox DialogueBoxPrefab(string name)
+        {
+            GameObject go = Prefab(name, typeof(RectTransform), typeof(CanvasGroup), typeof(AudioSource), typeof(DialogueBox));
+            DialogueBox b = go.GetComponent<DialogueBox>();
+            b.BoxGraphic = UI("Box", go.transform, typeof(Image), typeof(DialogueBoxGraphic)).GetComponent<DialogueBoxGraphic>();
+            GameObject plate = UI("SpeakerPlate", go.transform, typeof(Image));
+            b.speaker = UI("Speaker", plate.transform, typeof(Text), typeof(DialogueBoxSpeaker)).GetComponent<DialogueBoxSpeaker>();
+            b.BoxTail = UI("Tail", go.transform, typeof(Image));
+            b.corner_sign = UI("CornerSign", go.transform, typeof(Image));
+            b.letters = UI("Letters", go.transform);
+            b.BoxAnswer = UI("Answers", go.transform, typeof(Image), typeof(DialogueBoxAnswer)).GetComponent<DialogueBoxAnswer>();
+            b.prefab = Prefab("Letter", typeof(RectTransform), typeof(Text), typeof(AudioSource), typeof(DialogueChar2)).GetComponent<DialogueChar2>();
+            b.tmpPrefab = Prefab("TMPLetter", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(AudioSource), typeof(DialogueChar2)).GetComponent<DialogueChar2>();
+            b.letterDelay = 2;
+            return b;
         }
 
         static GameObject TitleScreenObject()

@@ -80,7 +80,6 @@ public class MainScr : MonoBehaviour
     public static InputType inputType = InputType.Keyboard;
 
     static XMLStrings xmlStrings;
-    static string loadedLanguage;
 
     void Awake()
     {
@@ -163,8 +162,8 @@ public class MainScr : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads the strings file of the current language; "UpdateLanguage" tells the texts when the
-    /// language differs from the one loaded before.
+    /// Loads the strings file of the current language; a caller that changed the language sends
+    /// "UpdateLanguage" after it.
     /// </summary>
     public static void reloadXml()
     {
@@ -177,9 +176,6 @@ public class MainScr : MonoBehaviour
             xmlStrings = (XMLStrings)new XmlSerializer(typeof(XMLStrings)).Deserialize(reader);
         }
         xmlStrings.init();
-        bool changed = loadedLanguage != null && loadedLanguage != language;
-        loadedLanguage = language;
-        if (changed) EventManager.TriggerEvent("UpdateLanguage");
     }
 
     static LanguageFontPair GetFontPair(string lang)

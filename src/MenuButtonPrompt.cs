@@ -200,7 +200,7 @@ public class MenuButtonPrompt : MonoBehaviour
 
                 // The key caption on the icon is cleared because gamepad sprites carry their own
                 // glyph.
-                imageObjects[i].GetComponentInChildren<TMP_Text>().text = string.Empty;
+                imageObjects[i].GetComponentInChildren<TMP_Text>(true).text = string.Empty;
             }
             else if (MainScr.inputType == InputType.Keyboard)
             {
@@ -234,7 +234,7 @@ public class MenuButtonPrompt : MonoBehaviour
 
                 imageObjects[i].sprite = hudMain.GetInputKeyboardSprite(index);
                 imageObjects[i].GetComponent<RectTransform>().sizeDelta = dim;
-                imageObjects[i].GetComponentInChildren<TMP_Text>().text = label;
+                imageObjects[i].GetComponentInChildren<TMP_Text>(true).text = label;
                 imageObjects[i].gameObject.SetActive(buttonPrompts[i].visible);
             }
         }

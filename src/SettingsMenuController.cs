@@ -280,10 +280,10 @@ public class SettingsMenuController : GenericMenuController
 			}
 			this.pauseScreen.PlaySFX(2, -1f);
 		}
-		else if (Controller.isButtonPressedUpdate(Controller.Keys.Down, false) || Controller.isButtonPressedUpdate(Controller.Keys.LDown, false) || (this.selectHold >= this.holdDelay && this.select < MenuController.dr))
+		else if (Controller.isButtonPressedUpdate(Controller.Keys.Down, false) || Controller.isButtonPressedUpdate(Controller.Keys.LDown, false) || (this.selectHold >= this.holdDelay && this.select < dr))
 		{
 			this.select++;
-            if (this.select > MenuController.dr)
+            if (this.select > dr)
 			{
 				this.select = 0;
 			}
@@ -296,7 +296,7 @@ public class SettingsMenuController : GenericMenuController
 			this.select--;
 			if (this.select < 0)
 			{
-                this.select = MenuController.dr;
+                this.select = dr;
 			}
 			this.SetSelect(this.select, false);
 			this.pauseScreen.PlaySFX(0, -1f);
@@ -854,7 +854,7 @@ public class SettingsMenuController : GenericMenuController
 		gameObject.name = text;
 		// dr tracks the highest row index created and serves as the last selectable row for
 		// wrap-around. It is a MenuController static, so it is shared by every instance.
-		MenuController.dr = ((pos > MenuController.dr) ? pos : MenuController.dr);
+		dr = ((pos > dr) ? pos : dr);
 		if (o != SettingsMenuController.MenuOptions.None)
 		{
 			// Only the value row's option is mapped into menuDict, so ChangeSetting finds the
@@ -887,7 +887,7 @@ public class SettingsMenuController : GenericMenuController
 			this.language_xml = MainScr.language;
 			// Every index up to dr must have both an xmlStringRef and a titleComp. Each row gets a
 			// title or button object in Start, so neither is null.
-			for (int i = 0; i <= MenuController.dr; i++)
+			for (int i = 0; i <= dr; i++)
 			{
 				string @string = MainScr.GetString(this.xmlStringRef[i]);
 				this.titleComp[i].text = @string;

@@ -264,9 +264,6 @@ public class TitleScreen : MonoBehaviour
         if (slotModeNew)
         {
             PlaySFX(1);
-            // A new game replaces what the slot held, so a death before the first save restarts it
-            // rather than loading the old game.
-            SaveLoad.DeleteData(select);
             MainScr.saveSlot = select;
             StartGame();
         }

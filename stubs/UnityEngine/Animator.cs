@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator and its state types: keeps states and parameters, time runs from Time.time; plays nothing.
+// Stand-in for Unity's Animator and its state types: keeps states and parameters, time runs from Time.time, fires its clips' events; plays nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,6 +12,19 @@ namespace UnityEngine
         public float length = 1f;
         public float frameRate = 60f;
         public bool isLooping;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent evt) { var a = events; System.Array.Resize(ref a, a.Length + 1); a[a.Length - 1] = evt; events = a; }
+    }
+
+    /// <summary>A function of the object's scripts called (as by SendMessage, with no argument or this event) when the clip's time passes time.</summary>
+    public class AnimationEvent
+    {
+        public string functionName = "";
+        public float time;
+        public string stringParameter = "";
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
     }
 
     public class RuntimeAnimatorController : Object
@@ -62,7 +75,7 @@ namespace UnityEngine
         static readonly Dictionary<string, int> hashes = new Dictionary<string, int>();
         static uint[] crcTable;
 
-        class LayerState { public int hash; public string name; public float startTime, startNorm; public float weight; }
+        class LayerState { public int hash; public string name; public float startTime, startNorm; public float weight; public int plays, evPlays = -1; public float evTime; }
         /// <summary>Runtime state; a copy made by Instantiate starts afresh, as Unity's does.</summary>
         class State
         {
@@ -80,7 +93,40 @@ namespace UnityEngine
         Dictionary<int, int> ints => S.ints;
         Dictionary<int, bool> bools => S.bools;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        RuntimeAnimatorController controller;
+        static readonly List<Animator> withController = new List<Animator>();
+        /// <summary>Stand-in: the clips whose names are state names give those states their events.</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => controller;
+            set { controller = value; if (value != null && !withController.Contains(this)) withController.Add(this); }
+        }
+
+        /// <summary>Stand-in: after the scripts' Update, calls the events of each playing state's clip whose time has passed since the last frame.</summary>
+        internal static void FireEvents()
+        {
+            withController.RemoveAll(a => a == null);
+            foreach (var a in withController.ToArray())
+            {
+                if (!a.isActiveAndEnabled || a.controller == null) continue;
+                foreach (var s in new List<LayerState>(a.layers.Values))
+                {
+                    float len = LengthOf(s.name), now = a.NormalizedTime(s) * len;
+                    float prev = s.evPlays != s.plays ? s.startNorm * len - 1e-5f : s.evTime;
+                    s.evPlays = s.plays; s.evTime = now;
+                    AnimationClip clip = System.Array.Find(a.controller.animationClips, c => c != null && c.name == s.name);
+                    if (clip == null || now <= prev) continue;
+                    bool loop = loopingStates.Contains(s.name);
+                    foreach (var e in clip.events)
+                        for (float t = e.time + (loop ? Mathf.Floor(prev / len) * len : 0f); t <= now; t += len)
+                        {
+                            if (t > prev) a.gameObject.SendMessage(e.functionName, e, SendMessageOptions.RequireReceiver);
+                            if (!loop) break;
+                        }
+                }
+            }
+        }
+
         public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -168,6 +214,7 @@ namespace UnityEngine
             s.hash = hash;
             s.startTime = Now;
             s.startNorm = float.IsNegativeInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
+            s.plays++;
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) =>

@@ -81,6 +81,7 @@ namespace UnityEngine
             Broadcast("Update");
             RunCoroutines(null);
             RunInvokes();
+            Guard(Animator.FireEvents);
             Broadcast("LateUpdate");
             RunCoroutines(typeof(WaitForEndOfFrame));
 

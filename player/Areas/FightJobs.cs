@@ -1,0 +1,164 @@
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Fighting: the player's melee hitboxes, the parts a common enemy needs to see, reach and
+    /// bleed, a gate in ChurchA to a boss arena, and the arena itself ("CellarE") with the boss
+    /// Harina behind an ArenaTrigger.
+    /// </summary>
+    public static partial class Scenes
+    {
+        /// <summary>The player's attack prefabs (the combo and air attacks index up to 40) and death effect.</summary>
+        static void PlayerAttacks(Platformer3D p3d)
+        {
+            p3d.attack_prefab = new GameObject[41];
+            for (int i = 0; i < p3d.attack_prefab.Length; i++) p3d.attack_prefab[i] = Slash("Slash" + i);
+            p3d.deathfxPrefab = Prefab("PlayerDeathFx", typeof(ParticleSystem));
+        }
+
+        /// <summary>A melee hitbox: SpawnAttack turns it ±90° about y, so its local z is the facing side.</summary>
+        static GameObject Slash(string name)
+        {
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(PlayerDamage));
+            BoxCollider bc = p.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.center = new Vector3(0f, 1f, 0.9f);
+            bc.size = new Vector3(2f, 1.5f, 1.8f);
+            PlayerDamage d = p.GetComponent<PlayerDamage>();
+            d.PhysDmg = 10;
+            d.stun_amt = 10f;
+            d.first_active_frame = 2;
+            d.last_active_frame = 8;
+            d.death_frame = 16;
+            Obj("Arc", p.transform);
+            return p;
+        }
+
+        /// <summary>A common enemy's sight (HitboxConfirm alert and attack range), a contact hitbox
+        /// reaching past its body, and a hit effect.</summary>
+        static void EnemySenses(CommonEnemy e)
+        {
+            Obj("AlertRange", e.transform, typeof(HitboxConfirm)).GetComponent<HitboxConfirm>().HitboxType = HitboxConfirm.Property.AlertRange;
+            Obj("AttackRange", e.transform, typeof(HitboxConfirm)).GetComponent<HitboxConfirm>().HitboxType = HitboxConfirm.Property.AttackRange;
+            EnemyDamage contact = e.GetComponentInChildren<EnemyDamage>();
+            if (contact != null) contact.GetComponent<BoxCollider>().size = new Vector3(1.6f, 1f, 1f);
+            e.HitFxPrefab = HitFx();
+        }
+
+        /// <summary>The hit effect CommonEnemy spawns: five particle systems, three for a killing hit, two lights.</summary>
+        static GameObject HitFx()
+        {
+            GameObject p = Prefab("HitFx", typeof(HitFXSpawner));
+            HitFXSpawner h = p.GetComponent<HitFXSpawner>();
+            h.p = new ParticleSystem[5];
+            for (int i = 0; i < 5; i++) h.p[i] = Obj("Hit" + i, p.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            h.deathp = new ParticleSystem[3];
+            for (int i = 0; i < 3; i++) h.deathp[i] = Obj("Death" + i, p.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            h.notBlood = Obj("NotBlood", p.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            h.HitLightSprite = Obj("HitLight", p.transform, typeof(SpriteRenderer));
+            h.DeathLightSprite = Obj("DeathLight", p.transform, typeof(SpriteRenderer));
+            h.HitLightSprite.SetActive(false);
+            h.DeathLightSprite.SetActive(false);
+            return p;
+        }
+
+        /// <summary>A warp gate (talk, answer Yes) to a scene, arriving at pos there.</summary>
+        static GameObject WarpGate(Vector3 pos, string scene, Vector3 arrive)
+        {
+            LibraryWarpNPC g = Npc<LibraryWarpNPC>("WarpGate", pos, new Vector3(2f, 3f, 4f), "prompt_01");
+            g.customWarpGate = true;
+            g.stringWarpLocation = "sys_dia14";
+            g.sceneName = scene;
+            g.warpPos = arrive;
+            return g.gameObject;
+        }
+
+        static void BossGate(Vector3 pos) { WarpGate(pos, "CellarE", new Vector3(1.5f, 0f, Z)); }
+
+        /// <summary>Harina's arena: walking past x = 5 closes the door behind the player and wakes the
+        /// boss; her kill flag (58) opens it again and shows the gate back.</summary>
+        static void HarinaArena()
+        {
+            Room("CellarE", 1, 1, "area_cellar");
+            Obj("SpawnPoint", null, new Vector3(1.5f, 1f, Z));
+            GameObject door = Solid("ArenaDoor", new Vector3(3f, 2f, Z), new Vector3(0.5f, 4f, 4f));
+            door.SetActive(false);
+
+            GameObject go = Obj("Harina", null, new Vector3(11f, 0.5f, Z), typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(HarinaBehaviour));
+            BoxCollider body = go.GetComponent<BoxCollider>();
+            body.isTrigger = true;
+            body.size = new Vector3(1f, 2f, 4f);
+            body.center = new Vector3(0f, 1f, 0f);
+            HarinaBehaviour h = go.GetComponent<HarinaBehaviour>();
+            h.flyingEnemy = true;
+            h.SpecificDeathEvent = true; // her death pattern pays out and removes her, not CommonEnemy
+            h.max_hp = 60f;
+            h.max_stun = 30f;
+            h.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
+            h.FaceInstance = Face("Face", h.ModelObj.transform);
+            h.DoraSprite = Obj("Dora", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            h.DoraSprite.gameObject.SetActive(false);
+            h.DeathFX = Obj("DeathFX", go.transform, typeof(ParticleSystem));
+            h.DeathFX.SetActive(false);
+            h.WarpToLibrary = WarpGate(new Vector3(13f, 0f, Z), "ChurchA", new Vector3(23.5f, 0f, Z));
+            h.WarpToLibrary.SetActive(false);
+            h.WarpPoints = new[] { Obj("WarpPoint0", null, new Vector3(11f, 0.5f, Z)), Obj("WarpPoint1", null, new Vector3(7f, 0.5f, Z)) };
+            h.LaserSpawnPos = Obj("LaserSpawn", null, new Vector3(15.5f, 0.5f, Z));
+            h.JailSpawnPos = new GameObject[9];
+            for (int i = 0; i < 9; i++) h.JailSpawnPos[i] = Obj("Jail" + i, null, new Vector3(4.5f + 1.2f * i, i < 6 ? -1f : 9f, Z));
+            h.attackObjinstance = new GameObject[9];
+            h.attack_obj_prefab = new[] {
+                BossHit("FallingBlock", new Vector3(0f, -4f, 0f), new Vector3(1f, 5f, 30f), 30, 40, 45),
+                BossHit("Laser", new Vector3(-8f, 0.5f, 0f), new Vector3(16f, 0.5f, 4f), 0, 170, 175),
+                BossHit("ChestBurst", Vector3.zero, new Vector3(2f, 2f, 4f), 0, 10, 15),
+                Projectile("Shot", 0.15f), Projectile("JailBlock", 0.1f) };
+            h.NotificationIcon = BlankSprite("harina");
+            h.HitFxPrefab = HitFx();
+            h.DeathFxPrefab = Prefab("DeathFx", typeof(ParticleSystem));
+            h.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
+            h.soundPrefab = Prefab("Sound", typeof(AudioSource));
+            h.MunnyPrefab = Prefab("Munny");
+            h.BossDropPrefab = Prefab("HarinaDrop");
+
+            GameObject t = Obj("Arena", null, new Vector3(5f, 0f, Z), typeof(BoxCollider));
+            BoxCollider tb = t.GetComponent<BoxCollider>();
+            tb.isTrigger = true;
+            tb.size = new Vector3(1f, 4f, 4f);
+            tb.center = new Vector3(0f, 2f, 0f);
+            ArenaTrigger a = t.AddComponent<ArenaTrigger>();
+            a.Doors = new[] { door };
+            a.EnemiesToAlert = new[] { go };
+            a.deactivateFlag = 58;
+            a.checks = new bool[4];
+        }
+
+        /// <summary>A boss attack object: an EnemyDamage box active between two frames, gone after the last.</summary>
+        static GameObject BossHit(string name, Vector3 center, Vector3 size, int first, int last, int gone)
+        {
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(EnemyDamage));
+            BoxCollider bc = p.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.center = center;
+            bc.size = size;
+            EnemyDamage d = p.GetComponent<EnemyDamage>();
+            d.AttackDmg = 20;
+            d.first_active_frame = first;
+            d.last_active_frame = last;
+            d.last_melee_frame = gone;
+            return p;
+        }
+
+        /// <summary>A HarinaMegamanProjectile: a hitbox flying to its target, a sprite child first.</summary>
+        static GameObject Projectile(string name, float speed)
+        {
+            GameObject p = BossHit(name, Vector3.zero, new Vector3(1f, 1f, 30f), 0, 150, 155);
+            Obj("Sprite", p.transform, typeof(SpriteRenderer));
+            HarinaMegamanProjectile m = p.AddComponent<HarinaMegamanProjectile>();
+            m.speed = speed;
+            m.FX = Obj("FX", p.transform, typeof(ParticleSystem));
+            m.FX.SetActive(false);
+            return p;
+        }
+    }
+}

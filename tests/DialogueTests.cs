@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Talking and cutscenes from the start: ChurchA's warp gate asks Yes/No and Yes loads ChurchB,
+    /// whose intro cutscene (flag 91) plays on arrival; there a cameo asks a question and a relic
+    /// sets flag 242 through DialogueSetFlag.
+    /// </summary>
+    public class DialogueTests
+    {
+        static DialogueManager Dm { get { return MainScr.MainObj.GetComponent<DialogueManager>(); } }
+
+        /// <summary>The text of the box on screen once all its letters are out, else null.</summary>
+        static string Shown
+        {
+            get
+            {
+                DialogueText t = Dm.currentAction as DialogueText;
+                if (t == null || t.currentBox == null || !t.currentBox.done) return null;
+                return string.Concat(t.currentBox.letters.GetComponentsInChildren<Text>().Select(x => x.text));
+            }
+        }
+
+        static void WalkTo(float x)
+        {
+            KeyCode k = x > Game.Player.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow;
+            float sign = Mathf.Sign(x - Game.Player.transform.position.x);
+            Input.SetKey(k, true);
+            Assert.True(Game.RunUntil(() => (Game.Player.transform.position.x - x) * sign >= 0, 600), "never reached x " + x);
+            Input.SetKey(k, false);
+            Engine.Run(10);
+        }
+
+        /// <summary>Runs until a box has all its letters out and returns its text; null if the talk ends first.</summary>
+        static string NextLine()
+        {
+            Assert.True(Game.RunUntil(() => Shown != null || Dm.IsInactive, 1500), "no line came");
+            return Shown;
+        }
+
+        /// <summary>Confirms the line on screen (after a third of a second, as a question first locks
+        /// its keys for a quarter) and returns the next one (null once the talk is over).</summary>
+        static string Confirm(KeyCode key = KeyCode.A)
+        {
+            Engine.Run(20);
+            Game.Press(key, 2, 2);
+            Assert.True(Game.RunUntil(() => Shown == null, 300));
+            return NextLine();
+        }
+
+        static string Talk()
+        {
+            Game.Press(KeyCode.UpArrow, 2, 2);
+            return NextLine();
+        }
+
+        /// <summary>New game, then the gate at x 15.5 in ChurchA: Yes warps to ChurchB. Returns the
+        /// lines the intro cutscene shows, confirming each, once it has handed control back.</summary>
+        static List<string> EnterChurchB()
+        {
+            Game.NewGame();
+            WalkTo(15.5f);
+            Assert.Equal("Use the warp gate?", Talk());
+            Assert.Null(Confirm());
+            Assert.True(Game.RunUntil(() => SceneManager.GetActiveScene().name == "ChurchB" && !DebugMapSelector.loading, 600), "ChurchB never loaded");
+            Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
+            var lines = new List<string>();
+            for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 600), "the cutscene never gave control back");
+            return lines;
+        }
+
+        [Fact]
+        public void NpcLinesAdvanceOnConfirmToTheEndAndControlComesBack()
+        {
+            EnterChurchB();
+            WalkTo(8f);
+            Assert.Equal("Can I ask you something?", Talk());
+            Assert.Equal(1, MainScr.sys_cutscene);
+            Assert.Equal("Thank you.", Confirm());
+            Game.Press(KeyCode.UpArrow, 2, 10);                 // talking again mid-talk queues nothing
+            Assert.Equal("Thank you.", Shown);
+            Assert.Equal("Take care.", Confirm());
+            Assert.Null(Confirm());
+            Assert.Equal(0, MainScr.sys_cutscene);
+            Assert.True(Dm.IsInactive);
+            float x = Game.Player.transform.position.x;
+            Game.Press(KeyCode.RightArrow, 20, 5);
+            Assert.True(Game.Player.transform.position.x > x + 1f);
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void AnAnswerChoosesItsBranch()
+        {
+            // The gate: Cancel does nothing (no cancel answer), Down then Confirm picks No and stays.
+            Game.NewGame();
+            WalkTo(15.5f);
+            Assert.Equal("Use the warp gate?", Talk());
+            Assert.Equal("System", ((DialogueText)Dm.currentAction).currentBox.speaker.GetComponent<Text>().text);
+            Engine.Run(20);
+            Game.Press(KeyCode.S, 2, 30);
+            Assert.Equal("Use the warp gate?", Shown);
+            Game.Press(KeyCode.DownArrow, 2, 5);
+            Assert.Equal(1, Dm.select);
+            Assert.Null(Confirm());
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 300));
+            Engine.Run(120);
+            Assert.Equal("ChurchA", SceneManager.GetActiveScene().name);
+
+            // The cameo: No gives its own reply, then the line both answers share.
+            EnterChurchB();
+            WalkTo(8f);
+            Assert.Equal("Can I ask you something?", Talk());
+            Engine.Run(20);
+            Game.Press(KeyCode.DownArrow, 2, 5);
+            Assert.Equal("Maybe later, then.", Confirm());
+            Assert.Equal("Take care.", Confirm());
+            Assert.Null(Confirm());
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void DialogueSetFlagSetsTheFlagWhenTheTalkReachesIt()
+        {
+            EnterChurchB();
+            WalkTo(12f);
+            Assert.Equal(0, GameData.current.MomoEvent[242]);
+            Assert.Equal("You learned a new move.", Talk());
+            Assert.Equal(0, GameData.current.MomoEvent[242]);  // queued after the line
+            Assert.Null(Confirm());
+            Assert.Equal(1, GameData.current.MomoEvent[242]);
+            Assert.Equal(0, MainScr.sys_cutscene);
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void CutsceneRunsThroughOnceAndItsFlagKeepsItFromPlayingAgain()
+        {
+            float darkest = 0;
+            List<string> lines = EnterChurchB();
+            Assert.Equal(new[] { "Hello?", "Can you hear me?", "Look out!", "Are you all right?", "Come with me." }, lines);
+            Assert.Equal(1, GameData.current.MomoEvent[91]);
+            Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
+            Assert.True(MainScr.GameHUDObj.activeSelf);
+            Assert.True(Game.RunUntil(() => CutsceneBlackScreen.CutsceneBlackScreenalpha == 0f, 300), "the screen never faded back in");
+            Assert.Equal(5f, Game.Player.transform.position.x, 1);   // placed at the cutscene's mark
+            Assert.Empty(Game.Exceptions());
+
+            // The cutscene saved on its end: continuing there, its flag removes it before it can play.
+            Game.Boot(keepFiles: true);
+            Game.Press(KeyCode.A);
+            Assert.True(Game.RunUntil(() => DebugMapSelector.loaded && !DebugMapSelector.loading, 600));
+            Assert.Equal("ChurchB", SceneManager.GetActiveScene().name);
+            for (int i = 0; i < 120; i++) { Engine.Step(); darkest = Mathf.Max(darkest, CutsceneBlackScreen.CutsceneBlackScreenalpha); }
+            Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
+            Assert.Equal(0, MainScr.sys_cutscene);
+            Assert.Equal(0f, darkest);
+            Assert.True(Dm.IsInactive);
+            Assert.Empty(Game.Exceptions());
+        }
+    }
+}
