@@ -68,7 +68,7 @@ namespace Tests
             Engine.Run(30);
             TMP_Text[][] rows = OpenAchievementsMenu();
             TMP_Text[] earned = rows[10], locked = rows[0];  // ACH12 is the table's 11th entry
-            Assert.Equal(new[] { "Silver Hoard", "Collect 20 silver coins." }, earned.Take(2).Select(t => t.text));
+            Assert.Equal(new[] { "20 Silver Coins", "Collect 20 silver coins." }, earned.Take(2).Select(t => t.text));
             Assert.Equal(1f, earned[0].color.a);
             Assert.Equal(new[] { "???", "" }, locked.Take(2).Select(t => t.text));
             Assert.Equal(0.5f, locked[0].color.a);

@@ -81,12 +81,12 @@ namespace Tests
         {
             EnterChurchB();
             WalkTo(8f);
-            Assert.Equal("Can I ask you something?", Talk());
+            Assert.Equal("(question)", Talk());
             Assert.Equal(1, MainScr.sys_cutscene);
-            Assert.Equal("Thank you.", Confirm());
+            Assert.Equal("(reply to yes)", Confirm());
             Game.Press(KeyCode.UpArrow, 2, 10);                 // talking again mid-talk queues nothing
-            Assert.Equal("Thank you.", Shown);
-            Assert.Equal("Take care.", Confirm());
+            Assert.Equal("(reply to yes)", Shown);
+            Assert.Equal("(closing line)", Confirm());
             Assert.Null(Confirm());
             Assert.Equal(0, MainScr.sys_cutscene);
             Assert.True(Dm.IsInactive);
@@ -117,11 +117,11 @@ namespace Tests
             // The cameo: No gives its own reply, then the line both answers share.
             EnterChurchB();
             WalkTo(8f);
-            Assert.Equal("Can I ask you something?", Talk());
+            Assert.Equal("(question)", Talk());
             Engine.Run(20);
             Game.Press(KeyCode.DownArrow, 2, 5);
-            Assert.Equal("Maybe later, then.", Confirm());
-            Assert.Equal("Take care.", Confirm());
+            Assert.Equal("(reply to no)", Confirm());
+            Assert.Equal("(closing line)", Confirm());
             Assert.Null(Confirm());
             Assert.Empty(Game.Exceptions());
         }
@@ -145,7 +145,7 @@ namespace Tests
         {
             float darkest = 0;
             List<string> lines = EnterChurchB();
-            Assert.Equal(new[] { "Hello?", "Can you hear me?", "Look out!", "Are you all right?", "Come with me." }, lines);
+            Assert.Equal(new[] { "(intro line 1)", "(intro line 2)", "(intro line 3)", "(intro line 4)", "(intro line 5)" }, lines);
             Assert.Equal(1, GameData.current.MomoEvent[91]);
             Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.True(MainScr.GameHUDObj.activeSelf);
