@@ -78,28 +78,6 @@ namespace Player
             return f;
         }
 
-        /// <summary>
-        /// The player's attack number i: a trigger box in front (the prefab turns to face the way
-        /// the player does) holding PlayerDamage, and an arc child; 22 and 25 fly (PlayerBullet).
-        /// </summary>
-        static GameObject AttackPrefab(int i)
-        {
-            GameObject a = Prefab("Attack" + i, typeof(BoxCollider), typeof(PlayerDamage));
-            BoxCollider bc = a.GetComponent<BoxCollider>();
-            bc.isTrigger = true;
-            bc.size = new Vector3(2f, 2f, 2f);
-            bc.center = new Vector3(0f, 1f, 1f);
-            PlayerDamage d = a.GetComponent<PlayerDamage>();
-            d.first_active_frame = 2;
-            d.last_active_frame = 10;
-            d.death_frame = 20;
-            d.PhysDmg = 10;
-            d.stun_amt = 5;
-            if (i == 22 || i == 25) a.AddComponent<PlayerBullet>();
-            Obj("Arc", a.transform);
-            return a;
-        }
-
         static GameObject PlayerObject()
         {
             GameObject p = Obj("Player", null, new Vector3(0, -1000, -100), typeof(CharacterController), typeof(Animator), typeof(AudioSource),
@@ -124,8 +102,6 @@ namespace Player
             p3d.shieldFX1 = Obj("ShieldFX1", p.transform, typeof(ParticleSystem), typeof(ParusheeShieldManager)).GetComponent<ParticleSystem>();
             p3d.BuffParticle1 = Obj("BuffFX1", p.transform, typeof(ParticleSystem), typeof(BuffParticleControl)).GetComponent<BuffParticleControl>();
             p3d.BuffParticle2 = Obj("BuffFX2", p.transform, typeof(ParticleSystem), typeof(BuffParticleControl)).GetComponent<BuffParticleControl>();
-            p3d.attack_prefab = new GameObject[41];
-            for (int i = 0; i < p3d.attack_prefab.Length; i++) p3d.attack_prefab[i] = AttackPrefab(i);
             PlayerScr ps = p.GetComponent<PlayerScr>();
             ps.ScabbardBone = p3d.model.transform;
             ps.WeaponPrefab = new[] { Prefab("Weapon0"), Prefab("Weapon1") };

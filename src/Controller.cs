@@ -198,21 +198,15 @@ public static class Controller
         FreezeUpdate();
     }
 
-    static bool Frame(Keys k, bool pressedOnly, bool consume)
-    {
-        RefreshFrame();
-        int s = keyState[(int)k];
-        if (freeze > 0 || !(s == 1 || (!pressedOnly && s == 2))) return false;
-        if (consume) keyState[(int)k] = 2;
-        return true;
-    }
+    static bool Frame(Keys k, bool pressedOnly, bool consume) { RefreshFrame(); return Query(keyState, k, pressedOnly, consume); }
 
-    static bool Fixed(Keys k, bool pressedOnly, bool consume)
+    static bool Fixed(Keys k, bool pressedOnly, bool consume) { RefreshFixed(); return Query(fixedState, k, pressedOnly, consume); }
+
+    static bool Query(int[] state, Keys k, bool pressedOnly, bool consume)
     {
-        RefreshFixed();
-        int s = fixedState[(int)k];
+        int s = state[(int)k];
         if (freeze > 0 || !(s == 1 || (!pressedOnly && s == 2))) return false;
-        if (consume) fixedState[(int)k] = 2;
+        if (consume) state[(int)k] = 2;
         return true;
     }
 

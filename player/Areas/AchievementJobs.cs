@@ -29,12 +29,7 @@ namespace Player
             s.SilverCoin = true;
             s.NotificationString = "itemget_silvercoin";
             s.DestroyFlag = destroyFlag;
-            GameObject fx = Prefab("SparkleFx", typeof(ItemSparkleFXController));
-            ItemSparkleFXController c = fx.GetComponent<ItemSparkleFXController>();
-            c.DefaultFX = Obj("Default", fx.transform, typeof(ParticleSystem));
-            c.VanishFX = Obj("Vanish", fx.transform, typeof(ParticleSystem));
-            c.VanishFX.SetActive(false);
-            s.SparkleFxPrefab = fx;
+            s.SparkleFxPrefab = SparkleFx("SparkleFx");
         }
     }
 }

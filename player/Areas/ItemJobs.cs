@@ -49,12 +49,18 @@ namespace Player
             s.TreasureID = item;
             s.NotificationString = "itemname_" + item;
             s.DestroyFlag = destroyFlag;
-            GameObject fx = Prefab("ItemSparkleFx", typeof(ItemSparkleFXController));
+            s.SparkleFxPrefab = SparkleFx("ItemSparkleFx");
+        }
+
+        /// <summary>A pickup's sparkle: its default and (hidden) vanish particles.</summary>
+        static GameObject SparkleFx(string name)
+        {
+            GameObject fx = Prefab(name, typeof(ItemSparkleFXController));
             ItemSparkleFXController c = fx.GetComponent<ItemSparkleFXController>();
             c.DefaultFX = Obj("Default", fx.transform, typeof(ParticleSystem));
             c.VanishFX = Obj("Vanish", fx.transform, typeof(ParticleSystem));
             c.VanishFX.SetActive(false);
-            s.SparkleFxPrefab = fx;
+            return fx;
         }
     }
 }
