@@ -106,13 +106,7 @@ namespace Player
             e.max_stun = 20f;
             e.money = 20f;
             e.vomitStep = 100f;
-            GameObject hit = Obj("Hitbox", go.transform, typeof(BoxCollider), typeof(EnemyDamage));
-            hit.GetComponent<BoxCollider>().isTrigger = true;
-            hit.GetComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
-            EnemyDamage d = hit.GetComponent<EnemyDamage>();
-            d.enemy = e;
-            d.collisionDmg = d.alwaysActive = d.active = true;
-            d.AttackDmg = 20;
+            ContactHitbox(e, 0.5f);
             e.attackSpawnObj = Obj("Mouth", go.transform, new Vector3(0.5f, 0.5f, 0f));
             e.attack_obj_prefab = EnemyAttackPrefab("SlugBite");
             e.attack_obj_prefab2 = EnemyAttackPrefab("SlugSlime", typeof(SlugSlimeAttack));
@@ -123,6 +117,19 @@ namespace Player
             e.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
             e.soundPrefab = Prefab("Sound", typeof(AudioSource));
             EnemySenses(e);
+        }
+
+        /// <summary>An enemy's contact hitbox, always live, its centre at height y.</summary>
+        static EnemyDamage ContactHitbox(CommonEnemy e, float y)
+        {
+            GameObject hit = Obj("Hitbox", e.transform, typeof(BoxCollider), typeof(EnemyDamage));
+            hit.GetComponent<BoxCollider>().isTrigger = true;
+            hit.GetComponent<BoxCollider>().center = new Vector3(0f, y, 0f);
+            EnemyDamage d = hit.GetComponent<EnemyDamage>();
+            d.enemy = e;
+            d.collisionDmg = d.alwaysActive = d.active = true;
+            d.AttackDmg = 20;
+            return d;
         }
 
         static GameObject EnemyAttackPrefab(string name, params System.Type[] more)

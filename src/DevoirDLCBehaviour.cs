@@ -266,7 +266,7 @@ public class DevoirDLCBehaviour : CommonEnemy {
                 BossNamesScr.bossname = "boss_03";
             else
                 BossNamesScr.bossname = "boss_03b";
-            BossHPBarScr.BossEnemyComponent = this.GetComponent<DevoirBehaviour>();
+            BossHPBarScr.BossEnemyComponent = this.GetComponent<DevoirDLCBehaviour>();
             BossHPBarScr.active = true;
             BossDropItem = true;
             fightStarted = true;

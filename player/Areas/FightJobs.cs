@@ -91,35 +91,19 @@ namespace Player
             body.size = new Vector3(1f, 2f, 4f);
             body.center = new Vector3(0f, 1f, 0f);
             HarinaBehaviour h = go.GetComponent<HarinaBehaviour>();
-            h.flyingEnemy = true;
-            h.SpecificDeathEvent = true; // her death pattern pays out and removes her, not CommonEnemy
             h.max_hp = 60f;
             h.max_stun = 30f;
             h.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
             h.FaceInstance = Face("Face", h.ModelObj.transform);
-            h.DoraSprite = Obj("Dora", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            h.DoraSprite.gameObject.SetActive(false);
-            h.DeathFX = Obj("DeathFX", go.transform, typeof(ParticleSystem));
-            h.DeathFX.SetActive(false);
+            h.DeathFX = Obj("DeathFX", go.transform);
             h.WarpToLibrary = WarpGate(new Vector3(13f, 0f, Z), "ChurchA", new Vector3(23.5f, 0f, Z));
-            h.WarpToLibrary.SetActive(false);
-            h.WarpPoints = new[] { Obj("WarpPoint0", null, new Vector3(11f, 0.5f, Z)), Obj("WarpPoint1", null, new Vector3(7f, 0.5f, Z)) };
-            h.LaserSpawnPos = Obj("LaserSpawn", null, new Vector3(15.5f, 0.5f, Z));
-            h.JailSpawnPos = new GameObject[9];
-            for (int i = 0; i < 9; i++) h.JailSpawnPos[i] = Obj("Jail" + i, null, new Vector3(4.5f + 1.2f * i, i < 6 ? -1f : 9f, Z));
-            h.attackObjinstance = new GameObject[9];
-            h.attack_obj_prefab = new[] {
-                BossHit("FallingBlock", new Vector3(0f, -4f, 0f), new Vector3(1f, 5f, 30f), 30, 40, 45),
-                BossHit("Laser", new Vector3(-8f, 0.5f, 0f), new Vector3(16f, 0.5f, 4f), 0, 170, 175),
-                BossHit("ChestBurst", Vector3.zero, new Vector3(2f, 2f, 4f), 0, 10, 15),
-                Projectile("Shot", 0.15f), Projectile("JailBlock", 0.1f) };
+            HarinaBehaviourParts(h);
             h.NotificationIcon = BlankSprite("harina");
             h.HitFxPrefab = HitFx();
             h.DeathFxPrefab = Prefab("DeathFx", typeof(ParticleSystem));
             h.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
             h.soundPrefab = Prefab("Sound", typeof(AudioSource));
             h.MunnyPrefab = Prefab("Munny");
-            h.BossDropPrefab = Prefab("HarinaDrop");
 
             GameObject t = Obj("Arena", null, new Vector3(5f, 0f, Z), typeof(BoxCollider));
             BoxCollider tb = t.GetComponent<BoxCollider>();
@@ -131,6 +115,30 @@ namespace Player
             a.EnemiesToAlert = new[] { go };
             a.deactivateFlag = 58;
             a.checks = new bool[4];
+        }
+
+        /// <summary>Harina's own parts, her warp points, laser and nine jail marks placed around her.</summary>
+        static void HarinaBehaviourParts(HarinaBehaviour h)
+        {
+            Vector3 at = h.transform.position;
+            h.flyingEnemy = true;
+            h.SpecificDeathEvent = true; // her death pattern pays out and removes her, not CommonEnemy
+            h.DoraSprite = Obj("Dora", h.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            h.DoraSprite.gameObject.SetActive(false);
+            h.DeathFX.AddComponent<ParticleSystem>();
+            h.DeathFX.SetActive(false);
+            h.WarpToLibrary.SetActive(false);
+            h.WarpPoints = new[] { Obj("WarpPoint0", null, at), Obj("WarpPoint1", null, at + new Vector3(-4f, 0f, 0f)) };
+            h.LaserSpawnPos = Obj("LaserSpawn", null, at + new Vector3(4.5f, 0f, 0f));
+            h.JailSpawnPos = new GameObject[9];
+            for (int i = 0; i < 9; i++) h.JailSpawnPos[i] = Obj("Jail" + i, null, at + new Vector3(1.2f * i - 6.5f, i < 6 ? -1.5f : 8.5f, 0f));
+            h.attackObjinstance = new GameObject[9];
+            h.attack_obj_prefab = new[] {
+                BossHit("FallingBlock", new Vector3(0f, -4f, 0f), new Vector3(1f, 5f, 30f), 30, 40, 45),
+                BossHit("Laser", new Vector3(-8f, 0.5f, 0f), new Vector3(16f, 0.5f, 4f), 0, 170, 175),
+                BossHit("ChestBurst", Vector3.zero, new Vector3(2f, 2f, 4f), 0, 10, 15),
+                Projectile("Shot", 0.15f), Projectile("JailBlock", 0.1f) };
+            h.BossDropPrefab = Prefab("HarinaDrop");
         }
 
         /// <summary>A boss attack object: an EnemyDamage box active between two frames, gone after the last.</summary>

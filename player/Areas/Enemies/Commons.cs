@@ -1,0 +1,40 @@
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The common enemies: the slug's slime spit and the alraune's seed shots.
+    /// </summary>
+    public static partial class Scenes
+    {
+        /// <summary>The slug as ChurchA holds it (Scenes.Slug): its mouth, and two SlugSlimeAttack slimes.</summary>
+        static void SlugBehaviourParts(SlugBehaviour e)
+        {
+            e.vomitStep = 100f;
+            e.attackSpawnObj.transform.localPosition = new Vector3(0.5f, 0.5f, 0f);
+            e.attack_obj_prefab2 = EnemyAttackPrefab("SlugSlime", typeof(SlugSlimeAttack));
+            e.attack_obj_prefab3 = EnemyAttackPrefab("SlugSlime2", typeof(SlugSlimeAttack));
+        }
+
+        /// <summary>The alraune's AlrauneProjectile: a trigger flying to its target, its hitbox the first
+        /// child, a trail effect, and a hidden hit effect it leaves where it lands.</summary>
+        static void AlrauneBehaviourParts(AlrauneBehaviour e)
+        {
+            e.attackStep = 20f;
+            e.WeaponInstance.transform.localPosition = new Vector3(0.5f, 1.5f, 0f);
+            GameObject p = Prefab("AlrauneShot", typeof(BoxCollider), typeof(AudioSource), typeof(AlrauneProjectile));
+            p.GetComponent<BoxCollider>().isTrigger = true;
+            AlrauneProjectile s = p.GetComponent<AlrauneProjectile>();
+            s.DamageCollision = Obj("Damage", p.transform, typeof(BoxCollider), typeof(EnemyDamage));
+            s.DamageCollision.GetComponent<BoxCollider>().isTrigger = true;
+            EnemyDamage d = s.DamageCollision.GetComponent<EnemyDamage>();
+            d.AttackDmg = 20;
+            d.last_active_frame = d.last_melee_frame = 150;
+            s.speed = 0.15f;
+            s.ProjectileFx = new[] { Obj("Trail", p.transform, typeof(ParticleSystem)) };
+            s.HitWallFX = Obj("HitWallFX", p.transform, typeof(ParticleSystem));
+            s.HitWallFX.SetActive(false);
+            e.attack_obj_prefab = p;
+        }
+    }
+}
