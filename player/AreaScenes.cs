@@ -36,10 +36,7 @@ namespace Player
         static T Npc<T>(string name, Vector3 pos, Vector3 box, string prompt) where T : BaseNPC
         {
             GameObject go = Obj(name, null, pos, typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(T));
-            BoxCollider bc = go.GetComponent<BoxCollider>();
-            bc.isTrigger = true;
-            bc.size = box;
-            bc.center = new Vector3(0f, box.y / 2, 0f);
+            GroundTrigger(go, box);
             T npc = go.GetComponent<T>();
             npc.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
             npc.promptString = prompt;
@@ -77,10 +74,7 @@ namespace Player
         static void HealingZoneAt(Vector3 pos)
         {
             GameObject go = Obj("HealingZone", null, pos, typeof(BoxCollider), typeof(AudioSource));
-            BoxCollider bc = go.GetComponent<BoxCollider>();
-            bc.isTrigger = true;
-            bc.size = new Vector3(2f, 2f, 4f);
-            bc.center = new Vector3(0f, 1f, 0f);
+            GroundTrigger(go, new Vector3(2f, 2f, 4f));
             go.AddComponent<HealingZone>().PlayerEffectInstance = Obj("HealFx", go.transform, typeof(ParticleSystem));
         }
 
@@ -147,10 +141,7 @@ namespace Player
         static void LadderAt(Vector3 pos, float height)
         {
             GameObject go = Obj("Ladder", null, pos, typeof(BoxCollider));
-            BoxCollider bc = go.GetComponent<BoxCollider>();
-            bc.isTrigger = true;
-            bc.size = new Vector3(1f, height, 4f);
-            bc.center = new Vector3(0f, height / 2, 0f);
+            GroundTrigger(go, new Vector3(1f, height, 4f));
             Ladder l = go.AddComponent<Ladder>();
             l.height = height;
             l.bottom = Obj("Bottom", go.transform, Vector3.zero, typeof(BoxCollider), typeof(LadderTrigger)).GetComponent<LadderTrigger>();

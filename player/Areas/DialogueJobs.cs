@@ -39,10 +39,7 @@ namespace Player
         static void IntroCutscene()
         {
             GameObject go = Obj("IntroCutscene", null, ChurchBArrival, typeof(BoxCollider), typeof(AudioSource), typeof(FranIntroCutsceneB));
-            BoxCollider bc = go.GetComponent<BoxCollider>();
-            bc.isTrigger = true;
-            bc.size = new Vector3(3f, 3f, 4f);
-            bc.center = new Vector3(0f, 1.5f, 0f);
+            GroundTrigger(go, new Vector3(3f, 3f, 4f));
             FranIntroCutsceneB c = go.GetComponent<FranIntroCutsceneB>();
             c.PlayerPosRef = Obj("PlayerPos", go.transform, new Vector3(3f, 0f, 0f));
             c.FranPosRef = Obj("FranPos", go.transform, new Vector3(5f, 0f, 0f));

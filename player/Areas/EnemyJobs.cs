@@ -20,10 +20,7 @@ namespace Player
             GameObject go = Obj(behaviour.Name, null, pos, typeof(CharacterController), typeof(BoxCollider), typeof(Animator), typeof(AudioSource));
             go.SetActive(false);
             go.GetComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
-            BoxCollider body = go.GetComponent<BoxCollider>();
-            body.isTrigger = true;
-            body.size = new Vector3(1f, 2f, 4f);
-            body.center = new Vector3(0f, 1f, 0f);
+            GroundTrigger(go, new Vector3(1f, 2f, 4f));
             CommonEnemy e = (CommonEnemy)go.AddComponent(behaviour);
             e.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
             e.max_hp = 60f;
@@ -44,18 +41,12 @@ namespace Player
             GameObject a = Obj("Arena", null, wake, typeof(BoxCollider));
             a.layer = 2; // Ignore Raycast: the enemy's sight passes through it
             a.SetActive(false);
-            BoxCollider ab = a.GetComponent<BoxCollider>();
-            ab.isTrigger = true;
-            ab.size = new Vector3(2f, 4f, 4f);
-            ab.center = new Vector3(0f, 2f, 0f);
+            GroundTrigger(a, new Vector3(2f, 4f, 4f));
             ArenaTrigger arena = a.AddComponent<ArenaTrigger>();
             arena.Doors = new GameObject[0];
             arena.EnemiesToAlert = new[] { go };
             arena.checks = new bool[4];
-            foreach (GameObject m in made.ToArray())
-                foreach (MonoBehaviour mb in m.GetComponents<MonoBehaviour>())
-                    if (mb.GetType().Assembly == typeof(MainScr).Assembly) Fill(mb, 0);
-            made.Clear();
+            FillMade();
             go.SetActive(true);
             a.SetActive(true);
             return e;

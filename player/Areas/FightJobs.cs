@@ -86,10 +86,7 @@ namespace Player
             door.SetActive(false);
 
             GameObject go = Obj("Harina", null, new Vector3(11f, 0.5f, Z), typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(HarinaBehaviour));
-            BoxCollider body = go.GetComponent<BoxCollider>();
-            body.isTrigger = true;
-            body.size = new Vector3(1f, 2f, 4f);
-            body.center = new Vector3(0f, 1f, 0f);
+            GroundTrigger(go, new Vector3(1f, 2f, 4f));
             HarinaBehaviour h = go.GetComponent<HarinaBehaviour>();
             h.max_hp = 60f;
             h.max_stun = 30f;
@@ -106,10 +103,7 @@ namespace Player
             h.MunnyPrefab = Prefab("Munny");
 
             GameObject t = Obj("Arena", null, new Vector3(5f, 0f, Z), typeof(BoxCollider));
-            BoxCollider tb = t.GetComponent<BoxCollider>();
-            tb.isTrigger = true;
-            tb.size = new Vector3(1f, 4f, 4f);
-            tb.center = new Vector3(0f, 2f, 0f);
+            GroundTrigger(t, new Vector3(1f, 4f, 4f));
             ArenaTrigger a = t.AddComponent<ArenaTrigger>();
             a.Doors = new[] { door };
             a.EnemiesToAlert = new[] { go };

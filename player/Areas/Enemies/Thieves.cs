@@ -109,9 +109,7 @@ namespace Player
                 GeyserTrapController t = Obj("Geyser" + i, null, e.transform.position + new Vector3(4f * i - 8f, 0f, 0f), typeof(GeyserTrapController)).GetComponent<GeyserTrapController>();
                 t.warningObj = Obj("Warning", t.transform, typeof(ParticleSystem));
                 t.eruptionObj = Obj("Eruption", t.transform, typeof(BoxCollider), typeof(EnemyDamage));
-                t.eruptionObj.GetComponent<BoxCollider>().isTrigger = true;
-                t.eruptionObj.GetComponent<BoxCollider>().size = new Vector3(1f, 4f, 4f);
-                t.eruptionObj.GetComponent<BoxCollider>().center = new Vector3(0f, 2f, 0f);
+                GroundTrigger(t.eruptionObj, new Vector3(1f, 4f, 4f));
                 EnemyDamage d = t.eruptionObj.GetComponent<EnemyDamage>();
                 d.alwaysActive = d.active = true;
                 d.AttackDmg = 15;
