@@ -103,19 +103,21 @@ namespace Player
             ContactHitbox(e, 0.5f);
             e.attackSpawnObj = Obj("Mouth", go.transform, new Vector3(0.5f, 0.5f, 0f));
             e.attack_obj_prefab = EnemyAttackPrefab("SlugBite");
-            e.attack_obj_prefab2 = EnemyAttackPrefab("SlugSlime", typeof(SlugSlimeAttack));
-            e.attack_obj_prefab3 = EnemyAttackPrefab("SlugSlime2", typeof(SlugSlimeAttack));
+            SlugSlimes(e);
             e.MunnyPrefab = Prefab("Munny");
             e.HitFxPrefab = Prefab("HitFx", typeof(ParticleSystem));
             e.DeathFxPrefab = Prefab("DeathFx", typeof(ParticleSystem));
             e.WarningFxPrefab = Prefab("WarningFx", typeof(ParticleSystem));
             e.soundPrefab = Prefab("Sound", typeof(AudioSource));
             EnemySenses(e);
+            AnimationEnds(e);
         }
 
-        /// <summary>An enemy's contact hitbox, always live, its centre at height y.</summary>
+        /// <summary>An enemy's contact hitbox, always live, its centre at height y, beside the body box
+        /// (AntiDamageCollision) that keeps it from hurting an attacking player.</summary>
         static EnemyDamage ContactHitbox(CommonEnemy e, float y)
         {
+            GroundTrigger(Obj("AntiDamage", e.transform, typeof(BoxCollider), typeof(AntiDamageCollision)), new Vector3(1f, 2f * y, 4f));
             GameObject hit = Obj("Hitbox", e.transform, typeof(BoxCollider), typeof(EnemyDamage));
             hit.GetComponent<BoxCollider>().isTrigger = true;
             hit.GetComponent<BoxCollider>().center = new Vector3(0f, y, 0f);
@@ -126,15 +128,11 @@ namespace Player
             return d;
         }
 
-        static GameObject EnemyAttackPrefab(string name, params System.Type[] more)
+        /// <summary>An enemy's melee attack prefab: a box ahead of the enemy (its local z, which the
+        /// behaviours turn to the side it faces), live from frame 0 to 20, gone at 25.</summary>
+        static GameObject EnemyAttackPrefab(string name)
         {
-            GameObject p = Prefab(name, typeof(BoxCollider), typeof(EnemyDamage));
-            p.GetComponent<BoxCollider>().isTrigger = true;
-            EnemyDamage d = p.GetComponent<EnemyDamage>();
-            d.AttackDmg = 20;
-            d.last_active_frame = 20;
-            foreach (System.Type t in more) p.AddComponent(t);
-            return p;
+            return BossHit(name, new Vector3(0f, 1f, 1f), new Vector3(2f, 2f, 2f), 0, 20, 25);
         }
 
         /// <summary>A ladder of the given height: its trigger box, and LadderTriggers at its bottom and top.</summary>

@@ -37,6 +37,7 @@ namespace Player
                     if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) Part(e, f);
             // What a behaviour needs beyond the common parts: a builder named after it, where there is one.
             typeof(Scenes).GetMethod(behaviour.Name + "Parts", BindingFlags.Static | BindingFlags.NonPublic)?.Invoke(null, new object[] { e });
+            AnimationEnds(e);
 
             GameObject a = Obj("Arena", null, wake, typeof(BoxCollider));
             a.layer = 2; // Ignore Raycast: the enemy's sight passes through it
@@ -79,6 +80,27 @@ namespace Player
             }
             clip.AddEvent(new AnimationEvent { functionName = function, time = time });
             anim.runtimeAnimatorController = rac;
+        }
+
+        /// <summary>An AnimationEnd event at the end of each clip the behaviour plays by name (the
+        /// strings its own methods load), where it hears AnimationEnd and no builder gave that clip
+        /// events; idle clips loop and have none.</summary>
+        static void AnimationEnds(CommonEnemy e)
+        {
+            Type t = e.GetType();
+            if (t.GetMethod("AnimationEnd", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) return;
+            RuntimeAnimatorController rac = e.GetComponent<Animator>().runtimeAnimatorController;
+            var done = new HashSet<string>(Array.ConvertAll(rac?.animationClips ?? new AnimationClip[0], c => c.name));
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                for (int i = 0; i + 4 < il.Length; i++)
+                {
+                    if (il[i] != 0x72 || il[i + 4] != 0x70) continue; // ldstr, a token of the string heap
+                    string state = m.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
+                    if (!state.Contains("Idle") && done.Add(state)) ClipEvent(e, state, "AnimationEnd", 1f);
+                }
+            }
         }
 
         /// <summary>An enemy's attack prefab: a hitbox with its slash arc, tilted, as the first child.</summary>

@@ -17,10 +17,12 @@ namespace Player
             p3d.deathfxPrefab = Prefab("PlayerDeathFx", typeof(ParticleSystem));
         }
 
-        /// <summary>A melee hitbox: SpawnAttack turns it ±90° about y, so its local z is the facing side.</summary>
+        /// <summary>A melee hitbox: SpawnAttack turns it ±90° about y, so its local z is the facing side;
+        /// a kinematic body, so it meets the bodiless triggers it hits (the bell, a flying boss).</summary>
         static GameObject Slash(string name)
         {
-            GameObject p = Prefab(name, typeof(BoxCollider), typeof(PlayerDamage));
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(Rigidbody), typeof(PlayerDamage));
+            p.GetComponent<Rigidbody>().isKinematic = true;
             BoxCollider bc = p.GetComponent<BoxCollider>();
             bc.isTrigger = true;
             bc.center = new Vector3(0f, 1f, 0.9f);
@@ -36,9 +38,12 @@ namespace Player
         }
 
         /// <summary>A common enemy's sight (HitboxConfirm alert and attack range), a contact hitbox
-        /// reaching past its body, and a hit effect.</summary>
+        /// reaching past its body, a hit effect, and its HP and stun bar (EnemyHealthBar, whose
+        /// material takes _HPFill and _StunFill) above it.</summary>
         static void EnemySenses(CommonEnemy e)
         {
+            e.HealthBarInstance = Obj("HealthBar", e.transform, new Vector3(0f, e.HealthBarHeight, 0f), typeof(MeshRenderer), typeof(EnemyHealthBar));
+            e.HealthBarInstance.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("HealthBar");
             Obj("AlertRange", e.transform, typeof(HitboxConfirm)).GetComponent<HitboxConfirm>().HitboxType = HitboxConfirm.Property.AlertRange;
             Obj("AttackRange", e.transform, typeof(HitboxConfirm)).GetComponent<HitboxConfirm>().HitboxType = HitboxConfirm.Property.AttackRange;
             EnemyDamage contact = e.GetComponentInChildren<EnemyDamage>();
@@ -93,6 +98,7 @@ namespace Player
             h.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));
             h.FaceInstance = Face("Face", h.ModelObj.transform);
             h.DeathFX = Obj("DeathFX", go.transform);
+            ContactHitbox(h, 1f);
             h.WarpToLibrary = WarpGate(new Vector3(13f, 0f, Z), "ChurchA", new Vector3(23.5f, 0f, Z));
             HarinaBehaviourParts(h);
             h.NotificationIcon = BlankSprite("harina");

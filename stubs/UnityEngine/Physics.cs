@@ -239,7 +239,8 @@ namespace UnityEngine
         // ---- trigger events, once per fixed step ----
         /// <summary>
         /// Called by the player loop after each FixedUpdate: sends OnTriggerEnter / OnTriggerStay / OnTriggerExit(Collider other)
-        /// for every overlapping pair where at least one side is a trigger, and lets rigid bodies come to rest.
+        /// for every overlapping pair where at least one side is a trigger and one has a Rigidbody or is a
+        /// CharacterController, and lets rigid bodies come to rest.
         /// </summary>
         internal static void ProcessTriggers()
         {
@@ -255,8 +256,9 @@ namespace UnityEngine
                     Collider a = cols[i], b = cols[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (a.gameObject == b.gameObject || !Collides(a, b) || !Overlaps(boxes[i], boxes[j])) continue;
-                    Rigidbody ra = a.attachedRigidbody;
-                    if (ra != null && ra == b.attachedRigidbody) continue; // parts of one body
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if (ra != null && ra == rb) continue; // parts of one body
+                    if (ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)) continue; // as in Unity, one side needs a body
                     now[PairKey(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
                 }
             var before = s_Touching;

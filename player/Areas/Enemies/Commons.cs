@@ -12,8 +12,17 @@ namespace Player
         {
             e.vomitStep = 100f;
             e.attackSpawnObj.transform.localPosition = new Vector3(0.5f, 0.5f, 0f);
-            e.attack_obj_prefab2 = EnemyAttackPrefab("SlugSlime", typeof(SlugSlimeAttack));
-            e.attack_obj_prefab3 = EnemyAttackPrefab("SlugSlime2", typeof(SlugSlimeAttack));
+            SlugSlimes(e);
+        }
+
+        /// <summary>The slug's SlugSlimeAttack slimes, live until they land: the spit, its power cut so
+        /// its arc lands about where the player stood, and the one left at its death, which stays put.</summary>
+        static void SlugSlimes(SlugBehaviour e)
+        {
+            e.attack_obj_prefab2 = BossHit("SlugSlime", Vector3.zero, new Vector3(0.8f, 0.8f, 4f), 0, 90, 95);
+            e.attack_obj_prefab2.AddComponent<SlugSlimeAttack>().powerReducer = 0.0035f;
+            e.attack_obj_prefab3 = BossHit("SlugSlime2", Vector3.zero, new Vector3(0.8f, 0.8f, 4f), 0, 90, 95);
+            e.attack_obj_prefab3.AddComponent<SlugSlimeAttack>();
         }
 
         /// <summary>The alraune's AlrauneProjectile: a trigger flying to its target, its hitbox the first
