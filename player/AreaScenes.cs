@@ -36,6 +36,7 @@ namespace Player
         static T Npc<T>(string name, Vector3 pos, Vector3 box, string prompt) where T : BaseNPC
         {
             GameObject go = Obj(name, null, pos, typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(T));
+            go.layer = 2; // Ignore Raycast: an enemy's sight and reach pass through the talk box
             GroundTrigger(go, box);
             T npc = go.GetComponent<T>();
             npc.ModelObj = Obj("Model", go.transform, typeof(MeshRenderer));

@@ -40,6 +40,8 @@ namespace Tests
             // Slash 10 + phys_attack 5 = 15 against PhysDefense 10: 15*15/25 = 9.
             Assert.Equal(15, 10 + (int)Platformer3D.phys_attack);
             Assert.Equal(40f - 9f, slug.hp);
+            Assert.True(slug.HealthBarInstance.activeSelf, "its bar never showed");
+            Assert.Equal(31f / 40f, slug.HealthBarInstance.GetComponent<Renderer>().material.GetFloat("_HPFill"), 3);
             Assert.True(slug.alert);
             Assert.True(AttackUntil(() => slug == null));
             Assert.Equal(20, Platformer3D.player_money);
@@ -138,6 +140,10 @@ namespace Tests
             // Left alone she attacks: blocks fall on the player, lasers and shots cross the arena.
             Assert.True(Game.RunUntil(() => Platformer3D.player_hp < 300f, 900), "her attacks never landed " + Errors());
             Assert.False(harina.BossDropItem);
+            // Walking into her body hurts by contact: a third of max hp (the full hp is given back each frame).
+            Input.SetKey(KeyCode.RightArrow, true);
+            Assert.True(Game.RunUntil(() => { bool contact = Platformer3D.player_hp == 198f; Platformer3D.player_hp = 300f; return contact; }, 900), "her body never hurt");
+            Input.SetKey(KeyCode.RightArrow, false);
             FightHarina(harina);
             Assert.True(Game.RunUntil(() => harina == null, 900));
             Assert.Equal(1, GameData.current.MomoEvent[58]);

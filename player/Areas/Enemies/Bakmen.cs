@@ -26,17 +26,18 @@ namespace Player
 
         /// <summary>A thrown BakmanBomb: from its z of -105 its trigger reaches the floor but not the
         /// bodies at z = -100, so it bursts where it lands, into an explosion hitbox deep enough to
-        /// reach them, a light and smoke.</summary>
+        /// reach them, a light and smoke; a kinematic body, so the floor's box, bodiless, meets it.</summary>
         static GameObject BakmanBombPrefab(string name)
         {
-            GameObject p = Prefab(name, typeof(BoxCollider), typeof(AudioSource), typeof(BakmanBomb));
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(AudioSource), typeof(Rigidbody), typeof(BakmanBomb));
+            p.GetComponent<Rigidbody>().isKinematic = true;
             BoxCollider bc = p.GetComponent<BoxCollider>();
             bc.isTrigger = true;
             bc.size = new Vector3(0.6f, 0.6f, 5f);
             BakmanBomb b = p.GetComponent<BakmanBomb>();
             b.projectile = true;
             b.displayHealthBar = false;
-            b.powerReducer = 0.004f;
+            b.powerReducer = 0.0018f; // its aim counts the 5 units between its depth and the player's, so it lands about 2 ahead
             b.Model = Obj("Model", p.transform, typeof(MeshRenderer)).transform;
             b.DisarmFX = Obj("DisarmFX", p.transform, typeof(ParticleSystem));
             b.DisarmFX.SetActive(false);
@@ -93,7 +94,7 @@ namespace Player
             GameObject p = Prefab("FrogArrow", typeof(BoxCollider), typeof(AudioSource), typeof(EnemyDamage));
             BoxCollider bc = p.GetComponent<BoxCollider>();
             bc.isTrigger = true;
-            bc.size = new Vector3(0.8f, 0.3f, 6f);
+            bc.size = new Vector3(0.8f, 0.5f, 6f);
             EnemyDamage d = p.GetComponent<EnemyDamage>();
             d.AttackDmg = 20;
             d.alwaysActive = d.active = true;
@@ -101,7 +102,7 @@ namespace Player
             p.AddComponent<FrogArrow>().speed = 0.2f;
             e.attack_obj_prefab = p;
             e.WpnHand.transform.SetParent(e.ModelObj.transform, false);
-            e.WpnHand.transform.localPosition = new Vector3(1f, 0.3f, 0f);
+            e.WpnHand.transform.localPosition = new Vector3(1f, 0f, 0f); // the shot flies at its aim's height, 1.9 up
             e.decoyArrow.transform.SetParent(e.WpnHand.transform, false);
             ClipEvent(e, "Attack (2)", "AnimationEnd", 1f);
             ClipEvent(e, "Hurt (4)", "AnimationEnd", 0.5f);

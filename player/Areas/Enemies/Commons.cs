@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Player
 {
     /// <summary>
-    /// The common enemies: the slug's slime spit and the alraune's seed shots.
+    /// The common enemies: the slug's slime spit, the ladybug's blast, the alraune's and the mage
+    /// knight's seed shots.
     /// </summary>
     public static partial class Scenes
     {
@@ -25,13 +26,33 @@ namespace Player
             e.attack_obj_prefab3.AddComponent<SlugSlimeAttack>();
         }
 
-        /// <summary>The alraune's AlrauneProjectile: a trigger flying to its target, its hitbox the first
-        /// child, a trail effect, and a hidden hit effect it leaves where it lands.</summary>
+        /// <summary>The ladybug's blast, left where it stands (not turned to a side): a box around it.</summary>
+        static void LadybugBehaviourParts(LadybugBehaviour e)
+        {
+            e.attackStep = 60f;
+            e.attack_obj_prefab = BossHit("LadybugBlast", Vector3.zero, new Vector3(4f, 3f, 4f), 0, 20, 25);
+        }
+
+        /// <summary>The alraune's seed shot.</summary>
         static void AlrauneBehaviourParts(AlrauneBehaviour e)
         {
             e.attackStep = 20f;
             e.WeaponInstance.transform.localPosition = new Vector3(0.5f, 1.5f, 0f);
-            GameObject p = Prefab("AlrauneShot", typeof(BoxCollider), typeof(AudioSource), typeof(AlrauneProjectile));
+            e.attack_obj_prefab = AlrauneShot("AlrauneShot");
+        }
+
+        /// <summary>The mage knight's casts: from afar the seed shot, near a burst around it.</summary>
+        static void MageKnightBehaviourParts(MageKnightBehaviour e)
+        {
+            e.attack_obj_prefab = AlrauneShot("MageShot");
+            e.attack_obj_prefab2 = BossHit("MageBurst", Vector3.zero, new Vector3(4f, 3f, 4f), 0, 20, 25);
+        }
+
+        /// <summary>An AlrauneProjectile: a trigger flying to its target, its hitbox the first child, a
+        /// trail effect, and a hidden hit effect it leaves where it lands.</summary>
+        static GameObject AlrauneShot(string name)
+        {
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(AudioSource), typeof(AlrauneProjectile));
             p.GetComponent<BoxCollider>().isTrigger = true;
             AlrauneProjectile s = p.GetComponent<AlrauneProjectile>();
             s.DamageCollision = Obj("Damage", p.transform, typeof(BoxCollider), typeof(EnemyDamage));
@@ -43,7 +64,7 @@ namespace Player
             s.ProjectileFx = new[] { Obj("Trail", p.transform, typeof(ParticleSystem)) };
             s.HitWallFX = Obj("HitWallFX", p.transform, typeof(ParticleSystem));
             s.HitWallFX.SetActive(false);
-            e.attack_obj_prefab = p;
+            return p;
         }
     }
 }
