@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -54,6 +55,15 @@ namespace Tests
             return NextLine();
         }
 
+        /// <summary>The text the strings file the game loaded holds for id (null if it lacks it).</summary>
+        static string FromFile(string id)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(MainScr.main.stringFiles[0].text);
+            XmlNode n = doc.SelectSingleNode("/strings/string[@name='" + id + "']");
+            return n == null ? null : n.InnerText;
+        }
+
         static string Talk()
         {
             Game.Press(KeyCode.UpArrow, 2, 2);
@@ -93,6 +103,20 @@ namespace Tests
             float x = Game.Player.transform.position.x;
             Game.Press(KeyCode.RightArrow, 20, 5);
             Assert.True(Game.Player.transform.position.x > x + 1f);
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void TheNoteAndTheShopkeeperShowTheirLinesFromTheStringsFile()
+        {
+            Game.NewGame();
+            WalkTo(4f);
+            Assert.Equal(FromFile("prop3_dia01"), Talk());
+            Assert.Equal(FromFile("prop3_dia02"), Confirm());
+            Assert.Null(Confirm());
+            WalkTo(19.3f);
+            Assert.Equal(FromFile("shop_dia05"), Talk());
+            Assert.NotEmpty(FromFile("shop_dia05"));
             Assert.Empty(Game.Exceptions());
         }
 
