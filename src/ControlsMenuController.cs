@@ -19,6 +19,16 @@ public class ControlsMenuController : GenericMenuController
         Controller.Keys.Confirm, Controller.Keys.Cancel, Controller.Keys.Map
     };
 
+    /// <summary>
+    /// The string id naming each action, in the order of actions (as the key config menu names them).
+    /// </summary>
+    private static readonly string[] actionNames = {
+        "keyconfig_attack", "keyconfig_jump", "keyconfig_previous_item", "keyconfig_next_item",
+        "keyconfig_use_item", "keyconfig_dodge", "keyconfig_interact", "keyconfig_summon",
+        "keyconfig_up", "keyconfig_down", "keyconfig_left", "keyconfig_right",
+        "ui_confirm", "ui_cancel", "menu_map"
+    };
+
     protected override void Awake()
     {
         base.Awake();
@@ -49,7 +59,7 @@ public class ControlsMenuController : GenericMenuController
             if (i < actions.Length)
             {
                 int k = (int)actions[i];
-                bindingTexts[i].text = actions[i] + ": " + Controller.keyboardMapping[k] + " / " + Controller.gamepadMapping[k];
+                bindingTexts[i].text = MainScr.GetString(actionNames[i]) + ": " + Controller.keyboardMapping[k] + " / " + Controller.gamepadMapping[k];
             }
             else
             {

@@ -40,17 +40,17 @@ public class StatsMenuController : GenericMenuController
         // Play time is shown in whole hours, so 25 hours reads 25:00:00.
         TimeSpan t = TimeSpan.FromSeconds(PlaytimeCounter.playtime);
         string[] lines = {
-            "Level " + Platformer3D.player_level,
-            "HP " + Mathf.CeilToInt(Platformer3D.player_hp) + " / " + Mathf.CeilToInt(Platformer3D.player_maxhp),
-            "SP " + Mathf.CeilToInt(Platformer3D.player_sp) + " / " + Mathf.CeilToInt(Platformer3D.player_maxsp),
-            "EXP " + Platformer3D.player_xp + " / " + Platformer3D.player_maxxp,
-            "Attack " + (Platformer3D.phys_attack + Platformer3D.bonus_phys_attack),
-            "Magic " + (Platformer3D.mag_attack + Platformer3D.bonus_mag_attack),
-            "Defense " + (Platformer3D.phys_defense + Platformer3D.bonus_phys_defense),
-            "Magic Defense " + (Platformer3D.mag_defense + Platformer3D.bonus_mag_defense),
-            "Money " + Platformer3D.player_money,
-            string.Format("Play Time {0:D2}:{1:D2}:{2:D2}", (int)t.TotalHours, t.Minutes, t.Seconds),
-            "Enemies Defeated " + (GameData.current != null ? GameData.current.MomoEvent[6] : 0)
+            MainScr.GetString("ui_level") + " " + Platformer3D.player_level,
+            MainScr.GetString("ui_hp") + " " + Mathf.CeilToInt(Platformer3D.player_hp) + " / " + Mathf.CeilToInt(Platformer3D.player_maxhp),
+            MainScr.GetString("ui_sp") + " " + Mathf.CeilToInt(Platformer3D.player_sp) + " / " + Mathf.CeilToInt(Platformer3D.player_maxsp),
+            MainScr.GetString("ui_exp") + " " + Platformer3D.player_xp + " / " + Platformer3D.player_maxxp,
+            MainScr.GetString("sys_dia31") + " " + (Platformer3D.phys_attack + Platformer3D.bonus_phys_attack),
+            MainScr.GetString("sys_dia32") + " " + (Platformer3D.mag_attack + Platformer3D.bonus_mag_attack),
+            MainScr.GetString("sys_dia33") + " " + (Platformer3D.phys_defense + Platformer3D.bonus_phys_defense),
+            MainScr.GetString("sys_dia34") + " " + (Platformer3D.mag_defense + Platformer3D.bonus_mag_defense),
+            MainScr.GetString("ui_ink") + " " + Platformer3D.player_money,
+            string.Format("{0} {1:D2}:{2:D2}:{3:D2}", MainScr.GetString("ui_playtime"), (int)t.TotalHours, t.Minutes, t.Seconds),
+            MainScr.GetString("ui_enemies_defeated") + " " + (GameData.current != null ? GameData.current.MomoEvent[6] : 0)
         };
         for (int i = 0; i < statTexts.Length; i++)
         {

@@ -306,7 +306,7 @@ public class TitleScreen : MonoBehaviour
                 string area = string.IsNullOrEmpty(d.saveArea) ? string.Empty : MainScr.GetString(d.saveArea);
                 if (string.IsNullOrEmpty(area))
                     area = d.saveArea;
-                s += (area.Length > 0 ? area + "   " : string.Empty) + "LV " + d.level + "   " + d.playTime;
+                s += (area.Length > 0 ? area + "   " : string.Empty) + MainScr.GetString("ui_lv") + " " + d.level + "   " + d.playTime;
             }
             slotTexts[i].text = s;
             bool usable = slotModeNew || !d.newGame;
