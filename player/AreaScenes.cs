@@ -15,6 +15,7 @@ namespace Player
         {
             Room("ChurchA", 2, 1, "area_church");
             Obj("SpawnPoint", null, new Vector3(1f, 1f, Z));
+            TutorialPrompt(new Vector3(2f, 0f, Z), "keyconfig_jump", Controller.Keys.Jump);
             Note(new Vector3(4f, 0f, Z));
             SaveBell(new Vector3(7f, 0f, Z));
             LeverAndGate(new Vector3(10f, 0f, Z), new Vector3(30.5f, 7f, Z));

@@ -57,6 +57,7 @@ namespace Player
             StoreServices();
             WorldPersistent(hud, main.GetComponent<MapData>());
             ItemPersistent(p3d, main.GetComponent<DialogueManager>());
+            HUDPersistent(hud, p3d);
         }
 
         /// <summary>Fran, the companion NPC the loading code sends home (MainScr.NPCFranObj).</summary>
@@ -239,12 +240,25 @@ namespace Player
         static GameObject GameOverScreenObject()
         {
             GameObject go = UI("GameOverScreen", null, typeof(Canvas), typeof(CanvasGroup));
-            GameObject menu = UI("Menu", go.transform, typeof(AudioSource), typeof(GameOverScreen));
-            GameOverScreen g = menu.GetComponent<GameOverScreen>();
+            GameObject menu = UI("Menu", go.transform);
+            // GameOverScreen moves its own object as the cursor, 64 units down an option from where it starts.
+            RectTransform cursor = Cursor(go.transform, typeof(MenuCursor));
+            cursor.localPosition = new Vector3(-64, 0, 0);
+            cursor.gameObject.AddComponent<AudioSource>();
+            GameOverScreen g = cursor.gameObject.AddComponent<GameOverScreen>();
             g.parent = go;
             g.background = UI<Image>("Background", menu.transform);
             g.textObj = new Text[4];
             for (int i = 0; i < 4; i++) g.textObj[i] = UI<Text>("Option" + i, menu.transform);
+            // Text 0 the title, then the options Continue, Title, Quit, each with a light its select state shows.
+            g.textObj[0].transform.localPosition = new Vector3(0, 128, 0);
+            g.menuSelectStates = new MenuSelectState[3];
+            for (int i = 0; i < 3; i++)
+            {
+                g.textObj[i + 1].transform.localPosition = new Vector3(0, -64 * i, 0);
+                g.menuSelectStates[i] = UI("Light", g.textObj[i + 1].transform, typeof(Image), typeof(CanvasGroup), typeof(MenuSelectState)).GetComponent<MenuSelectState>();
+                g.menuSelectStates[i].useCanvasGroup = true;
+            }
             g.menuLineGenerator = UI<MenuLineGenerator>("Lines", menu.transform);
             g.menuLineGenerator.linePrefab = Prefab("Line", typeof(RectTransform), typeof(Image));
             go.SetActive(false); // Platformer3D shows it when the player dies

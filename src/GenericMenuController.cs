@@ -326,6 +326,8 @@ public class GenericMenuController : TimeScaleIndependentUpdate
                 scrollState = 0.0f;
                 scrollNextPos = new Vector2(0, viewport - tabHeight);
             }
+            // The scroll bar follows the rows scrolled past.
+            scrollPos = Mathf.RoundToInt(scrollNextPos.y / optionSpacing);
         }
         else
         {

@@ -27,6 +27,7 @@ namespace Player
             kc.overlay = UI("BindingOverlay", kc.transform, typeof(Image));
             kc.menuButtonPrompt = ButtonPrompt(kc.transform, 4);
             kc.menuLineGenerator = Lines(kc.transform);
+            kc.scrollMenuRT.sizeDelta = new Vector2(0, 4 * 64); // five rows, 64 apart, in view
             ps.keyConfigController = kc;
             ps.settingsMenuController = Settings("Settings", t, ps);
             OptionsMenuController om = Menu<OptionsMenuController>("Options", t, 4);
@@ -64,6 +65,7 @@ namespace Player
             StatsMenuController sm = Menu<StatsMenuController>("Stats", t, 0);
             sm.statTexts = Texts(sm.transform, "Stat", 11);
             ps.statsMenuController = sm;
+            foreach (GenericMenuController m in new GenericMenuController[] { kc, am, ac }) m.scrollBar = ScrollBar(m.transform);
 
             // The title screen's own settings menu, with the rows the pause one leaves out (FPS, Language).
             SettingsMenuController ts = Settings("TitleSettings", title.transform, ps);
@@ -93,9 +95,10 @@ namespace Player
             return m;
         }
 
-        static RectTransform Cursor(Transform parent)
+        /// <summary>A cursor bouncing its icon (child 0): MenuCursorTSI in the pause menus, else the given kind.</summary>
+        static RectTransform Cursor(Transform parent, System.Type kind = null)
         {
-            GameObject c = UI("Cursor", parent, typeof(MenuCursorTSI));
+            GameObject c = UI("Cursor", parent, kind ?? typeof(MenuCursorTSI));
             UI("Icon", c.transform, typeof(Image));
             return (RectTransform)c.transform;
         }
@@ -109,6 +112,16 @@ namespace Player
                 s[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -64 * i);
             }
             return s;
+        }
+
+        /// <summary>A scroll bar: its track (400 high) and the thumb MenuScrollBar sizes and moves.</summary>
+        static MenuScrollBar ScrollBar(Transform parent)
+        {
+            GameObject bar = UI("ScrollBar", parent, typeof(CanvasGroup), typeof(MenuScrollBar));
+            ((RectTransform)bar.transform).sizeDelta = new Vector2(32, 400);
+            MenuScrollBar sb = bar.GetComponent<MenuScrollBar>();
+            sb.scrollbar = (RectTransform)UI("Thumb", bar.transform, typeof(Image)).transform;
+            return sb;
         }
 
         static Text[] Texts(Transform parent, string name, int n)
@@ -176,9 +189,7 @@ namespace Player
             GameObject page = UI("Page", go.transform, typeof(CanvasGroup), typeof(InventoryPage));
             InventoryPage ip = page.GetComponent<InventoryPage>();
             ip.scrollTransform = (RectTransform)UI("List", page.transform).transform;
-            GameObject bar = UI("ScrollBar", page.transform, typeof(CanvasGroup), typeof(MenuScrollBar));
-            ip.scrollBar = bar.GetComponent<MenuScrollBar>();
-            ip.scrollBar.scrollbar = (RectTransform)UI("Thumb", bar.transform, typeof(Image)).transform;
+            ip.scrollBar = ScrollBar(page.transform);
             ip.itemPrefab = IconRow("ItemRow");
             ip.lineGenerator = Lines(page.transform);
             ip.titleTexts = new TMP_Text[3];

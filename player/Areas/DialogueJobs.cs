@@ -55,7 +55,7 @@ namespace Player
         }
 
         /// <summary>The answer box DialogueQuestion takes from the manager's pool: a row text prefab,
-        /// its tail and a separator line kept hidden for copies.</summary>
+        /// its tail, a separator line and a coin row kept hidden for copies, and its cursor.</summary>
         static DialogueBoxAnswer DialogueAnswerPrefab()
         {
             GameObject go = Prefab("DialogueAnswer", typeof(RectTransform), typeof(Image), typeof(AudioSource), typeof(DialogueBoxAnswer));
@@ -64,6 +64,14 @@ namespace Player
             a.BoxTail = UI("Tail", go.transform, typeof(Image));
             a.BoxLine = UI("Line", go.transform, typeof(Image));
             a.BoxLine.SetActive(false);
+            // The cursor starts beside row 0 (rows sit 30 below the top, 40 apart).
+            a.selectRT = Cursor(go.transform, typeof(MenuCursor));
+            a.selectRT.anchoredPosition = new Vector2(-64, -30);
+            // The shop's coin row, copied beside its parent: text (child 0) on a back it sizes (child 1).
+            a.coinCounter = UI("CoinCounter", go.transform);
+            UI("Text", a.coinCounter.transform, typeof(TMPro.TextMeshProUGUI), typeof(ManagedFont));
+            UI("Back", a.coinCounter.transform, typeof(Image));
+            a.coinCounter.SetActive(false);
             return a;
         }
 

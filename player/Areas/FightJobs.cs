@@ -31,7 +31,9 @@ namespace Player
             d.first_active_frame = 2;
             d.last_active_frame = 8;
             d.death_frame = 16;
-            Obj("Arc", p.transform);
+            GameObject arc = Obj("Arc", p.transform, typeof(MeshRenderer), typeof(SlashArcMesh));
+            arc.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("Arc");
+            arc.GetComponent<SlashArcMesh>().lifetime = d.last_active_frame;
             return p;
         }
 
