@@ -401,6 +401,43 @@ namespace Tests
             finally { Fresh(); }
         }
 
+        // ---- issue 24: the HUD's parts ----
+
+        [Fact]
+        public void TheTutorialShowsAtTheSpawnTheHudSettingHidesAndShowsTheHudAndKeyConfigMovesItsScrollBar()
+        {
+            try
+            {
+                Game.NewGame();
+                Assert.True(TutorialMessage.visible);
+                Assert.Equal("keyconfig_jump", TutorialMessage.text);
+                Assert.True(MainScr.HUDMain.tutorialMessage.GetComponent<CanvasGroup>().alpha > 0f);
+                HUDRender[] parts = MainScr.GameHUDObj.GetComponentsInChildren<HUDRender>();
+                Assert.NotEmpty(parts);
+                OpenOptions(0);
+                Keys(Down(5));
+                Keys(KeyCode.LeftArrow);   // HUD: changeable -> hidden
+                Keys(Down(6));
+                Keys(KeyCode.A);
+                Assert.True(parts.All(p => !p.IsVisible()));
+                Keys(KeyCode.A);
+                Keys(Down(5));
+                Keys(KeyCode.RightArrow, KeyCode.RightArrow);   // hidden -> changeable -> always
+                Keys(Down(6));
+                Keys(KeyCode.A);
+                Assert.True(parts.All(p => p.IsVisible()));
+
+                Keys(Down(2));
+                Keys(KeyCode.A);   // keyboard keys: 18 rows, 5 in view
+                RectTransform thumb = Pause.keyConfigController.scrollBar.scrollbar;
+                Assert.Equal(-32f, thumb.anchoredPosition.y);
+                Keys(Down(10));
+                Assert.True(thumb.anchoredPosition.y < -100f, "thumb at " + thumb.anchoredPosition.y);
+                NoExceptions();
+            }
+            finally { MainScr.hudDisplay = 1; Fresh(); }
+        }
+
         [Fact]
         public void TitleSettingsChangeTheLanguage()
         {

@@ -44,6 +44,9 @@ namespace Tests
             Assert.True(AttackUntil(() => slug == null));
             Assert.Equal(20, Platformer3D.player_money);
             Assert.Equal(1, GameData.current.MomoEvent[6]);
+            // The HUD's ink: the "+N ink" pop-up over the player (the HUD was up while attacking) and the ink bar.
+            Assert.StartsWith("+20 ", MainScr.HUDMain.inkCollectText.GetComponent<TMPro.TMP_Text>().text);
+            Assert.True(Object.FindObjectOfType<PlayerXPBar>().slider3.rectTransform.localScale.x > 0f);
             Assert.Equal(300f, Platformer3D.player_hp);
             Assert.True(!Game.Exceptions().Any(), Errors());
         }
@@ -59,6 +62,7 @@ namespace Tests
             Assert.Equal(198f, Platformer3D.player_hp);
             Assert.Equal(90f, Game.Player.invincibility_frames, 0);
             Engine.Run(30);
+            Assert.Equal(0.66f, Object.FindObjectOfType<PlayerHPBar>().slider3.rectTransform.localScale.x, 3);
             Assert.Equal(198f, Platformer3D.player_hp);
             Assert.True(Game.RunUntil(() => Platformer3D.Dead, 900), "never died, hp " + Platformer3D.player_hp);
             Input.SetKey(KeyCode.RightArrow, false);
@@ -66,6 +70,14 @@ namespace Tests
             Assert.True(Game.RunUntil(() => MainScr.GameOverScreenObj.activeInHierarchy, 400), "no game over screen");
             Assert.False(SceneManager.GetSceneByName("ChurchA").isLoaded);
             Engine.Run(240); // the menu takes input once its fade-in is done
+            // The cursor (GameOverScreen's own object) moves 64 a row and alone; the chosen option lights.
+            GameOverScreen over = MainScr.GameOverScreenObj.GetComponentInChildren<GameOverScreen>();
+            Vector3 menuAt = over.textObj[1].transform.parent.localPosition;
+            Game.Press(KeyCode.DownArrow, 2, 30);
+            Assert.Equal(-64f, over.transform.localPosition.y, 1);
+            Assert.Equal(menuAt, over.textObj[1].transform.parent.localPosition);
+            Assert.True(over.menuSelectStates[1].GetComponent<CanvasGroup>().alpha > 0.9f && over.menuSelectStates[0].GetComponent<CanvasGroup>().alpha < 0.3f);
+            Game.Press(KeyCode.UpArrow, 2, 30);
             Game.Press(KeyCode.A);
             Assert.True(Game.RunUntil(() => SceneManager.GetSceneByName("ChurchA").isLoaded && DebugMapSelector.loaded && !DebugMapSelector.loading, 600), "no retry " + Errors());
             Assert.False(MainScr.GameOverScreenObj.activeInHierarchy);

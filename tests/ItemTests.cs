@@ -96,10 +96,15 @@ namespace Tests
             Game.NewGame();
             PickUp(Object.FindObjectsOfType<ItemSparkle>().First(s => s.SilverCoin));
             Assert.Equal(1, GameData.current.MomoEvent[81]);
+            Assert.Equal("1", Object.FindObjectOfType<SilverCoinDisplay>().GetComponent<UnityEngine.UI.Text>().text);
             WalkTo(18.9f);
             Game.Press(KeyCode.UpArrow, 2, 60);
             PressUntil(KeyCode.A, () => Dialogue.IsShop); // greeting, then "Shop" in the question
             Engine.Run(40);
+            // The shop's answer box: its coin row, and its cursor beside row 0 under the two header rows.
+            DialogueBoxAnswer box = Object.FindObjectsOfType<DialogueBoxAnswer>().First(a => a.selectRT.GetComponent<MenuCursor>());
+            Assert.EndsWith(": 1", box.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.transform.parent.name == "CoinCounter(Clone)").text);
+            Assert.Equal(-30f - 2 * 40f, box.selectRT.anchoredPosition.y, 1);
 
             Game.Press(KeyCode.A);             // row 0: heal on kill, 3 coins
             Assert.Equal(1, GameData.current.MomoEvent[81]);
@@ -108,6 +113,7 @@ namespace Tests
             Engine.Run(40);
 
             Game.Press(KeyCode.DownArrow);
+            Assert.Equal(-30f - 3 * 40f, box.selectRT.anchoredPosition.y, 1);
             Game.Press(KeyCode.A);             // row 1: devoir drop, 1 coin
             Assert.Equal(0, GameData.current.MomoEvent[81]);
             Item drop = GameData.inventory.GetItem(GameData.itemDatabase.GetItemDef("devoirdrop"));
