@@ -23,7 +23,7 @@ namespace Player
             Slug(new Vector3(21f, 0f, Z));
             BossGate(new Vector3(23.5f, 0f, Z));
             LadderAt(new Vector3(26f, 0f, Z), 5f);
-            Solid("Ledge", new Vector3(29.5f, 4.75f, Z), new Vector3(5f, 0.5f, 4f));
+            Solid("Ledge", new Vector3(28.75f, 4.75f, Z), new Vector3(6.5f, 0.5f, 4f)); // over the ladder's top, so climbing off lands on it
             AchievementObjects();
             WorldA();
             DialogueA();

@@ -3,17 +3,21 @@ using UnityEngine;
 namespace Player
 {
     /// <summary>
-    /// Fighting: the player's melee hitboxes, the parts a common enemy needs to see, reach and
+    /// Fighting: the player's melee hitboxes and shots, the parts a common enemy needs to see, reach and
     /// bleed, a gate in ChurchA to a boss arena, and the arena itself ("CellarE") with the boss
     /// Harina behind an ArenaTrigger.
     /// </summary>
     public static partial class Scenes
     {
+        /// <summary>The attack prefabs the code flies as a PlayerBullet: the magic arrow (1), laser (10),
+        /// devoir drop (14), crescent slashes (22, 25), Harina's item (27) and Poeme's drop (33).</summary>
+        static readonly int[] Shots = { 1, 10, 14, 22, 25, 27, 33 };
+
         /// <summary>The player's attack prefabs (the combo and air attacks index up to 40) and death effect.</summary>
         static void PlayerAttacks(Platformer3D p3d)
         {
             p3d.attack_prefab = new GameObject[41];
-            for (int i = 0; i < p3d.attack_prefab.Length; i++) p3d.attack_prefab[i] = Slash("Slash" + i);
+            for (int i = 0; i < p3d.attack_prefab.Length; i++) p3d.attack_prefab[i] = System.Array.IndexOf(Shots, i) >= 0 ? Shot("Shot" + i) : Slash("Slash" + i);
             p3d.deathfxPrefab = Prefab("PlayerDeathFx", typeof(ParticleSystem));
         }
 
@@ -32,6 +36,28 @@ namespace Player
             d.last_active_frame = 8;
             d.death_frame = 16;
             Obj("Arc", p.transform);
+            return p;
+        }
+
+        /// <summary>A shot: a magic hitbox that PlayerBullet flies from initPos to finalPos, stopping on
+        /// what it touches; its sprite is the first child (Harina's item flips it), a trail the second
+        /// (the crescent slashes turn both).</summary>
+        static GameObject Shot(string name)
+        {
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(PlayerDamage), typeof(PlayerBullet));
+            BoxCollider bc = p.GetComponent<BoxCollider>();
+            bc.isTrigger = true;
+            bc.size = new Vector3(1f, 1.5f, 1f);
+            PlayerDamage d = p.GetComponent<PlayerDamage>();
+            d.DmgType = PlayerDamage.DamageType.Magical;
+            d.MagDmg = 10;
+            d.stun_amt = 10f;
+            d.last_active_frame = 60;
+            d.death_frame = 75;
+            PlayerBullet b = p.GetComponent<PlayerBullet>();
+            b.moveSpd = 0.3f; // units per 60th of a second: the laser's 18 units in 60
+            b.Spr = Obj("Sprite", p.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            Obj("Trail", p.transform);
             return p;
         }
 
