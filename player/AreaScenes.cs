@@ -24,6 +24,8 @@ namespace Player
             BossGate(new Vector3(23.5f, 0f, Z));
             LadderAt(new Vector3(26f, 0f, Z), 5f);
             Solid("Ledge", new Vector3(28.75f, 4.75f, Z), new Vector3(6.5f, 0.5f, 4f)); // over the ladder's top, so climbing off lands on it
+            StatusZone("PoisonZone", new Vector3(28f, 5f, Z), StatusEffectType.POISON, 2.5f);
+            StatusZone("SilenceZone", new Vector3(30f, 5f, Z), StatusEffectType.SILENCE, 3f);
             AchievementObjects();
             WorldA();
             DialogueA();
@@ -76,6 +78,18 @@ namespace Player
             GameObject go = Obj("HealingZone", null, pos, typeof(BoxCollider), typeof(AudioSource));
             GroundTrigger(go, new Vector3(2f, 2f, 4f));
             go.AddComponent<HealingZone>().PlayerEffectInstance = Obj("HealFx", go.transform, typeof(ParticleSystem));
+        }
+
+        /// <summary>A zone giving the player a status effect for duration seconds once a second's
+        /// build-up inside is reached (TriggerStatusEffect); standing for good, not a passing cloud.</summary>
+        static void StatusZone(string name, Vector3 pos, StatusEffectType type, float duration)
+        {
+            GameObject go = Obj(name, null, pos, typeof(BoxCollider), typeof(ParticleSystem));
+            GroundTrigger(go, new Vector3(1f, 2f, 4f));
+            TriggerStatusEffect t = go.AddComponent<TriggerStatusEffect>();
+            t.type = type;
+            t.duration = duration;
+            t.lifeTime = float.PositiveInfinity;
         }
 
         /// <summary>A platform going left and right (MovingPlatform carries what stands on it).</summary>
@@ -154,6 +168,7 @@ namespace Player
             Room("ChurchC", 1, 1, "area_church");
             Obj("SpawnPoint", null, new Vector3(2f, 1f, Z));
             WorldC();
+            SilverCoin(new Vector3(14.5f, 0f, Z), 403);
         }
 
         /// <summary>The boundary box of a room of w by h map cells with its lower-left corner at the

@@ -112,8 +112,20 @@ namespace Tests
             NoExceptions();
         }
 
+        /// <summary>From the ladder's foot (x 26, past the slug), holds Up until the player has climbed
+        /// off its top and stands on the ledge it leads to.</summary>
+        internal static void ClimbOntoTheLedge()
+        {
+            Platformer3D p = Game.Player;
+            p.Teleport(new Vector3(25.5f, 0f));
+            Engine.Run(10);
+            Input.SetKey(KeyCode.UpArrow, true);
+            Assert.True(Game.RunUntil(() => !p.climbing && p.Grounded && p.transform.position.y > 4.9f, 300), "not on the ledge: " + p.transform.position);
+            Input.SetKey(KeyCode.UpArrow, false);
+        }
+
         [Fact]
-        public void UpClimbsTheLadderAndJumpLetsGo()
+        public void UpClimbsTheLadderOntoItsLedgeAndJumpLetsGo()
         {
             Game.NewGame();
             Platformer3D p = Game.Player;
@@ -132,6 +144,9 @@ namespace Tests
             Game.Press(KeyCode.A, 2, 60);
             Assert.False(p.climbing);
             Assert.True(p.GetComponent<CharacterController>().isGrounded);
+            ClimbOntoTheLedge();
+            Assert.Equal(26f, p.transform.position.x, 2);
+            Assert.Equal(5f, p.transform.position.y, 1);
             NoExceptions();
         }
 

@@ -69,6 +69,7 @@ namespace Tests
             Assert.Equal("Use the warp gate?", Talk());
             Assert.Null(Confirm());
             Assert.True(Game.RunUntil(() => SceneManager.GetActiveScene().name == "ChurchB" && !DebugMapSelector.loading, 600), "ChurchB never loaded");
+            Assert.Equal("ChurchB", MainScr.currentMapArea.room); // its own map line
             Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
             var lines = new List<string>();
             for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);

@@ -88,6 +88,7 @@ namespace Tests
             // Confirm through the gate's text and its question (Yes is the first answer).
             for (int i = 0; i < 6 && !DebugMapSelector.loading; i++) Game.Press(KeyCode.A, 2, 60);
             Assert.True(Game.RunUntil(() => SceneManager.GetSceneByName("CellarE").isLoaded && DebugMapSelector.loaded && !DebugMapSelector.loading, 900), "the arena never loaded");
+            Assert.Equal("CellarE", MainScr.currentMapArea.room); // its own map line
             Engine.Run(20);
             door = Object.FindObjectOfType<ArenaTrigger>().Doors[0];
             Assert.False(door.activeSelf);

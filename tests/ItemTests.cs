@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -13,7 +14,7 @@ namespace Tests
         static DialogueManager Dialogue { get { return MainScr.MainObj.GetComponent<DialogueManager>(); } }
         static Item Bellflower { get { return GameData.inventory.GetActiveEquip(0); } }
 
-        static void WalkTo(float x)
+        internal static void WalkTo(float x)
         {
             KeyCode k = Game.Player.transform.position.x < x ? KeyCode.RightArrow : KeyCode.LeftArrow;
             Input.SetKey(k, true);
@@ -90,16 +91,31 @@ namespace Tests
             Assert.Empty(Game.Exceptions());
         }
 
-        [Fact]
-        public void ShopSellsForSilverCoinsAndRefusesWhenTheyAreShortOrTheItemIsHeld()
+        static ItemSparkle Coin(float x) { return Object.FindObjectsOfType<ItemSparkle>().First(s => s.SilverCoin && Mathf.Abs(s.transform.position.x - x) < 1f); }
+
+        /// <summary>Holds key until the area walked into has loaded.</summary>
+        static void WalkInto(string scene, KeyCode key)
         {
-            Game.NewGame();
-            PickUp(Object.FindObjectsOfType<ItemSparkle>().First(s => s.SilverCoin));
-            Assert.Equal(1, GameData.current.MomoEvent[81]);
+            Input.SetKey(key, true);
+            Assert.True(Game.RunUntil(() => SceneManager.GetActiveScene().name == scene && !DebugMapSelector.loading, 900), scene + " never loaded");
+            Input.SetKey(key, false);
+        }
+
+        static void OpenShop()
+        {
             WalkTo(18.9f);
             Game.Press(KeyCode.UpArrow, 2, 60);
             PressUntil(KeyCode.A, () => Dialogue.IsShop); // greeting, then "Shop" in the question
             Engine.Run(40);
+        }
+
+        [Fact]
+        public void ShopSellsForSilverCoinsPickedUpAndRefusesWhenTheyAreShortOrTheItemIsHeld()
+        {
+            Game.NewGame();
+            PickUp(Coin(2f));
+            Assert.Equal(1, GameData.current.MomoEvent[81]);
+            OpenShop();
 
             Game.Press(KeyCode.A);             // row 0: heal on kill, 3 coins
             Assert.Equal(1, GameData.current.MomoEvent[81]);
@@ -121,6 +137,39 @@ namespace Tests
             Assert.Equal(0, GameData.current.MomoEvent[81]);
             Assert.Equal(1, GameData.inventory.Count);
             Assert.Equal(5, drop.MaxCount);
+
+            // Out of the shop: ChurchC's coin by its entry and ChurchA's two on the way back pay for heal on kill.
+            Game.Press(KeyCode.S);
+            PressUntil(KeyCode.A, () => Dialogue.IsInactive);
+            WalkInto("ChurchC", KeyCode.LeftArrow);
+            PickUp(Coin(14.5f));
+            WalkInto("ChurchA", KeyCode.RightArrow);
+            PickUp(Coin(11.9f));
+            PickUp(Coin(13.6f));
+            Assert.Equal(3, GameData.current.MomoEvent[81]);
+            OpenShop();
+            Game.Press(KeyCode.A);             // row 0: heal on kill, 3 coins
+            Assert.Equal(0, GameData.current.MomoEvent[81]);
+            Assert.True(GameData.inventory.HasItem(GameData.itemDatabase.GetItemDef("healonkill")));
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void TheDevoirDropFliesAShotThatStopsOnTheSlugAndHitsItTripledAtFullHP()
+        {
+            Game.NewGame();
+            GameData.inventory.EquipActive(GameData.itemDatabase.GetItem("devoirdrop"), 1);
+            Game.Press(KeyCode.R);             // next active slot
+            WalkTo(18f);
+            SlugBehaviour slug = Object.FindObjectOfType<SlugBehaviour>();
+            Game.Press(KeyCode.D, 2, 0);
+            PlayerBullet shot = Object.FindObjectOfType<PlayerBullet>();
+            Assert.True(Game.RunUntil(() => shot.HitSomething, 30));
+            Assert.InRange(shot.transform.position.x, 19f, slug.transform.position.x); // short of its 7 units (x 25)
+            // Magic 10 tripled at full HP + mag_attack 5 = 35 against MagDefense 10: ceil(35*35/45) = 28.
+            Assert.Equal(35, 30 + (int)Platformer3D.mag_attack);
+            Assert.Equal(40f - 28f, slug.hp);
+            Assert.Equal(4, GameData.inventory.GetActiveEquip(1).Count);
             Assert.Empty(Game.Exceptions());
         }
 

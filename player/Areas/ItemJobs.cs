@@ -4,8 +4,8 @@ namespace Player
 {
     /// <summary>
     /// Items: the player's item effects and the cast animations whose event (TriggerSpellUse) uses
-    /// the selected item; in ChurchA an item to pick up (ItemSparkle) and the shopkeeper (HarinaNPC,
-    /// whose first stock is shop 2).
+    /// the selected item; in ChurchA an item to pick up (ItemSparkle), the shopkeeper (HarinaNPC,
+    /// whose first stock is shop 2) and silver coins to pay her with.
     /// </summary>
     public static partial class Scenes
     {
@@ -40,6 +40,9 @@ namespace Player
             hp.model = h.ModelObj;
             hp.FaceInstance = Face("Face", hp.model.transform);
             hp.facingDirection = new Vector3(-1f, 0f, 0f); // the player is walked to her left to talk
+            // With the coin by the spawn and ChurchC's, four: her first stock costs 3 and 1.
+            SilverCoin(new Vector3(11.9f, 0f, Z), 401);
+            SilverCoin(new Vector3(13.6f, 0f, Z), 402);
         }
 
         /// <summary>An item to pick up (Interact), gone for good once flag destroyFlag is set.</summary>
