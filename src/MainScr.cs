@@ -243,13 +243,13 @@ public class MainScr : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the brightness from the settings' whole percent; the screen's brightness shader reads
-    /// the global _Brightness (0..1, 0.5 unchanged).
+    /// Sets the brightness from the settings' whole percent; the main camera's GameBrightness
+    /// material takes it as _Brightness, 0.7 + b * 0.008 as FirstBrightnessSetup sets it (50 gives 1.1).
     /// </summary>
     public static void SetBrightnessInt(int b)
     {
         brightness = Clamp(b, 0, 100) / 100f;
-        Shader.SetGlobalFloat("_Brightness", brightness);
+        MainCameraObj.GetComponent<GameBrightness>().mat.SetFloat("_Brightness", 0.7f + (Clamp(b, 0, 100) * 0.2f * 0.04f));
     }
 
     /// <summary>

@@ -358,7 +358,8 @@ namespace Tests
                 Assert.Equal(0, MainScr.screenShake);
                 Assert.Equal(0.55f, MainScr.vibration, 3);
                 Assert.Equal(0, MainScr.damageDisplay);
-                Assert.Equal(0.4f, Shader.GetGlobalFloat("_Brightness"), 3);
+                Material screen = MainScr.MainCameraObj.GetComponent<GameBrightness>().mat;
+                Assert.Equal(1.02f, screen.GetFloat("_Brightness"), 3);   // 0.7 + 40 * 0.008
                 Assert.Equal(0.95f, MainScr.masterVolume, 3);
                 Assert.Equal(1f, MainScr.bgmVolume);
                 Assert.Equal(AudioHandler.GetLoudness(0.95f), MainScr.audioSource.volume, 3);
@@ -373,6 +374,7 @@ namespace Tests
                 Assert.Equal(0.95f, MainScr.masterVolume, 3);
                 Assert.Equal(0, MainScr.screenShake);
                 Assert.Equal(0.4f, MainScr.brightness, 3);
+                Assert.Equal(1.02f, MainScr.MainCameraObj.GetComponent<GameBrightness>().mat.GetFloat("_Brightness"), 3);
                 NoExceptions();
             }
             finally { Screen.SetResolution(1920, 1080, true); Fresh(); }
