@@ -224,7 +224,22 @@ namespace Player
             for (int i = 0; i < 3; i++) ts.slotTexts[i] = UI<Text>("Slot" + i, slots.transform);
             ts.cursor = (RectTransform)UI("Cursor", go.transform, typeof(Image)).transform;
             ts.sfx = new[] { BlankClip("title_move"), BlankClip("title_confirm"), BlankClip("title_cancel") };
+            ts.titleBGM = 3;
+            ts.brightnessSetup = BrightnessSetup();
             return go;
+        }
+
+        /// <summary>The first-launch brightness prompt New Game opens: child 0 its text, child 1 the
+        /// slider's background holding the slider; sfx 0 step, 1 confirm.</summary>
+        static FirstBrightnessSetup BrightnessSetup()
+        {
+            GameObject go = UI("BrightnessSetup", null, typeof(Canvas), typeof(AudioSource), typeof(FirstBrightnessSetup));
+            UI("Text", go.transform, typeof(TextMeshProUGUI));
+            GameObject bg = UI("SliderBG", go.transform, typeof(Image));
+            UI("Slider", bg.transform, typeof(Image));
+            FirstBrightnessSetup b = go.GetComponent<FirstBrightnessSetup>();
+            b.sfx = new[] { BlankClip("brightness_step"), BlankClip("brightness_confirm") };
+            return b;
         }
 
         static GameObject LoadingScreenObject()

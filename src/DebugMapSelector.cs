@@ -308,6 +308,15 @@ public class DebugMapSelector : MonoBehaviour
             else
             {
                 MainScr.PlayerObj.transform.position = spawn_pos;
+                // A caller that gives spawn_forward a side (New Game's (-1, 0, 0)) turns the player
+                // that way; it is cleared so later loads keep the player's facing.
+                if (spawn_forward.x != 0)
+                {
+                    Platformer3D pf = MainScr.PlayerObj.GetComponent<Platformer3D>();
+                    pf.facingDirection.x = spawn_forward.x;
+                    pf.intendedFacingDirection.x = spawn_forward.x;
+                }
+                spawn_forward = Vector3.forward;
             }
 
 

@@ -111,7 +111,8 @@ public class TitleScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts a new game on MainScr.saveSlot; nothing is written until the first save.
+    /// Starts a new game on MainScr.saveSlot through the brightness prompt, which loads the first
+    /// area; no game is written until the first save.
     /// </summary>
     public void StartGame()
     {
@@ -122,18 +123,7 @@ public class TitleScreen : MonoBehaviour
         Platformer3D.ClearStatusEffects();
         Platformer3D.Dead = false;
         Leave();
-        if (brightnessSetup != null)
-        {
-            brightnessSetup.StartBrightnessSetup();
-        }
-        else
-        {
-            DebugMapSelector.debugOption = false;
-            DebugMapSelector.sc_load_name = "ChurchA";
-            DebugMapSelector.spawn_pos = new Vector3(1f, 4f, -100f);
-            MainScr.LoadingScreenObj.GetComponent<LoadingScreen>().loading = true;
-            MainScr.MapSelectorObj.GetComponent<DebugMapSelector>().LoadMap();
-        }
+        brightnessSetup.StartBrightnessSetup();
     }
 
     void LoadGame(int slot)

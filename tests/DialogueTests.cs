@@ -8,9 +8,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Talking and cutscenes from the start: ChurchA's warp gate asks Yes/No and Yes loads ChurchB,
-    /// whose intro cutscene (flag 91) plays on arrival; there a cameo asks a question and a relic
-    /// sets flag 242 through DialogueSetFlag.
+    /// Talking and cutscenes from the start: the intro cutscene (flag 91) plays where New Game
+    /// arrives in ChurchA; ChurchA's warp gate asks Yes/No and Yes loads ChurchB, where a cameo asks
+    /// a question and a relic sets flag 242 through DialogueSetFlag.
     /// </summary>
     public class DialogueTests
     {
@@ -60,20 +60,15 @@ namespace Tests
             return NextLine();
         }
 
-        /// <summary>New game, then the gate at x 15.5 in ChurchA: Yes warps to ChurchB. Returns the
-        /// lines the intro cutscene shows, confirming each, once it has handed control back.</summary>
-        static List<string> EnterChurchB()
+        /// <summary>New game, then the gate at x 15.5 in ChurchA: Yes warps to ChurchB.</summary>
+        static void EnterChurchB()
         {
             Game.NewGame();
             WalkTo(15.5f);
             Assert.Equal("Use the warp gate?", Talk());
             Assert.Null(Confirm());
             Assert.True(Game.RunUntil(() => SceneManager.GetActiveScene().name == "ChurchB" && !DebugMapSelector.loading, 600), "ChurchB never loaded");
-            Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
-            var lines = new List<string>();
-            for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);
-            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 600), "the cutscene never gave control back");
-            return lines;
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 300), "ChurchB never gave control");
         }
 
         [Fact]
@@ -144,20 +139,24 @@ namespace Tests
         public void CutsceneRunsThroughOnceAndItsFlagKeepsItFromPlayingAgain()
         {
             float darkest = 0;
-            List<string> lines = EnterChurchB();
+            Game.StartNewGame();
+            Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
+            var lines = new List<string>();
+            for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 600), "the cutscene never gave control back");
             Assert.Equal(new[] { "(intro line 1)", "(intro line 2)", "(intro line 3)", "(intro line 4)", "(intro line 5)" }, lines);
             Assert.Equal(1, GameData.current.MomoEvent[91]);
             Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.True(MainScr.GameHUDObj.activeSelf);
             Assert.True(Game.RunUntil(() => CutsceneBlackScreen.CutsceneBlackScreenalpha == 0f, 300), "the screen never faded back in");
-            Assert.Equal(5f, Game.Player.transform.position.x, 1);   // placed at the cutscene's mark
+            Assert.Equal(1f, Game.Player.transform.position.x, 1);   // left on the arrival point
             Assert.Empty(Game.Exceptions());
 
             // The cutscene saved on its end: continuing there, its flag removes it before it can play.
             Game.Boot(keepFiles: true);
             Game.Press(KeyCode.A);
             Assert.True(Game.RunUntil(() => DebugMapSelector.loaded && !DebugMapSelector.loading, 600));
-            Assert.Equal("ChurchB", SceneManager.GetActiveScene().name);
+            Assert.Equal("ChurchA", SceneManager.GetActiveScene().name);
             for (int i = 0; i < 120; i++) { Engine.Step(); darkest = Mathf.Max(darkest, CutsceneBlackScreen.CutsceneBlackScreenalpha); }
             Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.Equal(0, MainScr.sys_cutscene);

@@ -55,13 +55,33 @@ namespace Tests
             return done();
         }
 
-        /// <summary>From the title: New Game on the first slot, until the first area is loaded.</summary>
-        public static void NewGame()
+        /// <summary>From the title: New Game on the first slot (or down that many), Confirm on the
+        /// brightness prompt once it takes keys, until the first area is loaded; its intro starts there.</summary>
+        public static void StartNewGame(int slotDowns = 0)
         {
             Boot();
             Press(KeyCode.A);
+            for (int i = 0; i < slotDowns; i++) Press(KeyCode.DownArrow);
+            Press(KeyCode.A, 2, 60);
             Press(KeyCode.A);
             Assert.True(RunUntil(() => DebugMapSelector.loaded && !DebugMapSelector.loading), "the first area never finished loading");
+        }
+
+        /// <summary>Skips the intro (Pause twice, once it allows skipping) and runs until play is handed back.</summary>
+        public static void SkipIntro()
+        {
+            FranIntroCutsceneB intro = UnityEngine.Object.FindObjectOfType<FranIntroCutsceneB>();
+            Assert.True(RunUntil(() => intro.allowSkip, 900), "the intro never allowed skipping");
+            Press(KeyCode.Escape);
+            Press(KeyCode.Escape);
+            Assert.True(RunUntil(() => intro == null && MainScr.sys_cutscene == 0, 600), "the intro never handed play back");
+        }
+
+        /// <summary>New game with the intro skipped, in the first area.</summary>
+        public static void NewGame()
+        {
+            StartNewGame();
+            SkipIntro();
             Engine.Run(30);
         }
 

@@ -16,14 +16,12 @@ namespace Tests
         static string SlotFile(int i) { return Path.Combine(Game.DataDir, "saves", "save" + i + ".sav"); }
         static TitleScreen Title { get { return MainScr.TitleScreenObj.GetComponent<TitleScreen>(); } }
 
-        /// <summary>New game on the first slot (or down that many), walks to the bell at x 7.</summary>
+        /// <summary>New game on the first slot (or down that many), the intro skipped, walks to the bell at x 7.</summary>
         static void NewGameAndWalkToBell(int slotDowns = 0)
         {
-            Game.Boot();
-            Game.Press(KeyCode.A);
-            for (int i = 0; i < slotDowns; i++) Game.Press(KeyCode.DownArrow);
-            Game.Press(KeyCode.A);
-            WaitForArea();
+            Game.StartNewGame(slotDowns);
+            Game.SkipIntro();
+            Engine.Run(20);
             Input.SetKey(KeyCode.RightArrow, true);
             Assert.True(Game.RunUntil(() => MainScr.PlayerObj.transform.position.x > 6.5f, 200));
             Input.SetKey(KeyCode.RightArrow, false);
@@ -121,7 +119,8 @@ namespace Tests
             Game.Press(KeyCode.DownArrow);                          // New Game
             Game.Press(KeyCode.A);
             Game.Press(KeyCode.UpArrow);                            // from the first free slot back to the used one
-            Game.Press(KeyCode.A);
+            Game.Press(KeyCode.A, 2, 60);
+            Game.Press(KeyCode.A);                                  // the brightness prompt
             WaitForArea();
             Assert.Equal(0, MainScr.saveSlot);
             Assert.True(MainScr.PlayerObj.transform.position.x < 2f);
@@ -188,6 +187,7 @@ namespace Tests
         public void HittingTheBellRingsItOncePerSwing()
         {
             NewGameAndWalkToBell();
+            File.Delete(SlotFile(0));                               // the intro's save
             BellSave bell = Object.FindObjectOfType<BellSave>();
             System.Func<int> rings = () => Object.FindObjectsOfType<GameObject>().Count(g => g.name.StartsWith("BellHitFx"));
             Game.Press(KeyCode.A, 8, 0);                            // jump, and swing at the bell

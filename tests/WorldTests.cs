@@ -169,6 +169,7 @@ namespace Tests
         {
             Game.NewGame();
             Transform cam = MainScr.CamMotherObj.transform;
+            Engine.Run(120);                                  // the intro's zoom eases back
             // Near the left wall the view (16 by 9) stops at the room's edge: its centre x 8.
             Assert.Equal(8f, cam.position.x, 2);
             Assert.Equal(4.5f, cam.position.y, 2);
@@ -185,24 +186,26 @@ namespace Tests
         [Fact]
         public void TheAreaSongPlaysAndTheTriggerCrossfadesToTheNextAtTheBgmVolume()
         {
-            Game.NewGame();
+            Game.StartNewGame();
             MainScr.bgmVolume = 0.5f;
             try
             {
                 MusicController m = Music;
+                Engine.Run(30);
                 Assert.Equal(0, m.currentBGM);
                 Assert.Same(m.bgm[0], m.source[0].clip);
                 Assert.True(m.source[0].isPlaying && m.source[0].loop);
-                Engine.Run(10);
                 Assert.Equal(1f, m.volume);
                 Assert.Equal(AudioHandler.GetLoudness(0.5f), m.source[0].volume, 4);
+                Game.SkipIntro();
+                Assert.Equal(1, m.currentBGM);                   // the intro ends on its song
                 Input.SetKey(KeyCode.LeftArrow, true);
-                Assert.True(Game.RunUntil(() => m.currentBGM == 1, 400));
+                Assert.True(Game.RunUntil(() => m.currentBGM == 2, 400));
                 Input.SetKey(KeyCode.LeftArrow, false);
                 Assert.Equal("ChurchC", Active);
-                // The trigger at ChurchC's entry switches to song 1, faded in from silence.
-                Assert.Equal(1, m.currentBGM);
-                Assert.Same(m.bgm[1], m.source[0].clip);
+                // The trigger at ChurchC's entry switches to song 2, faded in from silence.
+                Assert.Equal(2, m.currentBGM);
+                Assert.Same(m.bgm[2], m.source[0].clip);
                 Assert.True(m.volume < 0.5f);
                 Engine.Run(40);
                 Assert.Equal(1f, m.volume);
@@ -228,6 +231,7 @@ namespace Tests
             Assert.True(Game.RunUntil(() => Active == "ChurchA" && !DebugMapSelector.loading, 200));
             Engine.Run(60);
             Assert.Equal(1f, PlayerT.position.x, 1);
+            Game.SkipIntro();                                 // its flag 91 is on the list, so the intro plays again
             Assert.Equal(0, GameData.current.MomoEvent[12]);
             Assert.Equal(1, GameData.current.MomoEvent[42]);
             Assert.False(GameData.inventory.HasItem(GameData.itemDatabase.GetItemDef("churchkey")));

@@ -4,17 +4,20 @@ using UnityEngine.UI;
 namespace Player
 {
     /// <summary>
-    /// Talking and cutscenes. ChurchA holds a warp gate (LibraryWarpNPC, a Yes/No question whose Yes
-    /// loads ChurchB). ChurchB opens with the church intro cutscene (FranIntroCutsceneB, flag 91) on
-    /// the arrival point, then a cameo NPC with a question (talvelixNPC) and a relic that sets flag
-    /// 242 through DialogueSetFlag (DoubleJumpNPC).
+    /// Talking and cutscenes. ChurchA opens with the church intro cutscene (FranIntroCutsceneB, flag
+    /// 91) on the point New Game arrives at, and holds a warp gate (LibraryWarpNPC, a Yes/No question
+    /// whose Yes loads ChurchB). ChurchB holds a cameo NPC with a question (talvelixNPC) and a relic
+    /// that sets flag 242 through DialogueSetFlag (DoubleJumpNPC).
     /// </summary>
     public static partial class Scenes
     {
         public static readonly Vector3 ChurchBArrival = new Vector3(2f, 0f, Z);
+        /// <summary>Where New Game's player lands: FirstBrightnessSetup.StartIntroCutscene's spawn_pos on the floor.</summary>
+        public static readonly Vector3 ChurchAArrival = new Vector3(1f, 0f, Z);
 
         static void DialogueA()
         {
+            IntroCutscene();
             LibraryWarpNPC gate = Npc<LibraryWarpNPC>("WarpGate", new Vector3(15.5f, 0f, Z), new Vector3(1f, 2f, 4f), "prompt_01");
             gate.customWarpGate = true;
             gate.stringWarpLocation = "sys_dia14";
@@ -26,7 +29,6 @@ namespace Player
         {
             Room("ChurchB", 1, 1, "area_church");
             Obj("SpawnPoint", null, ChurchBArrival + Vector3.up);
-            IntroCutscene();
             talvelixNPC t = Npc<talvelixNPC>("Cameo", new Vector3(8f, 0f, Z), new Vector3(2f, 2f, 4f), "prompt_01");
             t.model = t.ModelObj;
             DoubleJumpNPC r = Npc<DoubleJumpNPC>("Relic", new Vector3(12f, 0f, Z), new Vector3(2f, 2f, 4f), "prompt_01");
@@ -35,13 +37,13 @@ namespace Player
         }
 
         /// <summary>The intro's trigger over the arrival point, its camera marks and the church
-        /// ambience it silences by name while it plays.</summary>
+        /// ambience it silences by name while it plays; it leaves the player on the arrival point.</summary>
         static void IntroCutscene()
         {
-            GameObject go = Obj("IntroCutscene", null, ChurchBArrival, typeof(BoxCollider), typeof(AudioSource), typeof(FranIntroCutsceneB));
+            GameObject go = Obj("IntroCutscene", null, ChurchAArrival, typeof(BoxCollider), typeof(AudioSource), typeof(FranIntroCutsceneB));
             GroundTrigger(go, new Vector3(3f, 3f, 4f));
             FranIntroCutsceneB c = go.GetComponent<FranIntroCutsceneB>();
-            c.PlayerPosRef = Obj("PlayerPos", go.transform, new Vector3(3f, 0f, 0f));
+            c.PlayerPosRef = Obj("PlayerPos", go.transform);
             c.FranPosRef = Obj("FranPos", go.transform, new Vector3(5f, 0f, 0f));
             c.Cam0FinalPos = Obj("Cam0FinalPos", go.transform, new Vector3(4f, 2f, 0f));
             c.CamPos = new GameObject[6];

@@ -34,7 +34,7 @@ namespace Player
             GameObject music = Obj("MusicCrossfade", null, new Vector3(14.5f, 2f, Z), typeof(BoxCollider), typeof(MusicCrossfadeTrigger));
             music.GetComponent<BoxCollider>().isTrigger = true;
             music.GetComponent<BoxCollider>().size = new Vector3(3f, 4f, 4f);
-            music.GetComponent<MusicCrossfadeTrigger>().musicID = 1;
+            music.GetComponent<MusicCrossfadeTrigger>().musicID = 2;
             DoorAt(new Vector3(12f, 0f, Z));
             Npc<NGPlusNPC>("NGPlusKeeper", new Vector3(9.5f, 0f, Z), new Vector3(2f, 3f, 4f), "prompt_01");
             // A lift going up and down between the floor and 2 units (starts halfway, rising).
