@@ -11,6 +11,7 @@ namespace Player
     /// The start: plays the part of Unity's player. It registers the scenes the game loads by name,
     /// opens the first one (one object holding InitGame) and runs frames until the game quits.
     /// Keys come from a file of timed presses (--keys FILE) or, at a terminal, from the keyboard.
+    /// --debug runs it as a development build: the debug tools are on.
     /// </summary>
     public static class Program
     {
@@ -18,15 +19,17 @@ namespace Player
         {
             string keysFile = null;
             int maxFrames = int.MaxValue;
+            bool debug = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--keys" && i + 1 < args.Length) keysFile = args[++i];
                 else if (args[i] == "--frames" && i + 1 < args.Length) maxFrames = int.Parse(args[++i]);
-                else { Console.Error.WriteLine("usage: Player.exe [--keys FILE] [--frames N]"); return 2; }
+                else if (args[i] == "--debug") debug = true;
+                else { Console.Error.WriteLine("usage: Player.exe [--keys FILE] [--frames N] [--debug]"); return 2; }
             }
             KeyScript script = keysFile != null ? KeyScript.Load(File.ReadAllLines(keysFile)) : null;
             bool interactive = script == null && !Console.IsInputRedirected;
-            Boot();
+            Boot(debug);
             for (int frame = 0; frame < maxFrames && !Engine.QuitRequested; frame++)
             {
                 if (script != null)
@@ -41,9 +44,12 @@ namespace Player
             return 0;
         }
 
-        /// <summary>Registers every scene and opens the first, as the player does on launch.</summary>
-        public static void Boot()
+        /// <summary>Registers every scene and opens the first, as the player does on launch; debug
+        /// switches the debug tools on (MainScr.sys_debug and debugMode) as a development build's scene has them.</summary>
+        public static void Boot(bool debug = false)
         {
+            MainScr.sys_debug = debug ? 1 : 0;
+            MainScr.debugMode = debug;
             Scenes.RegisterAll();
             Engine.Begin(Scenes.First);
         }

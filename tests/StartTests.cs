@@ -2,6 +2,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -44,6 +45,31 @@ namespace Tests
             Assert.Equal(0, text.color.a, 2);
             Assert.NotNull(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void TheDebugSwitchOpensTheWarpMenu()
+        {
+            Engine.Reset();
+            Game.Log.Clear();
+            DebugMapSelector.Show = true;                          // as a new process has it
+            try
+            {
+                Assert.Equal(0, global::Player.Program.Main(new[] { "--debug", "--frames", "30" }));
+                // Up from the start, as in a development build; Back closes and opens it.
+                Assert.True(DebugMapSelector.Show);
+                Assert.StartsWith("MAP WARP SELECT", MainScr.MapSelectorObj.GetComponent<Text>().text);
+                Game.Press(KeyCode.Backspace, 3, 3);
+                Assert.False(DebugMapSelector.Show);
+                Game.Press(KeyCode.Backspace, 3, 3);
+                Assert.True(DebugMapSelector.Show);
+                Assert.Empty(Game.Exceptions());
+            }
+            finally
+            {
+                MainScr.sys_debug = 0;
+                MainScr.debugMode = false;
+            }
         }
 
         [Fact]
