@@ -112,8 +112,20 @@ namespace Tests
             NoExceptions();
         }
 
+        /// <summary>From the ladder's foot (x 26, past the slug), holds Up until the player has climbed
+        /// off its top and stands on the ledge it leads to.</summary>
+        internal static void ClimbOntoTheLedge()
+        {
+            Platformer3D p = Game.Player;
+            p.Teleport(new Vector3(25.5f, 0f));
+            Engine.Run(10);
+            Input.SetKey(KeyCode.UpArrow, true);
+            Assert.True(Game.RunUntil(() => !p.climbing && p.Grounded && p.transform.position.y > 4.9f, 300), "not on the ledge: " + p.transform.position);
+            Input.SetKey(KeyCode.UpArrow, false);
+        }
+
         [Fact]
-        public void UpClimbsTheLadderAndJumpLetsGo()
+        public void UpClimbsTheLadderOntoItsLedgeAndJumpLetsGo()
         {
             Game.NewGame();
             Platformer3D p = Game.Player;
@@ -132,6 +144,9 @@ namespace Tests
             Game.Press(KeyCode.A, 2, 60);
             Assert.False(p.climbing);
             Assert.True(p.GetComponent<CharacterController>().isGrounded);
+            ClimbOntoTheLedge();
+            Assert.Equal(26f, p.transform.position.x, 2);
+            Assert.Equal(5f, p.transform.position.y, 1);
             NoExceptions();
         }
 
@@ -358,7 +373,8 @@ namespace Tests
                 Assert.Equal(0, MainScr.screenShake);
                 Assert.Equal(0.55f, MainScr.vibration, 3);
                 Assert.Equal(0, MainScr.damageDisplay);
-                Assert.Equal(0.4f, Shader.GetGlobalFloat("_Brightness"), 3);
+                Material screen = MainScr.MainCameraObj.GetComponent<GameBrightness>().mat;
+                Assert.Equal(1.02f, screen.GetFloat("_Brightness"), 3);   // 0.7 + 40 * 0.008
                 Assert.Equal(0.95f, MainScr.masterVolume, 3);
                 Assert.Equal(1f, MainScr.bgmVolume);
                 Assert.Equal(AudioHandler.GetLoudness(0.95f), MainScr.audioSource.volume, 3);
@@ -373,6 +389,7 @@ namespace Tests
                 Assert.Equal(0.95f, MainScr.masterVolume, 3);
                 Assert.Equal(0, MainScr.screenShake);
                 Assert.Equal(0.4f, MainScr.brightness, 3);
+                Assert.Equal(1.02f, MainScr.MainCameraObj.GetComponent<GameBrightness>().mat.GetFloat("_Brightness"), 3);
                 NoExceptions();
             }
             finally { Screen.SetResolution(1920, 1080, true); Fresh(); }
@@ -399,6 +416,43 @@ namespace Tests
                 NoExceptions();
             }
             finally { Fresh(); }
+        }
+
+        // ---- issue 24: the HUD's parts ----
+
+        [Fact]
+        public void TheTutorialShowsAtTheSpawnTheHudSettingHidesAndShowsTheHudAndKeyConfigMovesItsScrollBar()
+        {
+            try
+            {
+                Game.NewGame();
+                Assert.True(TutorialMessage.visible);
+                Assert.Equal("keyconfig_jump", TutorialMessage.text);
+                Assert.True(MainScr.HUDMain.tutorialMessage.GetComponent<CanvasGroup>().alpha > 0f);
+                HUDRender[] parts = MainScr.GameHUDObj.GetComponentsInChildren<HUDRender>();
+                Assert.NotEmpty(parts);
+                OpenOptions(0);
+                Keys(Down(5));
+                Keys(KeyCode.LeftArrow);   // HUD: changeable -> hidden
+                Keys(Down(6));
+                Keys(KeyCode.A);
+                Assert.True(parts.All(p => !p.IsVisible()));
+                Keys(KeyCode.A);
+                Keys(Down(5));
+                Keys(KeyCode.RightArrow, KeyCode.RightArrow);   // hidden -> changeable -> always
+                Keys(Down(6));
+                Keys(KeyCode.A);
+                Assert.True(parts.All(p => p.IsVisible()));
+
+                Keys(Down(2));
+                Keys(KeyCode.A);   // keyboard keys: 18 rows, 5 in view
+                RectTransform thumb = Pause.keyConfigController.scrollBar.scrollbar;
+                Assert.Equal(-32f, thumb.anchoredPosition.y);
+                Keys(Down(10));
+                Assert.True(thumb.anchoredPosition.y < -100f, "thumb at " + thumb.anchoredPosition.y);
+                NoExceptions();
+            }
+            finally { MainScr.hudDisplay = 1; Fresh(); }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,9 +9,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Talking and cutscenes from the start: ChurchA's warp gate asks Yes/No and Yes loads ChurchB,
-    /// whose intro cutscene (flag 91) plays on arrival; there a cameo asks a question and a relic
-    /// sets flag 242 through DialogueSetFlag.
+    /// Talking and cutscenes from the start: the intro cutscene (flag 91) plays where New Game
+    /// arrives in ChurchA; ChurchA's warp gate asks Yes/No and Yes loads ChurchB, where a cameo asks
+    /// a question and a relic sets flag 242 through DialogueSetFlag.
     /// </summary>
     public class DialogueTests
     {
@@ -54,26 +55,31 @@ namespace Tests
             return NextLine();
         }
 
+        /// <summary>The text the strings file the game loaded holds for id (null if it lacks it).</summary>
+        static string FromFile(string id)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(MainScr.main.stringFiles[0].text);
+            XmlNode n = doc.SelectSingleNode("/strings/string[@name='" + id + "']");
+            return n == null ? null : n.InnerText;
+        }
+
         static string Talk()
         {
             Game.Press(KeyCode.UpArrow, 2, 2);
             return NextLine();
         }
 
-        /// <summary>New game, then the gate at x 15.5 in ChurchA: Yes warps to ChurchB. Returns the
-        /// lines the intro cutscene shows, confirming each, once it has handed control back.</summary>
-        static List<string> EnterChurchB()
+        /// <summary>New game, then the gate at x 15.5 in ChurchA: Yes warps to ChurchB.</summary>
+        static void EnterChurchB()
         {
             Game.NewGame();
             WalkTo(15.5f);
             Assert.Equal("Use the warp gate?", Talk());
             Assert.Null(Confirm());
             Assert.True(Game.RunUntil(() => SceneManager.GetActiveScene().name == "ChurchB" && !DebugMapSelector.loading, 600), "ChurchB never loaded");
-            Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
-            var lines = new List<string>();
-            for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);
-            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 600), "the cutscene never gave control back");
-            return lines;
+            Assert.Equal("ChurchB", MainScr.currentMapArea.room); // its own map line
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 300), "ChurchB never gave control");
         }
 
         [Fact]
@@ -93,6 +99,20 @@ namespace Tests
             float x = Game.Player.transform.position.x;
             Game.Press(KeyCode.RightArrow, 20, 5);
             Assert.True(Game.Player.transform.position.x > x + 1f);
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void TheNoteAndTheShopkeeperShowTheirLinesFromTheStringsFile()
+        {
+            Game.NewGame();
+            WalkTo(4f);
+            Assert.Equal(FromFile("prop3_dia01"), Talk());
+            Assert.Equal(FromFile("prop3_dia02"), Confirm());
+            Assert.Null(Confirm());
+            WalkTo(19.3f);
+            Assert.Equal(FromFile("shop_dia05"), Talk());
+            Assert.NotEmpty(FromFile("shop_dia05"));
             Assert.Empty(Game.Exceptions());
         }
 
@@ -144,20 +164,24 @@ namespace Tests
         public void CutsceneRunsThroughOnceAndItsFlagKeepsItFromPlayingAgain()
         {
             float darkest = 0;
-            List<string> lines = EnterChurchB();
+            Game.StartNewGame();
+            Assert.True(Game.RunUntil(() => Dm.IsActive, 300), "the intro never started");
+            var lines = new List<string>();
+            for (string l = NextLine(); l != null; l = Confirm()) lines.Add(l);
+            Assert.True(Game.RunUntil(() => MainScr.sys_cutscene == 0, 600), "the cutscene never gave control back");
             Assert.Equal(new[] { "(intro line 1)", "(intro line 2)", "(intro line 3)", "(intro line 4)", "(intro line 5)" }, lines);
             Assert.Equal(1, GameData.current.MomoEvent[91]);
             Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.True(MainScr.GameHUDObj.activeSelf);
             Assert.True(Game.RunUntil(() => CutsceneBlackScreen.CutsceneBlackScreenalpha == 0f, 300), "the screen never faded back in");
-            Assert.Equal(5f, Game.Player.transform.position.x, 1);   // placed at the cutscene's mark
+            Assert.Equal(1f, Game.Player.transform.position.x, 1);   // left on the arrival point
             Assert.Empty(Game.Exceptions());
 
             // The cutscene saved on its end: continuing there, its flag removes it before it can play.
             Game.Boot(keepFiles: true);
             Game.Press(KeyCode.A);
             Assert.True(Game.RunUntil(() => DebugMapSelector.loaded && !DebugMapSelector.loading, 600));
-            Assert.Equal("ChurchB", SceneManager.GetActiveScene().name);
+            Assert.Equal("ChurchA", SceneManager.GetActiveScene().name);
             for (int i = 0; i < 120; i++) { Engine.Step(); darkest = Mathf.Max(darkest, CutsceneBlackScreen.CutsceneBlackScreenalpha); }
             Assert.Null(Object.FindObjectOfType<FranIntroCutsceneB>());
             Assert.Equal(0, MainScr.sys_cutscene);
