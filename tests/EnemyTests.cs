@@ -48,8 +48,9 @@ namespace Tests
                 if (i < 1200 && Platformer3D.player_hp < Platformer3D.player_maxhp) hurts++;
             }
             Input.SetKey(KeyCode.S, false);
+            Input.SetKey(KeyCode.RightArrow, false);
+            Input.SetKey(KeyCode.LeftArrow, false);
             Assert.True(!Game.Exceptions().Any(), string.Join("\n", Game.Exceptions().Distinct().Take(3)));
-            System.IO.File.AppendAllText("/tmp/sweep27.txt", behaviour + " hurts " + hurts + " attacks " + attacks + "\n");
             // A behaviour with attack prefabs of its own hurts the player with them and attacks again.
             // Not yet the serpent: its shots stay where its head is when they spawn (what moves them
             // its code doesn't name), and it attacks once a path.
@@ -64,7 +65,7 @@ namespace Tests
             Vector3 at = Game.Player.transform.position;
             DevoirDLCBehaviour devoir = (DevoirDLCBehaviour)global::Player.Scenes.Enemy(typeof(DevoirDLCBehaviour), at + new Vector3(3f, 0f, 0f), at);
             devoir.pattern = 0;
-            Assert.True(Game.RunUntil(() => BossHPBarScr.active, 600), "the intro never showed the bar");
+            Assert.True(Game.RunUntil(() => BossHPBarScr.active && BossHPBarScr.BossEnemyComponent == devoir, 600), "the intro never showed the bar"); // the bar's statics outlive an earlier test's boss
             Assert.Same(devoir, BossHPBarScr.BossEnemyComponent);
             Assert.Equal("boss_03", BossNamesScr.bossname);
         }

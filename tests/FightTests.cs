@@ -154,9 +154,17 @@ namespace Tests
             Assert.True(Game.RunUntil(() => Platformer3D.player_hp < 300f, 900), "her attacks never landed " + Errors());
             Assert.False(harina.BossDropItem);
             // Walking into her body hurts by contact: a third of max hp (the full hp is given back each frame).
-            Input.SetKey(KeyCode.RightArrow, true);
-            Assert.True(Game.RunUntil(() => { bool contact = Platformer3D.player_hp == 198f; Platformer3D.player_hp = 300f; return contact; }, 900), "her body never hurt");
+            Assert.True(Game.RunUntil(() =>
+            {
+                bool contact = Platformer3D.player_hp == 198f;
+                Platformer3D.player_hp = 300f;
+                float dx = harina.transform.position.x - Game.Player.transform.position.x;
+                Input.SetKey(KeyCode.RightArrow, dx > 0.2f);
+                Input.SetKey(KeyCode.LeftArrow, dx < -0.2f);
+                return contact;
+            }, 900), "her body never hurt");
             Input.SetKey(KeyCode.RightArrow, false);
+            Input.SetKey(KeyCode.LeftArrow, false);
             FightHarina(harina);
             Assert.True(Game.RunUntil(() => harina == null, 900));
             Assert.Equal(1, GameData.current.MomoEvent[58]);

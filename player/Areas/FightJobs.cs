@@ -44,11 +44,12 @@ namespace Player
         }
 
         /// <summary>A shot: a magic hitbox that PlayerBullet flies from initPos to finalPos, stopping on
-        /// what it touches; its sprite is the first child (Harina's item flips it), a trail the second
-        /// (the crescent slashes turn both).</summary>
+        /// what it touches (a kinematic body, as the slash); its sprite is the first child (Harina's item
+        /// flips it), a trail the second (the crescent slashes turn both).</summary>
         static GameObject Shot(string name)
         {
-            GameObject p = Prefab(name, typeof(BoxCollider), typeof(PlayerDamage), typeof(PlayerBullet));
+            GameObject p = Prefab(name, typeof(BoxCollider), typeof(Rigidbody), typeof(PlayerDamage), typeof(PlayerBullet));
+            p.GetComponent<Rigidbody>().isKinematic = true;
             BoxCollider bc = p.GetComponent<BoxCollider>();
             bc.isTrigger = true;
             bc.size = new Vector3(1f, 1.5f, 1f);

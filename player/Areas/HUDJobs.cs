@@ -42,6 +42,7 @@ namespace Player
         static void TutorialPrompt(Vector3 pos, string text, Controller.Keys key)
         {
             GameObject go = Obj("TutorialPrompt", null, pos, typeof(BoxCollider));
+            go.layer = 2; // Ignore Raycast: an enemy's sight and reach pass through it
             GroundTrigger(go, new Vector3(2f, 3f, 4f));
             TutorialMessagePrompt t = go.AddComponent<TutorialMessagePrompt>();
             t.text = text;
