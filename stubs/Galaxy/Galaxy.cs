@@ -72,8 +72,6 @@ namespace Galaxy.Api
     {
         /// <summary>Stand-in knob: whether a Galaxy account can sign in here. None by default.</summary>
         public static bool signInSucceeds;
-        /// <summary>Stand-in: the ID a successful sign-in gets.</summary>
-        public static ulong accountID = 0x0100000000000001UL;
         internal bool signedIn;
 
         internal IUser() { }
@@ -89,7 +87,7 @@ namespace Galaxy.Api
 
         public bool SignedIn() { GalaxyInstance.Check(); return signedIn; }
         public bool IsLoggedOn() { GalaxyInstance.Check(); return signedIn; }
-        public GalaxyID GetGalaxyID() { GalaxyInstance.Check(); return new GalaxyID(signedIn ? accountID : 0); }
+        public GalaxyID GetGalaxyID() { GalaxyInstance.Check(); return new GalaxyID(signedIn ? 0x0100000000000001UL : 0); }
     }
 
     public class IStats

@@ -19,17 +19,12 @@ namespace SimpleJSON
         public virtual bool IsNumber { get { return false; } }
         public virtual bool IsString { get { return false; } }
         public virtual bool IsBoolean { get { return false; } }
-        public virtual bool IsNull { get { return false; } }
         public virtual bool IsArray { get { return false; } }
-        public virtual bool IsObject { get { return false; } }
         internal bool IsLeaf { get { return IsNumber || IsString || IsBoolean; } }
 
         public virtual void Add(string key, JSONNode item) { }
         public virtual void Add(JSONNode item) { Add(null, item); }
-        public virtual JSONNode Remove(string key) { return null; }
-        public virtual JSONNode Remove(int index) { return null; }
         public virtual void RemoveAll() { }
-        public virtual bool HasKey(string key) { return false; }
 
         public virtual double AsDouble
         {
@@ -38,18 +33,7 @@ namespace SimpleJSON
         }
         public virtual float AsFloat { get { return (float)AsDouble; } set { AsDouble = JSONNumber.FromFloat(value); } }
         public virtual int AsInt { get { return (int)AsDouble; } set { AsDouble = value; } }
-        public virtual long AsLong
-        {
-            get { long v; return long.TryParse(Value, NumberStyles.Integer, Inv, out v) ? v : (long)AsDouble; }
-            set { Value = value.ToString(Inv); }
-        }
-        public virtual bool AsBool
-        {
-            get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); }
-            set { Value = value ? "true" : "false"; }
-        }
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
-        public virtual JSONObject AsObject { get { return this as JSONObject; } }
 
         public override string ToString() { var sb = new StringBuilder(); Write(sb, 0, 0); return sb.ToString(); }
         /// <summary>Pretty form: each member on its own line, indented by indent spaces per level.</summary>
@@ -84,17 +68,11 @@ namespace SimpleJSON
         }
 
         public static implicit operator JSONNode(string s) { return s == null ? (JSONNode)new JSONNull() : new JSONString(s); }
-        public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
         public static implicit operator JSONNode(float n) { return new JSONNumber(JSONNumber.FromFloat(n)); }
         public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(long n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
         public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
-        public static implicit operator double(JSONNode d) { return d == null ? 0.0 : d.AsDouble; }
         public static implicit operator float(JSONNode d) { return d == null ? 0f : d.AsFloat; }
         public static implicit operator int(JSONNode d) { return d == null ? 0 : d.AsInt; }
-        public static implicit operator long(JSONNode d) { return d == null ? 0L : d.AsLong; }
-        public static implicit operator bool(JSONNode d) { return d == null ? false : d.AsBool; }
 
         static bool NullLike(object o) { return o is null || o is JSONNull || o is JSONLazyCreator; }
 
@@ -136,7 +114,6 @@ namespace SimpleJSON
         readonly Dictionary<string, JSONNode> dict = new Dictionary<string, JSONNode>();
         readonly List<string> order = new List<string>();
 
-        public override bool IsObject { get { return true; } }
         public override int Count { get { return order.Count; } }
 
         public override JSONNode this[string key]
@@ -152,16 +129,7 @@ namespace SimpleJSON
             if (!dict.ContainsKey(key)) order.Add(key);
             dict[key] = item ?? new JSONNull();
         }
-        public override JSONNode Remove(string key)
-        {
-            JSONNode n;
-            if (!dict.TryGetValue(key, out n)) return null;
-            dict.Remove(key);
-            order.Remove(key);
-            return n;
-        }
         public override void RemoveAll() { dict.Clear(); order.Clear(); }
-        public override bool HasKey(string key) { return dict.ContainsKey(key); }
 
         internal override void Write(StringBuilder sb, int indent, int level)
         {
@@ -198,13 +166,6 @@ namespace SimpleJSON
             set { Add(value); }
         }
         public override void Add(string key, JSONNode item) { list.Add(item ?? new JSONNull()); }
-        public override JSONNode Remove(int index)
-        {
-            if (index < 0 || index >= list.Count) return null;
-            var n = list[index];
-            list.RemoveAt(index);
-            return n;
-        }
         public override void RemoveAll() { list.Clear(); }
 
         internal override void Write(StringBuilder sb, int indent, int level)
@@ -242,8 +203,6 @@ namespace SimpleJSON
             set { double v; if (double.TryParse(value, NumberStyles.Float, Inv, out v)) data = v; }
         }
         public override double AsDouble { get { return data; } set { data = value; } }
-        public override long AsLong { get { return (long)data; } set { data = value; } }
-        public override bool AsBool { get { return data != 0; } set { data = value ? 1 : 0; } }
 
         /// <summary>Shortest text that reads back to the same double.</summary>
         internal static string Format(double d) { return d.ToString("R", Inv); }
@@ -268,15 +227,12 @@ namespace SimpleJSON
         public JSONBool(bool data) { this.data = data; }
         public override bool IsBoolean { get { return true; } }
         public override string Value { get { return data ? "true" : "false"; } set { bool v; if (bool.TryParse(value, out v)) data = v; } }
-        public override bool AsBool { get { return data; } set { data = value; } }
         public override double AsDouble { get { return data ? 1 : 0; } set { data = value != 0; } }
         internal override void Write(StringBuilder sb, int indent, int level) { sb.Append(Value); }
     }
 
     public class JSONNull : JSONNode
     {
-        public override bool IsNull { get { return true; } }
-        public override bool AsBool { get { return false; } set { } }
         internal override void Write(StringBuilder sb, int indent, int level) { sb.Append("null"); }
     }
 
@@ -304,12 +260,9 @@ namespace SimpleJSON
         public override void Add(JSONNode item) { Set(new JSONArray()).Add(item); }
         public override void Add(string key, JSONNode item) { Set(new JSONObject()).Add(key, item); }
         public override JSONArray AsArray { get { return Set(new JSONArray()); } }
-        public override JSONObject AsObject { get { return Set(new JSONObject()); } }
         public override double AsDouble { get { return 0.0; } set { Set(new JSONNumber(0)).AsDouble = value; } }
         public override float AsFloat { get { return 0f; } set { Set(new JSONNumber(0)).AsDouble = JSONNumber.FromFloat(value); } }
         public override int AsInt { get { return 0; } set { Set(new JSONNumber(0)).AsDouble = value; } }
-        public override long AsLong { get { return 0L; } set { Set(new JSONNumber(0)).AsDouble = value; } }
-        public override bool AsBool { get { return false; } set { Set(new JSONBool(false)).AsBool = value; } }
         public override string Value { get { return ""; } set { Set(new JSONString("")).Value = value; } }
         internal override void Write(StringBuilder sb, int indent, int level) { }
     }

@@ -26,8 +26,6 @@ namespace Steamworks
             return true;
         }
 
-        public static bool StoreStats() { return SteamAPI.initialized; }
-
         public static bool ResetAllStats(bool bAchievementsToo)
         {
             if (!SteamAPI.initialized) return false;

@@ -47,14 +47,10 @@ namespace TMPro
     /// <summary>The UI (canvas) text component.</summary>
     public class TextMeshProUGUI : TMP_Text { }
 
-    /// <summary>The world-space text component.</summary>
-    public class TextMeshPro : TMP_Text { }
-
     /// <summary>Font face metrics; LineHeight and PointSize are in the same units.</summary>
     [System.Serializable]
     public class FaceInfo
     {
-        public string Name;
         public float PointSize = 36f;
         public float LineHeight = 36f;
     }

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 namespace UnityEngine.UI
 {
     public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
 
     public class Text : MaskableGraphic
     {
@@ -14,28 +13,17 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = "";
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14, m_MinSize = 10, m_MaxSize = 40;
-        [SerializeField] FontStyle m_FontStyle;
         [SerializeField] TextAnchor m_Alignment;
         [SerializeField] float m_LineSpacing = 1f;
-        [SerializeField] bool m_RichText = true, m_BestFit, m_AlignByGeometry;
+        [SerializeField] bool m_RichText = true;
         [SerializeField] HorizontalWrapMode m_HorizontalOverflow;
-        [SerializeField] VerticalWrapMode m_VerticalOverflow;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
         public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
         public int resizeTextMinSize { get => m_MinSize; set => m_MinSize = value; }
         public int resizeTextMaxSize { get => m_MaxSize; set => m_MaxSize = value; }
-        public bool alignByGeometry { get => m_AlignByGeometry; set => m_AlignByGeometry = value; }
-        public HorizontalWrapMode horizontalOverflow { get => m_HorizontalOverflow; set => m_HorizontalOverflow = value; }
-        public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set => m_VerticalOverflow = value; }
-        public override Texture mainTexture => null;
-        public float pixelsPerUnit => 1f;
 
         string[] Lines => (m_RichText ? Tags.Replace(m_Text, "") : m_Text).Split('\n');
         float CharWidth => m_FontSize * 0.5f;
@@ -62,10 +50,5 @@ namespace UnityEngine.UI
                 return lines * m_FontSize * m_LineSpacing;
             }
         }
-
-        public float minWidth => 0f;
-        public float minHeight => 0f;
-        public float flexibleWidth => -1f;
-        public float flexibleHeight => -1f;
     }
 }

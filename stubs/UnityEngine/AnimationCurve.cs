@@ -25,20 +25,6 @@ namespace UnityEngine
             get => m_Keys.ToArray();
             set { m_Keys.Clear(); if (value != null) m_Keys.AddRange(value); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
         }
-        public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (m_Keys.Exists(k => k.time == key.time)) return -1;
-            int i = 0;
-            while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-            m_Keys.Insert(i, key);
-            return i;
-        }
-        public int MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); return AddKey(key); }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         /// <summary>Cubic Hermite between neighbouring keys (out tangent of the left, in tangent of the right); clamped outside.</summary>
         public float Evaluate(float time)
@@ -64,11 +50,5 @@ namespace UnityEngine
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
     }
 }

@@ -3,15 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public float frameRate = 60f;
-        public bool isLooping;
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         public void AddEvent(AnimationEvent evt) { var a = events; System.Array.Resize(ref a, a.Length + 1); a[a.Length - 1] = evt; events = a; }
     }
@@ -21,10 +17,6 @@ namespace UnityEngine
     {
         public string functionName = "";
         public float time;
-        public string stringParameter = "";
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
     }
 
     public class RuntimeAnimatorController : Object
@@ -32,44 +24,22 @@ namespace UnityEngine
         public AnimationClip[] animationClips = new AnimationClip[0];
     }
 
-    public struct AnimatorClipInfo
-    {
-        internal AnimationClip m_Clip;
-        internal float m_Weight;
-        public AnimationClip clip => m_Clip;
-        public float weight => m_Weight;
-    }
-
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath, m_Name, m_Tag;
-        internal float m_NormalizedTime, m_Length, m_Speed;
-        internal bool m_Loop;
-        public int fullPathHash => m_FullPath;
-        public int shortNameHash => m_Name;
-        public int nameHash => m_FullPath;
-        public int tagHash => m_Tag;
+        internal int m_FullPath, m_Name;
+        internal float m_NormalizedTime;
         public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
-        public float speed => m_Speed;
-        public float speedMultiplier => 1f;
-        public bool loop => m_Loop;
         public bool IsName(string name)
         {
             int h = Animator.StringToHash(name);
             return h == m_FullPath || h == m_Name;
         }
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>Stand-in: state length in seconds by state name (1 s when absent); the start may fill it.</summary>
-        public static Dictionary<string, float> stateLengths = new Dictionary<string, float>();
-        /// <summary>Stand-in: names of looping states; the start may fill it.</summary>
-        public static HashSet<string> loopingStates = new HashSet<string>();
-        /// <summary>Stand-in: the state each layer starts in.</summary>
-        public string defaultState = "";
+        /// <summary>Stand-in: every state lasts a second and does not loop.</summary>
+        const float StateLength = 1f;
 
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
         static readonly Dictionary<string, int> hashes = new Dictionary<string, int>();
@@ -111,32 +81,18 @@ namespace UnityEngine
                 if (!a.isActiveAndEnabled || a.controller == null) continue;
                 foreach (var s in new List<LayerState>(a.layers.Values))
                 {
-                    float len = LengthOf(s.name), now = a.NormalizedTime(s) * len;
-                    float prev = s.evPlays != s.plays ? s.startNorm * len - 1e-5f : s.evTime;
+                    float now = a.NormalizedTime(s) * StateLength;
+                    float prev = s.evPlays != s.plays ? s.startNorm * StateLength - 1e-5f : s.evTime;
                     s.evPlays = s.plays; s.evTime = now;
                     AnimationClip clip = System.Array.Find(a.controller.animationClips, c => c != null && c.name == s.name);
                     if (clip == null || now <= prev) continue;
-                    bool loop = loopingStates.Contains(s.name);
                     foreach (var e in clip.events)
-                        for (float t = e.time + (loop ? Mathf.Floor(prev / len) * len : 0f); t <= now; t += len)
-                        {
-                            if (t > prev) a.gameObject.SendMessage(e.functionName, e, SendMessageOptions.RequireReceiver);
-                            if (!loop) break;
-                        }
+                        if (e.time > prev && e.time <= now) a.gameObject.SendMessage(e.functionName, e, SendMessageOptions.RequireReceiver);
                 }
             }
         }
 
-        public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool fireEvents { get; set; } = true;
-        public bool isInitialized => true;
-        public bool hasRootMotion => false;
-        public bool isHuman => false;
-        public int layerCount => Mathf.Max(1, layers.Count);
-        public int parameterCount => floats.Count + ints.Count + bools.Count;
 
         /// <summary>CRC-32 of the name, as Unity hashes state and parameter names.</summary>
         public static int StringToHash(string name)
@@ -161,17 +117,7 @@ namespace UnityEngine
             return h;
         }
 
-        static string NameOf(int hash)
-        {
-            lock (hashes) return names.TryGetValue(hash, out var n) ? n : null;
-        }
-
         public string GetLayerName(int layerIndex) => layerIndex <= 0 ? "Base Layer" : "Layer " + layerIndex;
-        public int GetLayerIndex(string layerName)
-        {
-            if (layerName == "Base Layer") return 0;
-            return layerName != null && layerName.StartsWith("Layer ") && int.TryParse(layerName.Substring(6), out int i) ? i : -1;
-        }
 
         float Now => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
 
@@ -180,17 +126,14 @@ namespace UnityEngine
             if (layer < 0) layer = 0;
             if (!layers.TryGetValue(layer, out var s))
             {
-                s = new LayerState { name = layer == 0 ? defaultState ?? "" : "", startTime = Now, weight = layer == 0 ? 1f : 0f };
+                s = new LayerState { name = "", startTime = Now, weight = layer == 0 ? 1f : 0f };
                 s.hash = StringToHash(s.name);
                 layers[layer] = s;
             }
             return s;
         }
 
-        static float LengthOf(string name) =>
-            name != null && stateLengths.TryGetValue(name, out float l) && l > 0f ? l : 1f;
-
-        float NormalizedTime(LayerState s) => s.startNorm + (Now - s.startTime) * S.speed / LengthOf(s.name);
+        float NormalizedTime(LayerState s) => s.startNorm + (Now - s.startTime) * S.speed / StateLength;
 
         public float speed
         {
@@ -219,20 +162,10 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
             Enter(StringToHash(stateName), stateName, layer, normalizedTime);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
-            Enter(stateNameHash, NameOf(stateNameHash), layer, normalizedTime);
         public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) =>
-            Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / LengthOf(stateName));
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) =>
-            Play(stateNameHash, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / LengthOf(NameOf(stateNameHash)));
+            Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StateLength);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
             Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
-            Play(stateHashName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
-            PlayInFixedTime(stateName, layer, fixedTimeOffset);
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) =>
-            PlayInFixedTime(stateHashName, layer, fixedTimeOffset);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -241,61 +174,25 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 m_Name = s.hash, m_FullPath = full.Length > 0 ? StringToHash(full) : s.hash,
-                m_NormalizedTime = NormalizedTime(s), m_Length = LengthOf(s.name), m_Speed = S.speed,
-                m_Loop = loopingStates.Contains(s.name), m_Tag = StringToHash("")
+                m_NormalizedTime = NormalizedTime(s)
             };
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => true;
-
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
-        {
-            var s = Layer(layerIndex);
-            var clip = new AnimationClip { name = s.name, length = LengthOf(s.name), isLooping = loopingStates.Contains(s.name) };
-            return new[] { new AnimatorClipInfo { m_Clip = clip, m_Weight = 1f } };
-        }
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
-
-        public float GetLayerWeight(int layerIndex) => Layer(layerIndex).weight;
-        public void SetLayerWeight(int layerIndex, float weight) => Layer(layerIndex).weight = weight;
 
         // Parameters, by name or hash.
         public void SetFloat(string name, float value) => floats[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => floats[id] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public void SetFloat(int id, float value, float dampTime, float deltaTime) => SetFloat(id, value);
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
         public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => ints[id] = value;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
         public void SetBool(string name, bool value) => bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => bools[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
-        public void SetTrigger(string name) => bools[StringToHash(name)] = true;
-        public void SetTrigger(int id) => bools[id] = true;
-        public void ResetTrigger(string name) => bools[StringToHash(name)] = false;
-        public void ResetTrigger(int id) => bools[id] = false;
 
-        /// <summary>Back to the default state with cleared parameters.</summary>
-        public void Rebind()
-        {
-            layers.Clear(); floats.Clear(); ints.Clear(); bools.Clear();
-        }
         public void Update(float deltaTime) { }
-        public void StopPlayback() { }
-        public void StartPlayback() { }
 
         // IK and look-at: nothing is posed.
         public void SetLookAtPosition(Vector3 lookAtPosition) { }
         public void SetLookAtWeight(float weight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight = 0f, float eyesWeight = 0f, float clampWeight = 0.5f) { }
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
     }
 }

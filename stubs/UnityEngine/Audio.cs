@@ -1,26 +1,16 @@
-// Stand-in for Unity's audio (AudioSource, AudioClip, AudioListener): keeps the values and play clock, sounds nothing.
+// Stand-in for Unity's audio (AudioSource, AudioClip): keeps the values and play clock, sounds nothing.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-
     public class AudioClip : Object
     {
         int m_Samples, m_Channels = 1, m_Frequency = 44100;
 
-        public int samples => m_Samples;
-        public int channels => m_Channels;
         public int frequency => m_Frequency;
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
 
         /// <summary>A blank clip of the given size (also how the start makes placeholder sounds).</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     /// <summary>Play state is a clock: playing from Play until the clip's length (divided by pitch) has passed in
@@ -34,18 +24,9 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
-        public float spread { get; set; }
-        public float panStereo { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public int priority { get; set; } = 128;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
 
         static float Now => Time.unscaledTime;
         float Rate => Mathf.Abs(pitch);
@@ -96,7 +77,6 @@ namespace UnityEngine
         }
 
         public void Play() => PlayDelayed(0f);
-        public void Play(ulong delay) => PlayDelayed(m_Clip != null && m_Clip.frequency > 0 ? (float)delay / m_Clip.frequency : 0f);
 
         public void PlayDelayed(float delay)
         {
@@ -129,26 +109,11 @@ namespace UnityEngine
             startAt = Now;
         }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null) return;
             float end = Now + (Rate > 0f ? clip.length / Rate : float.PositiveInfinity);
             if (end > oneShotEnd) oneShotEnd = end;
-        }
-
-        /// <summary>Plays the clip on a new object at the point, destroyed when the clip ends.</summary>
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-        {
-            if (clip == null) return;
-            var go = new GameObject("One shot audio");
-            go.transform.position = position;
-            var src = go.AddComponent<AudioSource>();
-            src.clip = clip;
-            src.volume = volume;
-            src.spatialBlend = 1f;
-            src.Play();
-            Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
         }
     }
 }

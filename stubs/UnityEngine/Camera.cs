@@ -4,8 +4,6 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     [System.Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-    public enum LightType { Spot, Directional, Point, Area, Rectangle = 3, Disc }
-    public enum LightShadows { None, Hard, Soft }
 
     public class Camera : Behaviour
     {
@@ -41,9 +39,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current => null;
-        public static Camera[] allCameras => System.Array.FindAll(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled);
-        public static int allCamerasCount => allCameras.Length;
 
         int TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
         int TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -59,7 +54,6 @@ namespace UnityEngine
             get => customAspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f);
             set => customAspect = value;
         }
-        public void ResetAspect() => customAspect = null;
 
         /// <summary>Half the view's height at the given distance in front of the camera.</summary>
         float HalfHeight(float distance) => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
@@ -129,23 +123,6 @@ namespace UnityEngine
         }
         public void ResetProjectionMatrix() => customProjection = null;
 
-        /// <summary>World to camera space (camera looks down its -z, as in OpenGL), unless one was set.</summary>
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                if (customWorldToCamera.HasValue) return customWorldToCamera.Value;
-                Quaternion q = transform.rotation; Vector3 p = transform.position;
-                Vector3 r = q * Vector3.right, u = q * Vector3.up, b = -(q * Vector3.forward);
-                var m = new Matrix4x4();
-                m.m00 = r.x; m.m01 = r.y; m.m02 = r.z; m.m03 = -Vector3.Dot(r, p);
-                m.m10 = u.x; m.m11 = u.y; m.m12 = u.z; m.m13 = -Vector3.Dot(u, p);
-                m.m20 = b.x; m.m21 = b.y; m.m22 = b.z; m.m23 = -Vector3.Dot(b, p);
-                m.m33 = 1f;
-                return m;
-            }
-            set => customWorldToCamera = value;
-        }
         public void ResetWorldToCameraMatrix() => customWorldToCamera = null;
 
         public void CopyFrom(Camera other)
@@ -165,18 +142,12 @@ namespace UnityEngine
         public Shader replacementShader { get; private set; }
         public string replacementTag { get; private set; }
         public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; this.replacementTag = replacementTag; }
-        public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
         public void Render() { }
     }
 
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public int cullingMask { get; set; } = -1;
     }
 }

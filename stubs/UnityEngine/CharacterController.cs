@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public class CharacterController : Collider
     {
-        float m_FallSpeed;
-
         public Vector3 center { get; set; } = Vector3.zero;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
@@ -84,15 +82,6 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0f ? moved / Time.deltaTime : Vector3.zero;
             foreach (var h in hits) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
             return flags;
-        }
-
-        /// <summary>Moves at speed (units per second) along the ground, falling under gravity; returns isGrounded.</summary>
-        public bool SimpleMove(Vector3 speed)
-        {
-            float dt = Time.deltaTime;
-            m_FallSpeed = (isGrounded ? 0f : m_FallSpeed) + Physics.gravity.y * dt;
-            Move(new Vector3(speed.x * dt, m_FallSpeed * dt, speed.z * dt));
-            return isGrounded;
         }
 
         // How far the box may go along axis toward d before a face of one of the boxes it overlaps on the other two axes;

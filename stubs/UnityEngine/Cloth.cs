@@ -11,15 +11,8 @@ namespace UnityEngine
     {
         ClothSkinningCoefficient[] m_Coefficients;
 
-        public bool enabled { get; set; } = true;
         public Vector3 externalAcceleration { get; set; }
         public Vector3 randomAcceleration { get; set; }
-        public float damping { get; set; }
-        public float stretchingStiffness { get; set; } = 1f;
-        public float bendingStiffness { get; set; } = 1f;
-        public float worldVelocityScale { get; set; } = 0.5f;
-        public float worldAccelerationScale { get; set; } = 1f;
-        public bool useGravity { get; set; } = true;
 
         Mesh SkinMesh
         {
@@ -28,7 +21,6 @@ namespace UnityEngine
 
         /// <summary>Unsimulated, the cloth's particles sit on the skinned mesh's vertices.</summary>
         public Vector3[] vertices => SkinMesh != null ? SkinMesh.vertices : new Vector3[0];
-        public Vector3[] normals => SkinMesh != null ? SkinMesh.normals : new Vector3[0];
 
         /// <summary>One per vertex; free to move (maxDistance = float.MaxValue) until set.</summary>
         public ClothSkinningCoefficient[] coefficients
@@ -48,7 +40,5 @@ namespace UnityEngine
             }
             set => m_Coefficients = value == null ? null : (ClothSkinningCoefficient[])value.Clone();
         }
-
-        public void ClearTransformMotion() { }
     }
 }

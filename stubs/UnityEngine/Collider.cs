@@ -9,18 +9,9 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
         /// <summary>The collider's world box: its local shape scaled by lossyScale around TransformPoint(center), rotation ignored.</summary>
         public Bounds bounds => transform != null ? WorldBox() : default;
-
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            return live && Physics.RayBox(this, bounds, ray.origin, ray.direction, maxDistance, out hitInfo);
-        }
 
         internal bool live => !destroyed && m_Enabled && gameObject != null && !gameObject.destroyed && gameObject.activeInHierarchy;
         internal virtual Bounds WorldBox() => new Bounds(transform.position, Vector3.zero);
@@ -70,7 +61,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds WorldBox()
             => sharedMesh != null ? Box(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : Box(transform, Vector3.zero, Vector3.one);
     }
@@ -83,14 +73,6 @@ namespace UnityEngine
         internal Vector3 m_Point, m_Normal, m_MoveDirection;
         internal float m_MoveLength;
 
-        public CharacterController controller => m_Controller;
-        public Collider collider => m_Collider;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
         public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
-        public Vector3 moveDirection => m_MoveDirection;
-        public float moveLength => m_MoveLength;
     }
 }

@@ -4,13 +4,11 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
     }
 
     public class CircleCollider2D : Collider2D
@@ -22,9 +20,6 @@ namespace UnityEngine
     {
         Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = value != null && value.Length >= 2 ? (Vector2[])value.Clone() : m_Points; }
-        public int pointCount => m_Points.Length;
-        public int edgeCount => m_Points.Length - 1;
-        public float edgeRadius { get; set; }
     }
 
     public class PolygonCollider2D : Collider2D

@@ -22,7 +22,6 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -39,7 +38,6 @@ namespace UnityEngine
     {
         double until = -1;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
             get
@@ -56,14 +54,12 @@ namespace UnityEngine
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
 
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
     }
 
@@ -73,13 +69,7 @@ namespace UnityEngine
         internal bool activation = true;
         public bool isDone => done;
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get => activation; set => activation = value; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (done) value(this); else onCompleted += value; }
-            remove { onCompleted -= value; }
-        }
         Action<AsyncOperation> onCompleted;
 
         internal void Complete()

@@ -11,9 +11,6 @@ namespace UnityEngine
         /// <summary>Stand-in hook: every message logged, with its type.</summary>
         public static event Action<LogType, string> logged;
 
-        public static bool isDebugBuild => false;
-        public static bool developerConsoleVisible { get; set; }
-
         static void Write(LogType type, string text)
         {
             string prefix = type == LogType.Log ? "" : type + ": ";
@@ -25,29 +22,14 @@ namespace UnityEngine
         static string Fmt(string format, object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
 
         public static void Log(object message) => Write(LogType.Log, Str(message));
-        public static void Log(object message, Object context) => Write(LogType.Log, Str(message));
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, Fmt(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, Fmt(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, Str(message));
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, Str(message));
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, Fmt(format, args));
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, Fmt(format, args));
         public static void LogError(object message) => Write(LogType.Error, Str(message));
-        public static void LogError(object message, Object context) => Write(LogType.Error, Str(message));
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, Fmt(format, args));
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, Fmt(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.ToString());
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception.ToString());
-        public static void LogAssertion(object message) => Write(LogType.Assert, Str(message));
-
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Str(message)); }
-        public static void Assert(bool condition, object message, Object context) => Assert(condition, message);
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, Fmt(format, args)); }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }

@@ -20,14 +20,11 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> assets = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static readonly List<AsyncOperation> endOfFrameOps = new List<AsyncOperation>();
         internal static int suspendActivation, tick;
         internal static double levelLoadTime;
         static bool quitSent;
-
-        internal class Invocation { public MonoBehaviour target; public string method; public double due; public float repeat; }
 
         /// <summary>Loads the first scene right away, as the player does before its first frame.</summary>
         public static void Begin(string firstScene)
@@ -80,7 +77,6 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             RunCoroutines(null);
-            RunInvokes();
             Guard(Animator.FireEvents);
             Broadcast("LateUpdate");
             RunCoroutines(typeof(WaitForEndOfFrame));
@@ -94,7 +90,7 @@ namespace UnityEngine
             foreach (var go in gameObjects.ToArray())
                 if (!go.destroyed && go.transform.parent == null) Guard(go.DestroyNow);
             foreach (var a in assets.ToArray()) Guard(() => Object.DestroyImmediate(a));
-            gameObjects.Clear(); behaviours.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear();
+            gameObjects.Clear(); behaviours.Clear(); assets.Clear(); coroutines.Clear();
             pendingDestroys.Clear(); endOfFrameOps.Clear();
             suspendActivation = 0; tick = 0; levelLoadTime = 0;
             QuitRequested = quitSent = false;
@@ -288,20 +284,6 @@ namespace UnityEngine
         internal static void StopAll(MonoBehaviour owner)
         {
             StopCoroutines(owner, c => true);
-            if (owner.destroyed) invokes.RemoveAll(i => i.target == (object)owner);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.ToArray())
-            {
-                if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.due > Time.timeD + 1e-7 || !invokes.Contains(inv)) continue;
-                if (inv.repeat > 0f) inv.due += inv.repeat; else invokes.Remove(inv);
-                var m = inv.target.FindMethod(inv.method);
-                if (m == null || m.GetParameters().Length != 0) { Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called."); continue; }
-                Guard(() => m.Invoke(inv.target, null));
-            }
         }
     }
 }

@@ -26,17 +26,6 @@ namespace UnityEngine
 
         [SerializeField] GradientMode m_Mode;
         public GradientMode mode { get => m_Mode; set => m_Mode = value; }
-        public GradientColorKey[] colorKeys
-        {
-            get => (GradientColorKey[])m_ColorKeys.Clone();
-            set { m_ColorKeys = (GradientColorKey[])value.Clone(); Array.Sort(m_ColorKeys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])m_AlphaKeys.Clone();
-            set { m_AlphaKeys = (GradientAlphaKey[])value.Clone(); Array.Sort(m_AlphaKeys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
         public Color Evaluate(float time)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input: answers from keys, buttons, axes and mouse state fed by the start (Input.SetKey and friends).
+// Stand-in for Unity's UnityEngine.Input: answers from keys and mouse state fed by the start (Input.SetKey).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -7,70 +7,41 @@ namespace UnityEngine
 {
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly List<KeyValuePair<KeyCode, bool>> queued = new List<KeyValuePair<KeyCode, bool>>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly Dictionary<string, KeyCode> buttonKeys = new Dictionary<string, KeyCode>();
         static readonly Dictionary<string, KeyCode> keyNames = new Dictionary<string, KeyCode>();
-        static readonly StringBuilder typed = new StringBuilder();
-        static string frameString = "";
 
         // ---- stand-in feeding API ----
-        /// <summary>Presses or releases a key; GetKeyDown/GetKeyUp see the change during the next frame.</summary>
+        /// <summary>Presses or releases a key; GetKeyDown sees the change during the next frame.</summary>
         public static void SetKey(KeyCode key, bool isDown) { lock (queued) queued.Add(new KeyValuePair<KeyCode, bool>(key, isDown)); }
-        /// <summary>Sets what GetAxis/GetAxisRaw answer for an axis name.</summary>
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        /// <summary>Maps a virtual button name (GetButton) to a key.</summary>
-        public static void SetButtonKey(string buttonName, KeyCode key) { buttonKeys[buttonName] = key; }
-        /// <summary>Adds characters to the next frame's inputString.</summary>
-        public static void AddInputString(string text) { lock (queued) typed.Append(text); }
         public static Vector3 mousePosition { get; set; }
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             lock (queued)
             {
                 foreach (var p in queued)
                     if (p.Value && held.Add(p.Key)) down.Add(p.Key);
-                    else if (!p.Value && held.Remove(p.Key)) up.Add(p.Key);
+                    else if (!p.Value) held.Remove(p.Key);
                 queued.Clear();
-                frameString = typed.ToString();
-                typed.Clear();
             }
         }
 
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); axes.Clear(); buttonKeys.Clear();
-            lock (queued) { queued.Clear(); typed.Clear(); }
-            frameString = "";
+            held.Clear(); down.Clear();
+            lock (queued) queued.Clear();
             mousePosition = Vector3.zero;
         }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetKey(string name) => held.Contains(KeyFromName(name));
         public static bool GetKeyDown(string name) => down.Contains(KeyFromName(name));
-        public static bool GetKeyUp(string name) => up.Contains(KeyFromName(name));
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static string inputString => frameString;
 
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
-
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out var v) ? Math.Sign(v) : 0f;
-        public static bool GetButton(string buttonName) => buttonKeys.TryGetValue(buttonName, out var k) && held.Contains(k);
-        public static bool GetButtonDown(string buttonName) => buttonKeys.TryGetValue(buttonName, out var k) && down.Contains(k);
-        public static bool GetButtonUp(string buttonName) => buttonKeys.TryGetValue(buttonName, out var k) && up.Contains(k);
-        public static string[] GetJoystickNames() => new string[0];
-        public static void ResetInputAxes() { axes.Clear(); down.Clear(); up.Clear(); }
 
         /// <summary>Unity's key names: "a", "1", "[1]", "space", "left shift", "up", "f1", "mouse 0", "joystick button 0".</summary>
         public static KeyCode KeyFromName(string name)

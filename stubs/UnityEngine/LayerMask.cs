@@ -16,7 +16,6 @@ namespace UnityEngine
         }
         static void Register(int layer, string name) { s_Names[layer] = name; s_Layers[name] = layer; }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -30,11 +29,6 @@ namespace UnityEngine
                     if (s_Names[i] == null) { Register(i, layerName); return i; }
                 return -1;
             }
-        }
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= 32) return "";
-            lock (s_Layers) return s_Names[layer] ?? "";
         }
         public static int GetMask(params string[] layerNames)
         {

@@ -11,14 +11,6 @@ namespace UnityEngine
         public float m02, m12, m22, m32;
         public float m03, m13, m23, m33;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
-
         public float this[int row, int column]
         {
             get => this[row + column * 4];
@@ -50,21 +42,8 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 zero => new Matrix4x4();
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
-        public bool isIdentity => this == identity;
-
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-        public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 r = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w == 0f ? r : r / w;
-        }
         public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
             m00 * p.x + m01 * p.y + m02 * p.z + m03,
             m10 * p.x + m11 * p.y + m12 * p.z + m13,
@@ -74,7 +53,6 @@ namespace UnityEngine
             m10 * v.x + m11 * v.y + m12 * v.z,
             m20 * v.x + m21 * v.y + m22 * v.z);
 
-        public static Matrix4x4 Translate(Vector3 v) { var m = identity; m.m03 = v.x; m.m13 = v.y; m.m23 = v.z; return m; }
         public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
         public static Matrix4x4 Rotate(Quaternion q)
         {
@@ -98,78 +76,6 @@ namespace UnityEngine
             m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
             return m;
         }
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            var m = identity;
-            m.m00 = 2f / (right - left); m.m11 = 2f / (top - bottom); m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left); m.m13 = -(top + bottom) / (top - bottom); m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            return new Matrix4x4
-            {
-                m00 = f / aspect, m11 = f, m22 = -(zFar + zNear) / (zFar - zNear),
-                m23 = -2f * zFar * zNear / (zFar - zNear), m32 = -1f
-            };
-        }
-
-        public Vector3 lossyScale => new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude);
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 s = lossyScale;
-                if (s.x == 0f || s.y == 0f || s.z == 0f) return Quaternion.identity;
-                return Quaternion.Normalize(Quaternion.FromBasis((Vector3)GetColumn(0) / s.x, (Vector3)GetColumn(1) / s.y, (Vector3)GetColumn(2) / s.z));
-            }
-        }
-        public Matrix4x4 transpose
-        {
-            get { var t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = this[c, r]; return t; }
-        }
-        public float determinant => Determinant(this);
-        public static float Determinant(Matrix4x4 m)
-        {
-            float s0 = m.m00 * m.m11 - m.m10 * m.m01, s1 = m.m00 * m.m12 - m.m10 * m.m02, s2 = m.m00 * m.m13 - m.m10 * m.m03;
-            float s3 = m.m01 * m.m12 - m.m11 * m.m02, s4 = m.m01 * m.m13 - m.m11 * m.m03, s5 = m.m02 * m.m13 - m.m12 * m.m03;
-            float c5 = m.m22 * m.m33 - m.m32 * m.m23, c4 = m.m21 * m.m33 - m.m31 * m.m23, c3 = m.m21 * m.m32 - m.m31 * m.m22;
-            float c2 = m.m20 * m.m33 - m.m30 * m.m23, c1 = m.m20 * m.m32 - m.m30 * m.m22, c0 = m.m20 * m.m31 - m.m30 * m.m21;
-            return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-        }
-        public Matrix4x4 inverse => Inverse(this);
-        /// <summary>General inverse by 2x2 sub-determinants; zero matrix when singular, as Unity returns.</summary>
-        public static Matrix4x4 Inverse(Matrix4x4 m)
-        {
-            float s0 = m.m00 * m.m11 - m.m10 * m.m01, s1 = m.m00 * m.m12 - m.m10 * m.m02, s2 = m.m00 * m.m13 - m.m10 * m.m03;
-            float s3 = m.m01 * m.m12 - m.m11 * m.m02, s4 = m.m01 * m.m13 - m.m11 * m.m03, s5 = m.m02 * m.m13 - m.m12 * m.m03;
-            float c5 = m.m22 * m.m33 - m.m32 * m.m23, c4 = m.m21 * m.m33 - m.m31 * m.m23, c3 = m.m21 * m.m32 - m.m31 * m.m22;
-            float c2 = m.m20 * m.m33 - m.m30 * m.m23, c1 = m.m20 * m.m32 - m.m30 * m.m22, c0 = m.m20 * m.m31 - m.m30 * m.m21;
-            float det = s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-            if (det == 0f) return zero;
-            float k = 1f / det;
-            return new Matrix4x4
-            {
-                m00 = (m.m11 * c5 - m.m12 * c4 + m.m13 * c3) * k,
-                m01 = (-m.m01 * c5 + m.m02 * c4 - m.m03 * c3) * k,
-                m02 = (m.m31 * s5 - m.m32 * s4 + m.m33 * s3) * k,
-                m03 = (-m.m21 * s5 + m.m22 * s4 - m.m23 * s3) * k,
-                m10 = (-m.m10 * c5 + m.m12 * c2 - m.m13 * c1) * k,
-                m11 = (m.m00 * c5 - m.m02 * c2 + m.m03 * c1) * k,
-                m12 = (-m.m30 * s5 + m.m32 * s2 - m.m33 * s1) * k,
-                m13 = (m.m20 * s5 - m.m22 * s2 + m.m23 * s1) * k,
-                m20 = (m.m10 * c4 - m.m11 * c2 + m.m13 * c0) * k,
-                m21 = (-m.m00 * c4 + m.m01 * c2 - m.m03 * c0) * k,
-                m22 = (m.m30 * s4 - m.m31 * s2 + m.m33 * s0) * k,
-                m23 = (-m.m20 * s4 + m.m21 * s2 - m.m23 * s0) * k,
-                m30 = (-m.m10 * c3 + m.m11 * c1 - m.m12 * c0) * k,
-                m31 = (m.m00 * c3 - m.m01 * c1 + m.m02 * c0) * k,
-                m32 = (-m.m30 * s3 + m.m31 * s1 - m.m32 * s0) * k,
-                m33 = (m.m20 * s3 - m.m21 * s1 + m.m22 * s0) * k,
-            };
-        }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
@@ -179,14 +85,6 @@ namespace UnityEngine
                     r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
             return r;
         }
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-            m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-            m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-            m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-            m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-            => a.GetColumn(0) == b.GetColumn(0) && a.GetColumn(1) == b.GetColumn(1) && a.GetColumn(2) == b.GetColumn(2) && a.GetColumn(3) == b.GetColumn(3);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !(a == b);
 
         public bool Equals(Matrix4x4 o)
         {

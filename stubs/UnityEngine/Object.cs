@@ -52,7 +52,6 @@ namespace UnityEngine
                 Engine.assets.Remove(obj);
             }
         }
-        public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -85,12 +84,10 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
         {

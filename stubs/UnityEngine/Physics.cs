@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly Vector3 s_DefaultGravity = new Vector3(0f, -9.81f, 0f);
         public static Vector3 gravity { get; set; } = s_DefaultGravity;
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesHitBackfaces { get; set; }
 
         static readonly int[] s_IgnoredLayers = new int[32]; // bit j of [i]: layers i and j don't collide
         static readonly HashSet<long> s_IgnoredPairs = new HashSet<long>();
@@ -37,7 +36,6 @@ namespace UnityEngine
         }
 
         // ---- collision filtering ----
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) throw new ArgumentException("layer numbers must be between 0 and 31");
@@ -45,14 +43,11 @@ namespace UnityEngine
             else { s_IgnoredLayers[layer1] &= ~(1 << layer2); s_IgnoredLayers[layer2] &= ~(1 << layer1); }
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (s_IgnoredLayers[layer1] & (1 << layer2)) != 0;
-        public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
         {
             if (collider1 == null || collider2 == null) return;
             if (ignore) s_IgnoredPairs.Add(PairKey(collider1, collider2)); else s_IgnoredPairs.Remove(PairKey(collider1, collider2));
         }
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-            => collider1 != null && collider2 != null && s_IgnoredPairs.Contains(PairKey(collider1, collider2));
 
         static long PairKey(Collider a, Collider b)
         {
@@ -139,8 +134,6 @@ namespace UnityEngine
         }
 
         // ---- raycasts ----
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             hitInfo = default;
@@ -149,8 +142,6 @@ namespace UnityEngine
                 if (RayBox(c, c.bounds, origin, direction, maxDistance, out RaycastHit h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
             return any;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
 
@@ -162,13 +153,6 @@ namespace UnityEngine
                 if (RayBox(c, c.bounds, origin, direction, maxDistance, out RaycastHit h)) hits.Add(h);
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Linecast(start, end, out _, layerMask, queryTriggerInteraction);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask, queryTriggerInteraction);
 
         // ---- box casts: the moving box against each collider box grown by its extents (Minkowski sum) ----
         static List<RaycastHit> BoxCastHits(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance, int layerMask, QueryTriggerInteraction qti, bool includeStartOverlaps)
@@ -192,12 +176,6 @@ namespace UnityEngine
             }
             return hits;
         }
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction)
-            => BoxCast(center, halfExtents, direction, out _, Quaternion.identity);
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => BoxCast(center, halfExtents, direction, out _, orientation, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo)
-            => BoxCast(center, halfExtents, direction, out hitInfo, Quaternion.identity);
         /// <summary>The nearest collider the box meets along its path; colliders it overlaps at the start are not reported.</summary>
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -207,15 +185,11 @@ namespace UnityEngine
                 if (!any || h.distance < hitInfo.distance) { hitInfo = h; any = true; }
             return any;
         }
-        public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction)
-            => BoxCastAll(center, halfExtents, direction, Quaternion.identity);
         /// <summary>Every collider met along the path, in no particular order; those overlapped at the start come with distance 0 and point zero.</summary>
         public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => BoxCastHits(center, halfExtents, direction, orientation, maxDistance, layerMask, queryTriggerInteraction, true).ToArray();
 
         // ---- overlaps ----
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-            => OverlapBox(center, halfExtents, Quaternion.identity);
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             var box = new Bounds(center, OrientedExtents(halfExtents, orientation) * 2f);
@@ -223,18 +197,6 @@ namespace UnityEngine
             list.RemoveAll(c => !Overlaps(box, c.bounds));
             return list.ToArray();
         }
-        public static bool CheckBox(Vector3 center, Vector3 halfExtents)
-            => CheckBox(center, halfExtents, Quaternion.identity);
-        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => OverlapBox(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Length > 0;
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var list = Candidates(layerMask, queryTriggerInteraction);
-            list.RemoveAll(c => c.bounds.SqrDistance(position) > radius * radius);
-            return list.ToArray();
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
 
         // ---- trigger events, once per fixed step ----
         /// <summary>

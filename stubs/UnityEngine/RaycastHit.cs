@@ -9,8 +9,5 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider => m_Collider;
         public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
-        public Vector2 textureCoord => Vector2.zero;
-        public int triangleIndex => -1;
     }
 }

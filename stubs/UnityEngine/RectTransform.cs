@@ -4,9 +4,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_Pivot = new Vector2(0.5f, 0.5f), m_SizeDelta = new Vector2(100f, 100f);
 
@@ -30,17 +27,10 @@ namespace UnityEngine
             set { Vector2 r = AnchorReference; localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { Vector2 r = AnchorReference; localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z); }
-        }
-
         // Changing anchors, pivot or size keeps anchoredPosition, as in Unity.
         void Keep(System.Action change) { Vector2 ap = anchoredPosition; change(); anchoredPosition = ap; }
         public Vector2 anchorMin { get => m_AnchorMin; set => Keep(() => m_AnchorMin = value); }
         public Vector2 anchorMax { get => m_AnchorMax; set => Keep(() => m_AnchorMax = value); }
-        public Vector2 pivot { get => m_Pivot; set => Keep(() => m_Pivot = value); }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 
         /// <summary>The rect in local space: its size is the anchors' span of the parent plus sizeDelta, placed around the pivot.</summary>
@@ -64,40 +54,6 @@ namespace UnityEngine
                 m_SizeDelta = new Vector2(m_SizeDelta.x - d.x, m_SizeDelta.y - d.y);
                 anchoredPosition = new Vector2(a.x + d.x * (1f - m_Pivot.x), a.y + d.y * (1f - m_Pivot.y));
             }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { Vector2 a = anchoredPosition; return new Vector2(a.x + m_SizeDelta.x * (1f - m_Pivot.x), a.y + m_SizeDelta.y * (1f - m_Pivot.y)); }
-            set
-            {
-                Vector2 o = offsetMax, d = new Vector2(value.x - o.x, value.y - o.y), a = anchoredPosition;
-                m_SizeDelta = new Vector2(m_SizeDelta.x + d.x, m_SizeDelta.y + d.y);
-                anchoredPosition = new Vector2(a.x + d.x * m_Pivot.x, a.y + d.y * m_Pivot.y);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect;
-            if (axis == Axis.Horizontal) m_SizeDelta = new Vector2(size - pr.width * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
-            else m_SizeDelta = new Vector2(m_SizeDelta.x, size - pr.height * (m_AnchorMax.y - m_AnchorMin.y));
-        }
-
-        /// <summary>Corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
     }
 }

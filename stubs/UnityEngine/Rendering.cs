@@ -13,15 +13,12 @@ namespace UnityEngine
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
     public enum RenderTextureReadWrite { Default, Linear, sRGB }
     public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
-
-        public int renderQueue => 2000;
 
         /// <summary>The shader of that name; one object per name, never null.</summary>
         public static Shader Find(string name)
@@ -44,33 +41,15 @@ namespace UnityEngine
 
         static T Get<T>(int id) => globals.TryGetValue(id, out var v) && v is T t ? t : default;
         public static void SetGlobalColor(string name, Color value) => globals[PropertyToID(name)] = value;
-        public static void SetGlobalColor(int id, Color value) => globals[id] = value;
         public static void SetGlobalFloat(string name, float value) => globals[PropertyToID(name)] = value;
-        public static void SetGlobalFloat(int id, float value) => globals[id] = value;
         public static void SetGlobalVector(string name, Vector4 value) => globals[PropertyToID(name)] = value;
-        public static void SetGlobalVector(int id, Vector4 value) => globals[id] = value;
-        public static Color GetGlobalColor(string name) => Get<Color>(PropertyToID(name));
         public static float GetGlobalFloat(string name) => Get<float>(PropertyToID(name));
         public static Vector4 GetGlobalVector(string name) => Get<Vector4>(PropertyToID(name));
-        public static Vector4 GetGlobalVector(int id) => Get<Vector4>(id);
     }
 
     /// <summary>Material property values by property id.</summary>
     public class MaterialPropertyBlock
     {
-        internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
-        public bool isEmpty => values.Count == 0;
-        public void Clear() => values.Clear();
-        public void SetColor(string name, Color value) => values[Shader.PropertyToID(name)] = value;
-        public void SetColor(int id, Color value) => values[id] = value;
-        public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
-        public void SetFloat(int id, float value) => values[id] = value;
-        public void SetVector(string name, Vector4 value) => values[Shader.PropertyToID(name)] = value;
-        public void SetTexture(string name, Texture value) => values[Shader.PropertyToID(name)] = value;
-        public Color GetColor(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is Color c ? c : default;
-        public float GetFloat(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is float f ? f : 0f;
-        public Vector4 GetVector(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is Vector4 f ? f : default;
-        public Texture GetTexture(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) ? v as Texture : null;
     }
 
     public class Material : Object
@@ -125,55 +104,27 @@ namespace UnityEngine
             m_RenderQueue = mat.m_RenderQueue;
         }
 
-        public int renderQueue
-        {
-            get => m_RenderQueue >= 0 ? m_RenderQueue : shader != null ? shader.renderQueue : 2000;
-            set => m_RenderQueue = value;
-        }
-
-        /// <summary>Whether a value for the property is known (set on this material or copied into it).</summary>
-        public bool HasProperty(string name) => props.ContainsKey(Shader.PropertyToID(name));
-        public bool HasProperty(int id) => props.ContainsKey(id);
-
         T Get<T>(int id, T fallback) => props.TryGetValue(id, out var v) && v is T t ? t : fallback;
         static readonly Vector4 IdentityST = new Vector4(1f, 1f, 0f, 0f);
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         public void SetColor(string name, Color value) => props[Shader.PropertyToID(name)] = value;
-        public void SetColor(int id, Color value) => props[id] = value;
         public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
-        public Color GetColor(int id) => Get(id, default(Color));
         public void SetFloat(string name, float value) => props[Shader.PropertyToID(name)] = value;
         public void SetFloat(int id, float value) => props[id] = value;
         public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-        public float GetFloat(int id) => Get(id, 0f);
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public void SetInt(int id, int value) => SetFloat(id, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int id) => (int)GetFloat(id);
         public void SetVector(string name, Vector4 value) => props[Shader.PropertyToID(name)] = value;
-        public void SetVector(int id, Vector4 value) => props[id] = value;
-        public Vector4 GetVector(string name) => Get(Shader.PropertyToID(name), default(Vector4));
-        public Vector4 GetVector(int id) => Get(id, default(Vector4));
         public void SetTexture(string name, Texture value) => props[Shader.PropertyToID(name)] = value;
-        public void SetTexture(int id, Texture value) => props[id] = value;
         public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
-        public Texture GetTexture(int id) => Get<Texture>(id, null);
 
         // Offset and scale live in "<name>_ST" as (scale.x, scale.y, offset.x, offset.y), as in shaders.
         Vector4 ST(string name) => Get(Shader.PropertyToID(name + "_ST"), IdentityST);
         public void SetTextureOffset(string name, Vector2 value) { var st = ST(name); props[Shader.PropertyToID(name + "_ST")] = new Vector4(st.x, st.y, value.x, value.y); }
         public void SetTextureScale(string name, Vector2 value) { var st = ST(name); props[Shader.PropertyToID(name + "_ST")] = new Vector4(value.x, value.y, st.z, st.w); }
         public Vector2 GetTextureOffset(string name) { var st = ST(name); return new Vector2(st.z, st.w); }
-        public Vector2 GetTextureScale(string name) { var st = ST(name); return new Vector2(st.x, st.y); }
-
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Texture : Object
@@ -181,7 +132,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>Pixels are held (as Color32) only once something writes them.</summary>
@@ -189,11 +139,9 @@ namespace UnityEngine
     {
         Color32[] pixels;
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get; private set; } = 1;
 
         Texture2D() { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
         {
             base.width = width; base.height = height; format = textureFormat;
@@ -214,7 +162,6 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         /// <summary>Reads from RenderTexture.active; nothing is rendered, so the pixels read are blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -284,7 +231,6 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         static readonly List<RenderTexture> pool = new List<RenderTexture>();
-        bool created;
 
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
@@ -297,10 +243,6 @@ namespace UnityEngine
         {
             base.width = width; base.height = height; this.depth = depth; this.format = format;
         }
-
-        public bool Create() => created = true;
-        public bool IsCreated() => created;
-        public void Release() => created = false;
 
         /// <summary>A pooled render texture of that description, reused once released.</summary>
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default,
@@ -328,10 +270,8 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
         public Bounds bounds => new Bounds(
             new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f),
             new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
@@ -381,20 +321,6 @@ namespace UnityEngine
             bounds = b;
         }
 
-        /// <summary>Each vertex normal is the normalized sum of the normals of the triangles using it.</summary>
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-            {
-                int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-                Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                n[a] += f; n[b] += f; n[c] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
-
         /// <summary>Appends the meshes (moved by their transforms when useMatrices) into this one.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true, bool hasLightmapData = false)
         {
@@ -432,7 +358,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -475,14 +400,10 @@ namespace UnityEngine
             }
             set => own = new Owned { owner = this, flags = value };
         }
-        MaterialPropertyBlock block;
         bool m_Enabled = true;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         /// <summary>Nothing is culled by cameras here: visible while enabled and active.</summary>
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
@@ -534,18 +455,6 @@ namespace UnityEngine
             get { for (int i = 0; i < m_Materials.Length; i++) Own(i); return (Material[])m_Materials.Clone(); }
             set { sharedMaterials = value; for (int i = 0; i < owned.Length; i++) owned[i] = true; }
         }
-
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            block = properties == null ? null : new MaterialPropertyBlock();
-            if (properties != null) foreach (var kv in properties.values) block.values[kv.Key] = kv.Value;
-        }
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.Clear();
-            if (block != null) foreach (var kv in block.values) dest.values[kv.Key] = kv.Value;
-        }
-        public bool HasPropertyBlock() => block != null;
     }
 
     public class MeshRenderer : Renderer
@@ -592,7 +501,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         /// <summary>The sprite's bounds moved into world space, else the unit box.</summary>
         public override Bounds bounds => sprite != null ? MeshRenderer.WorldBounds(transform, sprite.bounds) : base.bounds;
@@ -600,9 +508,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
-        public static void Blit(Texture source, Material mat, int pass = -1) { }
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera = null, int submeshIndex = 0,
             MaterialPropertyBlock properties = null, bool castShadows = true, bool receiveShadows = true, bool useLightProbes = true) { }
         public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
@@ -618,7 +524,5 @@ namespace UnityEngine
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static float fogDensity { get; set; } = 0.01f;
     }
 }

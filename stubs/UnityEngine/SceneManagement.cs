@@ -7,7 +7,6 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
     internal sealed class SceneData
     {
@@ -24,22 +23,14 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name => data?.name;
-        public string path => data == null ? "" : "Assets/Scenes/" + data.name + ".unity";
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
-        public bool isDirty => false;
         public int handle => data?.handle ?? 0;
-        public bool IsValid() => data != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             var d = data;
             return Engine.gameObjects.Where(g => !g.destroyed && g.transform.parent == null && g.sceneData == d && d != null).ToArray();
         }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object other) => other is Scene s && s.data == data;
         public override int GetHashCode() => handle;
     }
@@ -82,7 +73,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => registered.Count;
         public static Scene GetActiveScene() => new Scene(active);
         public static bool SetActiveScene(Scene scene)
         {
@@ -94,26 +84,10 @@ namespace UnityEngine.SceneManagement
         }
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name ?? "")));
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
-        public static Scene CreateScene(string sceneName)
-        {
-            var s = new SceneData(sceneName, -1) { loaded = true };
-            loaded.Add(s);
-            return new Scene(s);
-        }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go != null && go.transform.parent == null && scene.isLoaded) go.sceneData = scene.data;
-        }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, null);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NameOf(sceneBuildIndex), mode, null);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NameOf(sceneBuildIndex), mode, new AsyncOperation());
-
-        static string NameOf(int index) => index >= 0 && index < registered.Count ? registered[index].Key : "#" + index;
 
         static AsyncOperation Queue(string name, LoadSceneMode mode, AsyncOperation op)
         {
@@ -126,13 +100,9 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(string sceneName) => UnloadNow(GetSceneByName(sceneName).data);
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(int sceneBuildIndex) => UnloadNow(GetSceneByBuildIndex(sceneBuildIndex).data);
         [Obsolete("Use SceneManager.UnloadSceneAsync.")] public static bool UnloadScene(Scene scene) => UnloadNow(scene.data);
         public static AsyncOperation UnloadSceneAsync(string sceneName) => QueueUnload(GetSceneByName(sceneName).data);
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => QueueUnload(GetSceneByBuildIndex(sceneBuildIndex).data);
         public static AsyncOperation UnloadSceneAsync(Scene scene) => QueueUnload(scene.data);
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => QueueUnload(scene.data);
 
         static AsyncOperation QueueUnload(SceneData s)
         {

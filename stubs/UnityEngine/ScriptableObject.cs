@@ -8,13 +8,6 @@ namespace UnityEngine
         public ScriptableObject() { }
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (var t in a.GetTypes())
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            return null;
-        }
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -23,6 +16,5 @@ namespace UnityEngine
             Engine.Send(so, "OnEnable");
             return so;
         }
-        public void SetDirty() { }
     }
 }

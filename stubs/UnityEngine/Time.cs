@@ -22,9 +22,6 @@ namespace UnityEngine
         public static float unscaledTime => inFixedStep ? (float)fixedUnscaledTimeD : (float)unscaledTimeD;
         public static float unscaledDeltaTime => inFixedStep ? fixedDelta : unscaledDelta;
         public static float fixedTime => (float)fixedTimeD;
-        public static float fixedUnscaledTime => (float)fixedUnscaledTimeD;
-        public static float fixedUnscaledDeltaTime => fixedDelta;
-        public static float timeSinceLevelLoad => (float)(timeD - Engine.levelLoadTime);
         public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static float fixedDeltaTime { get => fixedDelta; set => fixedDelta = Mathf.Max(value, 0.0001f); }
         public static float timeScale
@@ -35,8 +32,6 @@ namespace UnityEngine
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float smoothDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static int renderedFrameCount => frameCount;
         public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep => inFixedStep;
     }
 }

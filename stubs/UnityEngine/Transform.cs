@@ -71,35 +71,14 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-        [System.Obsolete] public Transform FindChild(string n) => Find(n);
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-        public int GetSiblingIndex() => parentField != null ? parentField.children.IndexOf(this) : Siblings().IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetSiblingIndex(int index)
         {
             if (parentField == null) return;
             var list = parentField.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-        List<Transform> Siblings()
-        {
-            var list = new List<Transform>();
-            foreach (var go in Engine.gameObjects) if (go.transformField.parentField == null && go.sceneData == gameObject.sceneData) list.Add(go.transformField);
-            return list;
         }
 
         // ---- local and world values ----
@@ -133,9 +112,6 @@ namespace UnityEngine
                 return parentField == null ? m : parentField.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void GetPositionAndRotation(out Vector3 p, out Quaternion r) { p = position; r = rotation; }
 
         // ---- conversions ----
         public Vector3 TransformPoint(Vector3 p)
@@ -143,58 +119,24 @@ namespace UnityEngine
             p = localPositionField + localRotationField * Vector3.Scale(localScaleField, p);
             return parentField == null ? p : parentField.TransformPoint(p);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentField != null) p = parentField.InverseTransformPoint(p);
             return InverseScale(Quaternion.Inverse(localRotationField) * (p - localPositionField));
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-        public Vector3 TransformVector(Vector3 v)
-        {
-            v = localRotationField * Vector3.Scale(localScaleField, v);
-            return parentField == null ? v : parentField.TransformVector(v);
-        }
-        public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            if (parentField != null) v = parentField.InverseTransformVector(v);
-            return InverseScale(Quaternion.Inverse(localRotationField) * v);
-        }
         Vector3 InverseScale(Vector3 v) => new Vector3(Div(v.x, localScaleField.x), Div(v.y, localScaleField.y), Div(v.z, localScaleField.z));
 
         // ---- movement ----
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo) =>
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        public void Translate(float x, float y, float z, Transform relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo) => ApplyRotation(Quaternion.Euler(eulers), relativeTo);
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo) => ApplyRotation(Quaternion.AngleAxis(angle, axis), relativeTo);
         void ApplyRotation(Quaternion q, Space relativeTo)
         {
             if (relativeTo == Space.Self) localRotation = localRotationField * q;
             else rotation = q * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var dir = worldPosition - position;

@@ -5,7 +5,6 @@ namespace XInputDotNetPure
 {
     public enum PlayerIndex { One, Two, Three, Four }
     public enum ButtonState { Pressed, Released }
-    public enum GamePadDeadZone { Circular, IndependentAxes, None }
 
     /// <summary>The face, shoulder, stick and menu buttons. A default value has every button released.</summary>
     public struct GamePadButtons
@@ -30,7 +29,6 @@ namespace XInputDotNetPure
         public ButtonState RightStick { get { return S(rightStick); } }
         public ButtonState LeftShoulder { get { return S(leftShoulder); } }
         public ButtonState RightShoulder { get { return S(rightShoulder); } }
-        public ButtonState Guide { get { return S(guide); } }
         public ButtonState A { get { return S(a); } }
         public ButtonState B { get { return S(b); } }
         public ButtonState X { get { return S(x); } }
@@ -81,7 +79,6 @@ namespace XInputDotNetPure
     public struct GamePadState
     {
         readonly bool isConnected;
-        readonly uint packetNumber;
         readonly GamePadButtons buttons;
         readonly GamePadDPad dPad;
         readonly GamePadThumbSticks thumbSticks;
@@ -89,10 +86,9 @@ namespace XInputDotNetPure
 
         /// <summary>Stand-in: a pad state for GamePad.SetState (sticks -1..1, triggers 0..1, before dead zones).</summary>
         public GamePadState(bool isConnected, GamePadButtons buttons, GamePadDPad dPad, GamePadThumbSticks thumbSticks,
-            GamePadTriggers triggers, uint packetNumber = 0)
+            GamePadTriggers triggers)
         {
             this.isConnected = isConnected;
-            this.packetNumber = packetNumber;
             this.buttons = buttons;
             this.dPad = dPad;
             this.thumbSticks = thumbSticks;
@@ -100,7 +96,6 @@ namespace XInputDotNetPure
         }
 
         public bool IsConnected { get { return isConnected; } }
-        public uint PacketNumber { get { return packetNumber; } }
         public GamePadButtons Buttons { get { return buttons; } }
         public GamePadDPad DPad { get { return dPad; } }
         public GamePadThumbSticks ThumbSticks { get { return thumbSticks; } }
@@ -115,15 +110,13 @@ namespace XInputDotNetPure
         static readonly GamePadState[] states = new GamePadState[4];
         static readonly float[,] vibration = new float[4, 2];
 
-        public static GamePadState GetState(PlayerIndex playerIndex) { return GetState(playerIndex, GamePadDeadZone.IndependentAxes); }
-
-        public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZone)
+        public static GamePadState GetState(PlayerIndex playerIndex)
         {
             var s = states[(int)playerIndex];
             if (!s.IsConnected) return new GamePadState();
             return new GamePadState(true, s.Buttons, s.DPad,
-                new GamePadThumbSticks(Stick(s.ThumbSticks.Left, LeftStickDeadZone, deadZone), Stick(s.ThumbSticks.Right, RightStickDeadZone, deadZone)),
-                new GamePadTriggers(Trigger(s.Triggers.Left, deadZone), Trigger(s.Triggers.Right, deadZone)), s.PacketNumber);
+                new GamePadThumbSticks(Stick(s.ThumbSticks.Left, LeftStickDeadZone), Stick(s.ThumbSticks.Right, RightStickDeadZone)),
+                new GamePadTriggers(Trigger(s.Triggers.Left), Trigger(s.Triggers.Right)));
         }
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
@@ -132,12 +125,10 @@ namespace XInputDotNetPure
             vibration[(int)playerIndex, 1] = Clamp(rightMotor, 0f, 1f);
         }
 
-        /// <summary>Stand-in: sets what the pad at this index reports (IsConnected false unplugs it). Each call
-        /// counts as a new packet.</summary>
+        /// <summary>Stand-in: sets what the pad at this index reports (IsConnected false unplugs it).</summary>
         public static void SetState(PlayerIndex playerIndex, GamePadState state)
         {
-            uint packet = states[(int)playerIndex].PacketNumber + 1;
-            states[(int)playerIndex] = new GamePadState(state.IsConnected, state.Buttons, state.DPad, state.ThumbSticks, state.Triggers, packet);
+            states[(int)playerIndex] = state;
         }
 
         /// <summary>Stand-in: the motor speeds (0..1) last given to SetVibration for this index.</summary>
@@ -156,24 +147,15 @@ namespace XInputDotNetPure
             return a <= dz ? 0f : Math.Sign(v) * Clamp((a - dz) / (1f - dz), 0f, 1f);
         }
 
-        static GamePadThumbSticks.StickValue Stick(GamePadThumbSticks.StickValue v, float dz, GamePadDeadZone mode)
+        /// <summary>Each axis on its own (XInput's independent-axes dead zone).</summary>
+        static GamePadThumbSticks.StickValue Stick(GamePadThumbSticks.StickValue v, float dz)
         {
-            float x = Clamp(v.X, -1f, 1f), y = Clamp(v.Y, -1f, 1f);
-            if (mode == GamePadDeadZone.IndependentAxes) return new GamePadThumbSticks.StickValue(Rescale(x, dz), Rescale(y, dz));
-            if (mode == GamePadDeadZone.Circular)
-            {
-                float mag = (float)Math.Sqrt(x * x + y * y);
-                if (mag <= dz) return new GamePadThumbSticks.StickValue(0f, 0f);
-                float scale = Math.Min(1f, (mag - dz) / (1f - dz)) / mag;
-                return new GamePadThumbSticks.StickValue(x * scale, y * scale);
-            }
-            return new GamePadThumbSticks.StickValue(x, y);
+            return new GamePadThumbSticks.StickValue(Rescale(Clamp(v.X, -1f, 1f), dz), Rescale(Clamp(v.Y, -1f, 1f), dz));
         }
 
-        static float Trigger(float v, GamePadDeadZone mode)
+        static float Trigger(float v)
         {
-            v = Clamp(v, 0f, 1f);
-            return mode == GamePadDeadZone.None ? v : Rescale(v, TriggerDeadZone);
+            return Rescale(Clamp(v, 0f, 1f), TriggerDeadZone);
         }
     }
 }
