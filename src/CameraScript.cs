@@ -68,10 +68,6 @@ public class CameraScript : MonoBehaviour
     static void SetShake(Vector2 frames, float intensity, int type, float interval)
     {
         float amp = Mathf.Max(intensity, 0.01f) / 100f;
-        // A weaker shake does not cut a stronger running one short; resetScreenShake first to
-        // force it.
-        if ((sys_screen_shake.x > 0f || sys_screen_shake.y > 0f) && amp < shakeAmplitude)
-            return;
         shakeAmplitude = amp;
         sys_screen_shake = frames;
         sys_screen_shake_init = frames;

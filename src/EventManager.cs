@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,14 +29,7 @@ public static class EventManager
                 events[eventName] -= listener;
                 continue;
             }
-            try
-            {
-                listener();
-            }
-            catch (Exception e)
-            {
-                Debug.LogErrorFormat("[EVENT] {0}: {1}", eventName, e);
-            }
+            listener();
         }
     }
 }

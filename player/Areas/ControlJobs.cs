@@ -33,9 +33,7 @@ namespace Player
             om.scrollMenu = om.scrollMenuRT.gameObject;
             for (int i = 0; i < 4; i++) UI("Option" + i, om.scrollMenu.transform, typeof(TextMeshProUGUI));
             ps.optionsMenuController = om;
-            ControlsMenuController cm = Menu<ControlsMenuController>("Controls", t, 0);
-            cm.bindingTexts = Texts(cm.transform, "Binding", 15);
-            ps.controlsMenuController = cm;
+            ps.controlsMenuController = Menu<ControlsMenuController>("Controls", t, 0);
             ArchivesMenuController am = Menu<ArchivesMenuController>("Archives", t, 0);
             am.recordObjPrefab = Prefab("ArchiveRow", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(MenuSelectStateTSI));
             am.menuButtonPrompt = ButtonPrompt(am.transform, 3);
