@@ -35,7 +35,7 @@ public class RecordsMenuController : GenericMenuController
         // update.
         if(Controller.isButtonPressedUpdate(Controller.Keys.Confirm, true))
         {
-            // Sound 1 marks opening a submenu, 2 going back to the Dashboard, and 0 moving the
+            // Sound 1 marks opening a submenu, 2 going back to the pause menu, and 0 moving the
             // cursor.
             switch((MenuOptions)select)
             {

@@ -853,7 +853,7 @@ public class SettingsMenuController : GenericMenuController
 		}
 		gameObject.name = text;
 		// dr tracks the highest row index created and serves as the last selectable row for
-		// wrap-around. It is a MenuController static, so it is shared by every instance.
+		// wrap-around. It is a GenericMenuController field, so each menu keeps its own.
 		dr = ((pos > dr) ? pos : dr);
 		if (o != SettingsMenuController.MenuOptions.None)
 		{
