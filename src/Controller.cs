@@ -56,8 +56,23 @@ public static class Controller
     static float rumbleLeft, rumbleRight, rumbleTime;
     static bool rumblePaused;
 
-    public static Vector2 ThumbStickL { get { RefreshFrame(); return new Vector2(pad.ThumbSticks.Left.X, pad.ThumbSticks.Left.Y); } }
-    public static Vector2 ThumbStickR { get { RefreshFrame(); return new Vector2(pad.ThumbSticks.Right.X, pad.ThumbSticks.Right.Y); } }
+    public static Vector2 ThumbStickL
+    {
+        get
+        {
+            RefreshFrame();
+            return new Vector2(pad.ThumbSticks.Left.X, pad.ThumbSticks.Left.Y);
+        }
+    }
+
+    public static Vector2 ThumbStickR
+    {
+        get
+        {
+            RefreshFrame();
+            return new Vector2(pad.ThumbSticks.Right.X, pad.ThumbSticks.Right.Y);
+        }
+    }
 
     static Controller()
     {
@@ -198,9 +213,17 @@ public static class Controller
         FreezeUpdate();
     }
 
-    static bool Frame(Keys k, bool pressedOnly, bool consume) { RefreshFrame(); return Query(keyState, k, pressedOnly, consume); }
+    static bool Frame(Keys k, bool pressedOnly, bool consume)
+    {
+        RefreshFrame();
+        return Query(keyState, k, pressedOnly, consume);
+    }
 
-    static bool Fixed(Keys k, bool pressedOnly, bool consume) { RefreshFixed(); return Query(fixedState, k, pressedOnly, consume); }
+    static bool Fixed(Keys k, bool pressedOnly, bool consume)
+    {
+        RefreshFixed();
+        return Query(fixedState, k, pressedOnly, consume);
+    }
 
     static bool Query(int[] state, Keys k, bool pressedOnly, bool consume)
     {
@@ -214,16 +237,35 @@ public static class Controller
     /// True in the fixed step where k went down. With consume the press is taken, so later readers
     /// in the same step don't act on it too.
     /// </summary>
-    public static bool isButtonPressed(Keys k, bool consume = false) { return Fixed(k, true, consume); }
-    public static bool isButtonDown(Keys k) { return Fixed(k, false, false); }
-    public static bool isButtonReleased(Keys k) { RefreshFixed(); return freeze == 0 && fixedState[(int)k] == 3; }
+    public static bool isButtonPressed(Keys k, bool consume = false)
+    {
+        return Fixed(k, true, consume);
+    }
+
+    public static bool isButtonDown(Keys k)
+    {
+        return Fixed(k, false, false);
+    }
+
+    public static bool isButtonReleased(Keys k)
+    {
+        RefreshFixed();
+        return freeze == 0 && fixedState[(int)k] == 3;
+    }
 
     /// <summary>
     /// The same as isButtonPressed / isButtonDown, for code that runs in Update (menus, also while
     /// time is stopped).
     /// </summary>
-    public static bool isButtonPressedUpdate(Keys k, bool consume = false) { return Frame(k, true, consume); }
-    public static bool isButtonDownUpdate(Keys k) { return Frame(k, false, false); }
+    public static bool isButtonPressedUpdate(Keys k, bool consume = false)
+    {
+        return Frame(k, true, consume);
+    }
+
+    public static bool isButtonDownUpdate(Keys k)
+    {
+        return Frame(k, false, false);
+    }
 
     /// <summary>
     /// True in the frame where pad button b went down, whatever action it is bound to.
@@ -256,9 +298,20 @@ public static class Controller
     /// <summary>
     /// Ignores every action for the next `steps` fixed steps (or FreezeUpdate calls while paused).
     /// </summary>
-    public static void setInputFreeze(int steps) { freeze = steps; }
-    public static bool isFrozen() { return freeze > 0; }
-    public static void FreezeUpdate() { if (freeze > 0) freeze--; }
+    public static void setInputFreeze(int steps)
+    {
+        freeze = steps;
+    }
+
+    public static bool isFrozen()
+    {
+        return freeze > 0;
+    }
+
+    public static void FreezeUpdate()
+    {
+        if (freeze > 0) freeze--;
+    }
 
     /// <summary>
     /// Vibrates the pad for `duration` seconds, scaled by the vibration setting. intensitySwitch is
