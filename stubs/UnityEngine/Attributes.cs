@@ -15,7 +15,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute
     {
-        public readonly string componentMenu; 
+        public readonly string componentMenu;
         public AddComponentMenu(string menuName) { componentMenu = menuName; }
     }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute

@@ -36,35 +36,6 @@ namespace UnityEngine
         internal override Bounds WorldBox() => Box(transform, center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        internal override Bounds WorldBox()
-        {
-            Vector3 s = transform.lossyScale;
-            float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) * radius * 2f;
-            return new Bounds(transform.TransformPoint(center), new Vector3(k, k, k));
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>Axis of the capsule: 0 X, 1 Y, 2 Z.</summary>
-        public int direction { get; set; } = 1;
-        internal override Bounds WorldBox() => Capsule(transform, center, radius, height, Mathf.Clamp(direction, 0, 2));
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        internal override Bounds WorldBox()
-            => sharedMesh != null ? Box(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : Box(transform, Vector3.zero, Vector3.one);
-    }
-
     /// <summary>What CharacterController.Move reports to OnControllerColliderHit for each collider it ran into.</summary>
     public class ControllerColliderHit
     {

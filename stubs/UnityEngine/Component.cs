@@ -1,7 +1,6 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: attached scripts with lifecycle and coroutines.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -77,7 +76,7 @@ namespace UnityEngine
 
         public static void print(object message) => Debug.Log(message);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
     }
 }

@@ -11,56 +11,10 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
-        internal int lastFrame, lastTick;
-        internal double resumeAt;
+        internal int lastFrame;
         internal bool done;
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_Seconds;
-    }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double until = -1;
-        public float waitTime { get; set; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0) until = Time.unscaledTimeD + waitTime;
-                if (Time.unscaledTimeD < until) return true;
-                until = -1;
-                return false;
-            }
-        }
-        public override void Reset() { until = -1; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public override bool keepWaiting => predicate();
     }
 
     public class AsyncOperation : YieldInstruction

@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static readonly List<AsyncOperation> endOfFrameOps = new List<AsyncOperation>();
-        internal static int suspendActivation, tick;
+        internal static int suspendActivation;
         internal static double levelLoadTime;
         static bool quitSent;
 
@@ -69,17 +69,15 @@ namespace UnityEngine
                 {
                     Broadcast("FixedUpdate");
                     Guard(Physics.ProcessTriggers);
-                    RunCoroutines(typeof(WaitForFixedUpdate));
                 }
                 finally { Time.inFixedStep = false; }
             }
 
             RunStarts();
             Broadcast("Update");
-            RunCoroutines(null);
+            RunCoroutines();
             Guard(Animator.FireEvents);
             Broadcast("LateUpdate");
-            RunCoroutines(typeof(WaitForEndOfFrame));
 
             EndOfFrame();
         }
@@ -92,7 +90,7 @@ namespace UnityEngine
             foreach (var a in assets.ToArray()) Guard(() => Object.DestroyImmediate(a));
             gameObjects.Clear(); behaviours.Clear(); assets.Clear(); coroutines.Clear();
             pendingDestroys.Clear(); endOfFrameOps.Clear();
-            suspendActivation = 0; tick = 0; levelLoadTime = 0;
+            suspendActivation = 0; levelLoadTime = 0;
             QuitRequested = quitSent = false;
             frameDeltaTime = 1f / 60f;
             Time.Reset();
@@ -127,7 +125,7 @@ namespace UnityEngine
             {
                 if (b.started || !b.live || b.destroyed) continue;
                 b.started = true;
-                if (Send(b, "Start") is IEnumerator e) StartCoroutine(b, e, "Start");
+                if (Send(b, "Start") is IEnumerator e) StartCoroutine(b, e);
             }
         }
 
@@ -210,7 +208,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
@@ -218,7 +216,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -242,8 +240,6 @@ namespace UnityEngine
                 if (y is Coroutine other && other.done) continue;
                 co.wait = y;
                 co.lastFrame = Time.frameCount;
-                co.lastTick = tick;
-                if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.m_Seconds;
                 return;
             }
         }
@@ -256,19 +252,15 @@ namespace UnityEngine
                 if (waiter.wait == co && !waiter.done) Advance(waiter);
         }
 
-        /// <summary>Resumes coroutines waiting on WaitForFixedUpdate, WaitForEndOfFrame, or (null) on the rest after Update.</summary>
-        static void RunCoroutines(Type phase)
+        /// <summary>Resumes, after Update, the coroutines whose wait is over.</summary>
+        static void RunCoroutines()
         {
-            int now = ++tick;
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done) continue;
                 object w = co.wait;
                 bool ready;
-                if (phase != null) ready = w != null && w.GetType() == phase && co.lastTick < now;
-                else if (w is WaitForFixedUpdate || w is WaitForEndOfFrame) ready = false;
-                else if (w is WaitForSeconds) ready = co.lastFrame < Time.frameCount && Time.timeD + 1e-7 >= co.resumeAt;
-                else if (w is AsyncOperation op) ready = op.isDone;
+                if (w is AsyncOperation op) ready = op.isDone;
                 else if (w is Coroutine other) ready = other.done;
                 else ready = co.lastFrame < Time.frameCount;
                 if (ready) Advance(co);

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rigidbody: keeps its state and applies forces to its velocity; nothing is
 // simulated, so a body comes to rest (sleeps) at the next physics step.
-using System;
 
 namespace UnityEngine
 {
