@@ -9,18 +9,9 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
         /// <summary>The collider's world box: its local shape scaled by lossyScale around TransformPoint(center), rotation ignored.</summary>
         public Bounds bounds => transform != null ? WorldBox() : default;
-
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            return live && Physics.RayBox(this, bounds, ray.origin, ray.direction, maxDistance, out hitInfo);
-        }
 
         internal bool live => !destroyed && m_Enabled && gameObject != null && !gameObject.destroyed && gameObject.activeInHierarchy;
         internal virtual Bounds WorldBox() => new Bounds(transform.position, Vector3.zero);
@@ -45,36 +36,6 @@ namespace UnityEngine
         internal override Bounds WorldBox() => Box(transform, center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        internal override Bounds WorldBox()
-        {
-            Vector3 s = transform.lossyScale;
-            float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) * radius * 2f;
-            return new Bounds(transform.TransformPoint(center), new Vector3(k, k, k));
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>Axis of the capsule: 0 X, 1 Y, 2 Z.</summary>
-        public int direction { get; set; } = 1;
-        internal override Bounds WorldBox() => Capsule(transform, center, radius, height, Mathf.Clamp(direction, 0, 2));
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        internal override Bounds WorldBox()
-            => sharedMesh != null ? Box(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : Box(transform, Vector3.zero, Vector3.one);
-    }
-
     /// <summary>What CharacterController.Move reports to OnControllerColliderHit for each collider it ran into.</summary>
     public class ControllerColliderHit
     {
@@ -83,14 +44,6 @@ namespace UnityEngine
         internal Vector3 m_Point, m_Normal, m_MoveDirection;
         internal float m_MoveLength;
 
-        public CharacterController controller => m_Controller;
-        public Collider collider => m_Collider;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
         public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
-        public Vector3 moveDirection => m_MoveDirection;
-        public float moveLength => m_MoveLength;
     }
 }
