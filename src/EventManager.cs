@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
@@ -30,14 +28,7 @@ public static class EventManager
                 events[eventName] -= listener;
                 continue;
             }
-            try
-            {
-                listener();
-            }
-            catch (Exception e)
-            {
-                Debug.LogErrorFormat("[EVENT] {0}: {1}", eventName, e);
-            }
+            listener();
         }
     }
 }
