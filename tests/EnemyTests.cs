@@ -37,7 +37,7 @@ namespace Tests
                 Platformer3D.player_hp = Platformer3D.player_maxhp;
                 float dx = e != null ? e.transform.position.x - Game.Player.transform.position.x : 0f;
                 Input.SetKey(KeyCode.RightArrow, dx > 1.2f && i > 240); // it waits in the arena trigger until the enemy wakes
-                Input.SetKey(KeyCode.LeftArrow, dx < -1.2f && i > 240);
+                Input.SetKey(KeyCode.LeftArrow, dx < -1.2f && i > 240 && Game.Player.transform.position.x > at.x); // not out through the room's left exit
                 Input.SetKey(KeyCode.S, i >= 1200 && i % 12 < 2); // first it lets the enemy attack, then fights back
                 Engine.Step();
                 // An attack begins with a new attack box after a pause of half a second.
@@ -52,9 +52,7 @@ namespace Tests
             Input.SetKey(KeyCode.LeftArrow, false);
             Assert.True(!Game.Exceptions().Any(), string.Join("\n", Game.Exceptions().Distinct().Take(3)));
             // A behaviour with attack prefabs of its own hurts the player with them and attacks again.
-            // Not yet the serpent: its shots stay where its head is when they spawn (what moves them
-            // its code doesn't name), and it attacks once a path.
-            if (behaviour != "SerpentBehaviour" && typeof(CommonEnemy).Assembly.GetType(behaviour).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.Name.StartsWith("attack") && f.Name.Contains("prefab")))
+            if (typeof(CommonEnemy).Assembly.GetType(behaviour).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.Name.StartsWith("attack") && f.Name.Contains("prefab")))
                 Assert.True(hurts > 0 && attacks > 1, "hurt by its attacks " + hurts + " times, attacks begun " + attacks);
         }
 

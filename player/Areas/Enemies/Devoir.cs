@@ -31,6 +31,19 @@ namespace Player
             return a;
         }
 
+        /// <summary>The serpent's shot (SnakeProjectile): a hitbox flying from where it spawns towards
+        /// the player as it stood then, its visual a child.</summary>
+        static GameObject SnakeShot(string name)
+        {
+            GameObject p = BossHit(name, Vector3.zero, new Vector3(1f, 1f, 4f), 0, 200, 205);
+            p.AddComponent<MeshRenderer>();
+            p.AddComponent<AudioSource>();
+            SnakeProjectile s = p.AddComponent<SnakeProjectile>();
+            s.VisualFx = Obj("Fx", p.transform, typeof(ParticleSystem));
+            s.speed = 0.15f;
+            return p;
+        }
+
         /// <summary>The serpent flies on a SnakeNetwork (no CharacterController): its head rides four
         /// waypoint paths (0 idle, 1 to 3 per attack) around the arena, three body segments trailing it.</summary>
         static void SerpentBehaviourParts(SerpentBehaviour e)
@@ -52,6 +65,7 @@ namespace Player
                 for (int k = 0; k < 6; k++)
                     Obj("Node" + k, n.paths[i].transform, new Vector3(Mathf.Cos(k * 1.2f + i) * (3f + i), 2f + Mathf.Sin(k * 1.2f + i) * 2f, 0f));
             }
+            e.attack_obj_prefab[0] = SnakeShot("SerpentShot");
             sh.children = new SnakeHandler[3];
             for (int i = 0; i < 3; i++)
             {
