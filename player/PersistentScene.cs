@@ -123,6 +123,9 @@ namespace Player
             rig.GetComponent<CameraScript2D>().cameraBorder = cb;
             GameObject cam = Obj("MainCamera", rig.transform, typeof(Camera), typeof(PostProcessingBehaviour), typeof(BlurOptimized), typeof(ForestFog), typeof(GameBrightness));
             cam.tag = "MainCamera";
+            // The screen's material asset holds the neutral brightness, 0.7 + 50 * 0.2 * 0.04, until settings set it.
+            cam.GetComponent<GameBrightness>().mat = BlankMaterial("GameBrightness");
+            cam.GetComponent<GameBrightness>().mat.SetFloat("_Brightness", 1.1f);
             mainCam = cam.GetComponent<Camera>();
             mainCam.orthographic = true;
             mainCam.orthographicSize = 4.5f;
@@ -264,7 +267,12 @@ namespace Player
             g.parent = go;
             g.background = UI<Image>("Background", menu.transform);
             g.textObj = new Text[4];
-            for (int i = 0; i < 4; i++) g.textObj[i] = UI<Text>("Option" + i, menu.transform);
+            string[] ids = { "ui_gameover", "title_continue", "menu_return_title", "title_quit" };
+            for (int i = 0; i < 4; i++)
+            {
+                g.textObj[i] = UI<Text>("Option" + i, menu.transform);
+                g.textObj[i].gameObject.AddComponent<XmlToString>().xmlId = ids[i];
+            }
             // Text 0 the title, then the options Continue, Title, Quit, each with a light its select state shows.
             g.textObj[0].transform.localPosition = new Vector3(0, 128, 0);
             g.menuSelectStates = new MenuSelectState[3];

@@ -112,7 +112,7 @@ public class TitleScreen : MonoBehaviour
 
     /// <summary>
     /// Starts a new game on MainScr.saveSlot through the brightness prompt, which loads the first
-    /// area; no game is written until the first save.
+    /// area; its intro writes the game's first save.
     /// </summary>
     public void StartGame()
     {

@@ -46,7 +46,7 @@ namespace Tests
                 Game.Press(k, 2, 30);
             AchievementsMenuController menu = Object.FindObjectOfType<PauseScreen>().achievementsMenuController;
             Assert.True(menu.active);
-            return Enumerable.Range(0, menu.scrollMenuRT.childCount).Select(i => menu.scrollMenuRT.GetChild(i).GetComponentsInChildren<TMP_Text>()).ToArray();
+            return menu.menuSelectStates.Select(row => row.GetComponentsInChildren<TMP_Text>()).ToArray();
         }
 
         [Fact]

@@ -450,9 +450,40 @@ namespace Tests
                 Assert.Equal(-32f, thumb.anchoredPosition.y);
                 Keys(Down(10));
                 Assert.True(thumb.anchoredPosition.y < -100f, "thumb at " + thumb.anchoredPosition.y);
+                Engine.Run(30);
+                KeyConfigController kc = Pause.keyConfigController;
+                Assert.Equal(kc.menuSelectStates[10].transform.parent.position.y, kc.selectRT.position.y, 1);
                 NoExceptions();
             }
             finally { MainScr.hudDisplay = 1; Fresh(); }
+        }
+
+        [Fact]
+        public void ArchivesAndAchievementsScrollTheChosenRowIntoViewWithTheCursorOnIt()
+        {
+            try
+            {
+                Game.NewGame();
+                Keys(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.A, KeyCode.A);
+                ArchivesMenuController am = Pause.archivesMenuController;
+                Assert.True(am.active);
+                Keys(Down(12));
+                Engine.Run(30);
+                Transform row = am.menuSelectStates[12].transform;   // rows 64 apart, 10 in view
+                Assert.InRange(row.position.y, -9 * 64f, 0f);
+                Assert.Equal(row.position.y, am.selectRT.position.y, 1);
+
+                Keys(KeyCode.S, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.A);   // Records, up to Achievements
+                AchievementsMenuController ac = Pause.achievementsMenuController;
+                Assert.True(ac.active);
+                Keys(Down(7));
+                Engine.Run(30);
+                row = ac.menuSelectStates[7].transform;   // rows 128 apart, 5 in view
+                Assert.InRange(row.position.y, -4 * 128f, 0f);
+                Assert.Equal(row.position.y, ac.selectRT.position.y, 1);
+                NoExceptions();
+            }
+            finally { Fresh(); }
         }
 
         [Fact]

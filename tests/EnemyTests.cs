@@ -32,12 +32,13 @@ namespace Tests
             boxes.UnionWith(e.GetComponentsInChildren<EnemyDamage>(true));
             e.collisionDmg.AttackDmg = -1; // contact hurts no more, so what hurts is an attack
             int hurts = 0, attacks = 0, lastBox = -1000;
+            float near = behaviour == "FrogBowBehaviour" ? 5f : 1.2f; // the archer backs away from a player within 4 units, shoots from further
             for (int i = 0; i < 1800; i++)
             {
                 Platformer3D.player_hp = Platformer3D.player_maxhp;
                 float dx = e != null ? e.transform.position.x - Game.Player.transform.position.x : 0f;
-                Input.SetKey(KeyCode.RightArrow, dx > 1.2f && i > 240); // it waits in the arena trigger until the enemy wakes
-                Input.SetKey(KeyCode.LeftArrow, dx < -1.2f && i > 240 && Game.Player.transform.position.x > at.x); // not out through the room's left exit
+                Input.SetKey(KeyCode.RightArrow, dx > near && i > 240); // it waits in the arena trigger until the enemy wakes
+                Input.SetKey(KeyCode.LeftArrow, dx < -near && i > 240 && Game.Player.transform.position.x > at.x); // not out through the room's left exit
                 Input.SetKey(KeyCode.S, i >= 1200 && i % 12 < 2); // first it lets the enemy attack, then fights back
                 Engine.Step();
                 // An attack begins with a new attack box after a pause of half a second.
@@ -54,6 +55,18 @@ namespace Tests
             // A behaviour with attack prefabs of its own hurts the player with them and attacks again.
             if (typeof(CommonEnemy).Assembly.GetType(behaviour).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.Name.StartsWith("attack") && f.Name.Contains("prefab")))
                 Assert.True(hurts > 0 && attacks > 1, "hurt by its attacks " + hurts + " times, attacks begun " + attacks);
+        }
+
+        [Fact]
+        public void TheShieldThiefRunsTheWholeWayToThePlayerWithoutRaisingItsGuard()
+        {
+            Game.NewGame();
+            Vector3 at = Game.Player.transform.position;
+            ThiefShieldBehaviour thief = (ThiefShieldBehaviour)global::Player.Scenes.Enemy(typeof(ThiefShieldBehaviour), at + new Vector3(12f, 0f, 0f), at);
+            Assert.True(Game.RunUntil(() => thief.alert && !thief.Blocking, 600), "it never ran");
+            bool guarded = false;
+            Assert.True(Game.RunUntil(() => { guarded |= thief.Blocking; return thief.attacking; }, 600), "it never reached the player");
+            Assert.False(guarded, "it stopped on the way and raised its guard");
         }
 
         [Fact]

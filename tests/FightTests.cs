@@ -74,6 +74,7 @@ namespace Tests
             Engine.Run(240); // the menu takes input once its fade-in is done
             // The cursor (GameOverScreen's own object) moves 64 a row and alone; the chosen option lights.
             GameOverScreen over = MainScr.GameOverScreenObj.GetComponentInChildren<GameOverScreen>();
+            Assert.Equal(new[] { "(label: gameover)", "Continue", "Return to Title", "Quit" }, over.textObj.Select(t => t.text));   // the strings file's
             Vector3 menuAt = over.textObj[1].transform.parent.localPosition;
             Game.Press(KeyCode.DownArrow, 2, 30);
             Assert.Equal(-64f, over.transform.localPosition.y, 1);

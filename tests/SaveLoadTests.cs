@@ -164,6 +164,7 @@ namespace Tests
             Assert.Equal("{\"bgmVolume\": ", File.ReadAllText(settings));
             Assert.Equal("not json", File.ReadAllText(inputs));
             Assert.Equal(100, SaveLoad.gameSettingsData.bgmVolume);
+            Assert.Equal(1.1f, MainScr.MainCameraObj.GetComponent<GameBrightness>().mat.GetFloat("_Brightness"), 3);   // the neutral brightness
             Assert.Equal(KeyCode.A, Controller.keyboardMapping[(int)Controller.Keys.Confirm]);
             Assert.False(SaveLoad.LoadAchievementData());
             Assert.Contains(Game.Log, l => l.StartsWith("Error: Error loading settings config"));

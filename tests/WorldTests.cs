@@ -192,13 +192,13 @@ namespace Tests
             {
                 MusicController m = Music;
                 Engine.Run(30);
-                Assert.Equal(0, m.currentBGM);
-                Assert.Same(m.bgm[0], m.source[0].clip);
+                Assert.Equal(1, m.currentBGM);                   // ChurchA's song
+                Assert.Same(m.bgm[1], m.source[0].clip);
                 Assert.True(m.source[0].isPlaying && m.source[0].loop);
                 Assert.Equal(1f, m.volume);
                 Assert.Equal(AudioHandler.GetLoudness(0.5f), m.source[0].volume, 4);
                 Game.SkipIntro();
-                Assert.Equal(1, m.currentBGM);                   // the intro ends on its song
+                Assert.Equal(1, m.currentBGM);                   // the intro ends on the same song
                 Input.SetKey(KeyCode.LeftArrow, true);
                 Assert.True(Game.RunUntil(() => m.currentBGM == 2, 400));
                 Input.SetKey(KeyCode.LeftArrow, false);
@@ -210,6 +210,10 @@ namespace Tests
                 Engine.Run(40);
                 Assert.Equal(1f, m.volume);
                 Assert.Equal(AudioHandler.GetLoudness(0.5f), m.source[0].volume, 4);
+                Input.SetKey(KeyCode.RightArrow, true);
+                Assert.True(Game.RunUntil(() => Active == "ChurchA" && !DebugMapSelector.loading, 400));
+                Input.SetKey(KeyCode.RightArrow, false);
+                Assert.Equal(1, m.currentBGM);                   // back in ChurchA, its song again
             }
             finally { MainScr.bgmVolume = 1f; }
         }

@@ -36,6 +36,7 @@ namespace Player
             ps.optionsMenuController = om;
             ps.controlsMenuController = Menu<ControlsMenuController>("Controls", t, 0);
             ArchivesMenuController am = Menu<ArchivesMenuController>("Archives", t, 0);
+            am.recordsMenuRT = am.scrollMenuRT;
             am.recordObjPrefab = Prefab("ArchiveRow", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(MenuSelectStateTSI));
             am.menuButtonPrompt = ButtonPrompt(am.transform, 3);
             am.lineGenerator = Lines(am.transform);
@@ -63,7 +64,12 @@ namespace Player
             StatsMenuController sm = Menu<StatsMenuController>("Stats", t, 0);
             sm.statTexts = Texts(sm.transform, "Stat", 11);
             ps.statsMenuController = sm;
-            foreach (GenericMenuController m in new GenericMenuController[] { kc, am, ac }) m.scrollBar = ScrollBar(m.transform);
+            // The scrolling menus move their cursor in the scrolled list's coordinates, so it sits in that list.
+            foreach (GenericMenuController m in new GenericMenuController[] { kc, am, ac })
+            {
+                m.scrollBar = ScrollBar(m.transform);
+                m.selectRT.SetParent(m.scrollMenuRT, false);
+            }
 
             // The title screen's own settings menu, with the rows the pause one leaves out (FPS, Language).
             SettingsMenuController ts = Settings("TitleSettings", title.transform, ps);

@@ -84,7 +84,7 @@ namespace Player
 
         /// <summary>An AnimationEnd event at the end of each clip the behaviour plays by name (the
         /// strings its own methods load), where it hears AnimationEnd and no builder gave that clip
-        /// events; idle clips loop and have none.</summary>
+        /// events; idle, walk and run clips loop and have none.</summary>
         static void AnimationEnds(CommonEnemy e)
         {
             Type t = e.GetType();
@@ -98,7 +98,8 @@ namespace Player
                 {
                     if (il[i] != 0x72 || il[i + 4] != 0x70) continue; // ldstr, a token of the string heap
                     string state = m.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
-                    if (!state.Contains("Idle") && done.Add(state)) ClipEvent(e, state, "AnimationEnd", 1f);
+                    bool loops = state.Contains("Idle") || state.Contains("Run") || state.IndexOf("walk", StringComparison.OrdinalIgnoreCase) >= 0;
+                    if (!loops && done.Add(state)) ClipEvent(e, state, "AnimationEnd", 1f);
                 }
             }
         }

@@ -24,7 +24,7 @@ namespace Player
 
         static void WorldA()
         {
-            Made("CameraBoundary").GetComponent<SceneProperties>().bgm = 0;
+            Made("CameraBoundary").GetComponent<SceneProperties>().bgm = 1; // the song the intro ends on
             Opening("WallL");
         }
 
