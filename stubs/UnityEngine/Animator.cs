@@ -57,7 +57,13 @@ namespace UnityEngine
             internal readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         }
         State state;
-        State S => state != null && ReferenceEquals(state.owner, this) ? state : (state = new State { owner = this });
+        State S => state != null && ReferenceEquals(state.owner, this) ? state : Fresh();
+        /// <summary>A new state; a copy's controller came as a field, so it is listed here for its events.</summary>
+        State Fresh()
+        {
+            runtimeAnimatorController = controller;
+            return state = new State { owner = this };
+        }
         Dictionary<int, LayerState> layers => S.layers;
         Dictionary<int, float> floats => S.floats;
         Dictionary<int, int> ints => S.ints;
