@@ -104,10 +104,12 @@ namespace Player
             m.preScriptedRadius = 3f;  // swing, units
         }
 
-        /// <summary>A common enemy (SlugBehaviour on CommonEnemy) with its contact-damage hitbox.</summary>
-        static void Slug(Vector3 pos)
+        /// <summary>A common enemy (SlugBehaviour on CommonEnemy) with its contact-damage hitbox; a
+        /// prefab (its position left to who spawns it) when prefab.</summary>
+        static GameObject Slug(Vector3 pos, bool prefab = false)
         {
-            GameObject go = Obj("Slug", null, pos, typeof(CharacterController), typeof(Animator), typeof(AudioSource), typeof(SlugBehaviour));
+            System.Type[] parts = { typeof(CharacterController), typeof(Animator), typeof(AudioSource), typeof(SlugBehaviour) };
+            GameObject go = prefab ? Prefab("Slug", parts) : Obj("Slug", null, pos, parts);
             go.GetComponent<CharacterController>().height = 1f;
             go.GetComponent<CharacterController>().center = new Vector3(0f, 0.5f, 0f);
             SlugBehaviour e = go.GetComponent<SlugBehaviour>();
@@ -127,6 +129,7 @@ namespace Player
             e.soundPrefab = Prefab("Sound", typeof(AudioSource));
             EnemySenses(e);
             AnimationEnds(e);
+            return go;
         }
 
         /// <summary>An enemy's contact hitbox, always live, its centre at height y, beside the body box

@@ -503,7 +503,6 @@ public class DebugMapSelector : MonoBehaviour
                 inv.Add(db.GetItem("dashslash"));
                 inv.Add(db.GetItem("swordrain"));
                 inv.Add(db.GetItem("parry"));
-                inv.Add(db.GetItem("blockbreaker"));
 
                 inv.Add(db.GetItem("churchkey"));
                 inv.Add(db.GetItem("churchkey2"));

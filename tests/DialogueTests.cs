@@ -15,7 +15,7 @@ namespace Tests
     /// </summary>
     public class DialogueTests
     {
-        static DialogueManager Dm { get { return MainScr.MainObj.GetComponent<DialogueManager>(); } }
+        internal static DialogueManager Dm { get { return MainScr.MainObj.GetComponent<DialogueManager>(); } }
 
         /// <summary>The text of the box on screen once all its letters are out, else null.</summary>
         static string Shown
@@ -47,7 +47,7 @@ namespace Tests
 
         /// <summary>Confirms the line on screen (after a third of a second, as a question first locks
         /// its keys for a quarter) and returns the next one (null once the talk is over).</summary>
-        static string Confirm(KeyCode key = KeyCode.A)
+        internal static string Confirm(KeyCode key = KeyCode.A)
         {
             Engine.Run(20);
             Game.Press(key, 2, 2);
@@ -64,7 +64,7 @@ namespace Tests
             return n == null ? null : n.InnerText;
         }
 
-        static string Talk()
+        internal static string Talk()
         {
             Game.Press(KeyCode.UpArrow, 2, 2);
             return NextLine();

@@ -7,7 +7,7 @@ namespace Tests
 {
     /// <summary>
     /// Items from the start: the bellflower used (D), an item picked up in ChurchA and equipped from
-    /// the pause menu's inventory, and Harina's shop selling for silver coins.
+    /// the pause menu's inventory, Harina's shop selling for silver coins, and the crescent slash.
     /// </summary>
     public class ItemTests
     {
@@ -176,6 +176,19 @@ namespace Tests
             Assert.Equal(35, 30 + (int)Platformer3D.mag_attack);
             Assert.Equal(40f - 28f, slug.hp);
             Assert.Equal(4, GameData.inventory.GetActiveEquip(1).Count);
+            Assert.Empty(Game.Exceptions());
+        }
+
+        [Fact]
+        public void WithTheCrescentSlashEquippedAGroundAttackFliesACrescentThatHitsTheSlug()
+        {
+            Game.NewGame();
+            GameData.inventory.EquipPassive(GameData.itemDatabase.GetItem("crescentslash"), 0);
+            WalkTo(17f);                       // the slash reaches 2 units, the crescent 6
+            SlugBehaviour slug = Object.FindObjectOfType<SlugBehaviour>();
+            Game.Press(KeyCode.S, 2, 0);
+            Assert.True(Game.RunUntil(() => slug.hp < 40f, 60));
+            Assert.True(Object.FindObjectsOfType<PlayerBullet>().Single(b => b.name == "Shot22(Clone)").HitSomething);
             Assert.Empty(Game.Exceptions());
         }
 

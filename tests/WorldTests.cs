@@ -218,6 +218,7 @@ namespace Tests
         public void TheNewGamePlusKeeperStartsTheNextCycleInChurchAKeepingWhatItsCodeKeeps()
         {
             ToChurchC();
+            Assert.Null(Object.FindObjectOfType<SlugBehaviour>()); // ChurchC's extra slug waits for New Game+
             GameData.inventory.Add(GameData.itemDatabase.GetItem("churchkey"));
             GameData.current.MomoEvent[12] = 1;
             GameData.current.MomoEvent[42] = 1;
@@ -238,6 +239,10 @@ namespace Tests
             Assert.Same(GameData.itemDatabase.GetItem("bellflower").itemDef, GameData.inventory.GetActiveEquip(0).itemDef);
             Assert.False(Game.Player.LockedPosition);
             Assert.Equal(0, MainScr.sys_cutscene);
+            Input.SetKey(KeyCode.LeftArrow, true);
+            Assert.True(Game.RunUntil(() => Active == "ChurchC" && !DebugMapSelector.loading, 400));
+            Input.SetKey(KeyCode.LeftArrow, false);
+            Assert.Equal(13.5f, Object.FindObjectOfType<SlugBehaviour>().transform.position.x, 1);
         }
 
         /// <summary>Opens the debug warp menu (Back), goes to "Custom Map select", steps through
@@ -260,10 +265,15 @@ namespace Tests
             Game.NewGame();
             Game.Press(KeyCode.Backspace, 3, 3);
             Assert.False(DebugMapSelector.Show); // debug off: Back opens nothing
+            Text fps = Object.FindObjectOfType<FrameRateCounter>().GetComponent<Text>();
+            Assert.False(fps.enabled);
             MainScr.sys_debug = 1;
             MainScr.debugMode = true;
             try
             {
+                Engine.Run(2);
+                Assert.True(fps.enabled);
+                Assert.StartsWith("Debug Commands Active\nFPS: ", fps.text);
                 DebugWarp("ChurchC");
                 Assert.Equal("ChurchC", Active);
                 Assert.Equal("ChurchC", MainScr.currentMapArea.room);
@@ -279,6 +289,15 @@ namespace Tests
                 Game.Press(KeyCode.A, 2, 60);
                 Assert.Equal(1, GameData.current.mapDiscoveryData[9, 8]); // never walked
                 Assert.Equal(MainScr.mapData.TileCount, MainScr.mapData.DiscoveredTileCount);
+
+                // The warp menu's "Max Save Size" fills the inventory and sets flags 0 to 170.
+                Text menu = MainScr.MapSelectorObj.GetComponent<Text>();
+                Game.Press(KeyCode.Backspace, 3, 3);
+                for (int i = 0; i < 3 && !menu.text.Contains("OPTION: 3"); i++) Game.Press(KeyCode.DownArrow, 3, 3);
+                Game.Press(KeyCode.A, 3, 3);
+                Assert.Equal(39, GameData.inventory.Count);
+                Assert.Equal(1, GameData.current.MomoEvent[170]);
+                Assert.Empty(Game.Exceptions());
             }
             finally
             {
@@ -306,6 +325,17 @@ namespace Tests
             }
             Assert.Equal(2 * steps, seen);
             Assert.InRange(steps, 2, 3); // one burst per 120 steps of 50 a second
+
+            // Beside it the test speaker: its test line, then a page in each voice.
+            ItemTests.WalkTo(4f);
+            Assert.Equal(MainScr.GetString("dialogue_test"), DialogueTests.Talk());
+            Assert.Equal("System", DialogueTests.Dm.speaker);
+            foreach (Voice v in new[] { Voice.Girl1, Voice.Girl2, Voice.Girl3, Voice.Boy1, Voice.System })
+            {
+                Assert.StartsWith("Testing, testing", DialogueTests.Confirm());
+                Assert.Same(MainScr.main.voices[(int)v], DialogueTests.Dm.dialogueVoice.voices[0]);
+            }
+            Assert.Null(DialogueTests.Confirm());
         }
     }
 }

@@ -7,7 +7,8 @@ namespace Player
     /// <summary>
     /// The HUD's status panel (HP, SP and ink bars, HP text, charge bar, coin count, silence mark,
     /// arrow count) and the item HUD, each shown and hidden by the HUD display setting (HUDRender);
-    /// the "+N ink" pop-up over the player; the player's light. In ChurchA a tutorial message prompt
+    /// the "+N ink" pop-up over the player; the debug overlay's frame rate text (FrameRateCounter);
+    /// the player's light. In ChurchA a tutorial message prompt
     /// at the spawn point.
     /// </summary>
     public static partial class Scenes
@@ -31,6 +32,7 @@ namespace Player
             GameObject ink = UI("InkCollectText", hud.transform, typeof(TextMeshProUGUI), typeof(UICompFollowObject), typeof(InkCollectText));
             ink.GetComponent<UICompFollowObject>().target = p3d.gameObject;
             hud.GetComponent<HUDMain>().inkCollectText = ink.GetComponent<InkCollectText>();
+            UI("FrameRateCounter", hud.transform, typeof(Text), typeof(FrameRateCounter)); // shows only in a debug build
             // The light behind the player: eases back onto it when a ladder moves the player at once.
             CharacterSpriteLightController light = Obj("Light", p3d.transform, typeof(SpriteRenderer), typeof(CharacterSpriteLightController)).GetComponent<CharacterSpriteLightController>();
             light.useLerping = true;

@@ -3,15 +3,17 @@ using UnityEngine;
 namespace Player
 {
     /// <summary>
-    /// Items: the player's item effects and the cast animations whose event (TriggerSpellUse) uses
-    /// the selected item; in ChurchA an item to pick up (ItemSparkle), the shopkeeper (HarinaNPC,
-    /// whose first stock is shop 2) and silver coins to pay her with.
+    /// Items: the player's item effects, the cast animations whose event (TriggerSpellUse) uses
+    /// the selected item and the ground attacks' whose event (TriggerShockwave) flies the crescent
+    /// slash when it is equipped; in ChurchA an item to pick up (ItemSparkle), the shopkeeper
+    /// (HarinaNPC, whose first stock is shop 2) and silver coins to pay her with.
     /// </summary>
     public static partial class Scenes
     {
         /// <summary>Persistent: Platformer3D.itemPrefabs (the effects the item definitions spawn by
-        /// index), the pre-cast effect, the cast states' clips with their use event; and the answer
-        /// rows' select states, which the shop greys for items already held.</summary>
+        /// index), the pre-cast effect, the cast states' clips with their use event and the ground
+        /// attacks' with their crescent event; and the answer rows' select states, which the shop
+        /// greys for items already held.</summary>
         static void ItemPersistent(Platformer3D p3d, DialogueManager dm)
         {
             GameObject row = dm.answerPrefab.prefab.gameObject;
@@ -22,10 +24,10 @@ namespace Player
             Animator anim = p3d.GetComponent<Animator>();
             RuntimeAnimatorController rac = anim.runtimeAnimatorController ?? new RuntimeAnimatorController { name = "Player" };
             var clips = new System.Collections.Generic.List<AnimationClip>(rac.animationClips);
-            foreach (string state in new[] { "PlayerQuickSpell", "PlayerAirSpell" })
+            foreach (string state in new[] { "PlayerQuickSpell", "PlayerAirSpell", "PlayerAttack1", "PlayerAttack1B", "PlayerAttack2", "PlayerAttack2B", "PlayerAttack4" })
             {
                 var clip = new AnimationClip { name = state, length = 0.5f };
-                clip.AddEvent(new AnimationEvent { functionName = "TriggerSpellUse", time = 0.15f });
+                clip.AddEvent(new AnimationEvent { functionName = state.EndsWith("Spell") ? "TriggerSpellUse" : "TriggerShockwave", time = 0.15f });
                 clips.Add(clip);
             }
             rac.animationClips = clips.ToArray();

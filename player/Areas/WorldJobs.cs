@@ -6,8 +6,10 @@ namespace Player
     /// <summary>
     /// Moving between areas and what the world holds for it: ChurchA plays song 0 and opens on its
     /// left to ChurchC (map.txt's exit), where the music crossfades to song 1 at the entry, a door
-    /// bars the way, and the New Game+ keeper, a lift and a debug spawner stand. The Persistent
-    /// scene gets the in-game map overlay (Map button) and the debug shortcuts (Y, debug mode on).
+    /// bars the way, and the New Game+ keeper, a lift, a debug spawner with a test speaker (DebugNPC)
+    /// and, between the entry and the door, a slug New Game+ brings (ExtraEnemy) stand. The
+    /// Persistent scene gets the in-game map overlay (Map button) and the debug shortcuts (Y, debug
+    /// mode on).
     /// </summary>
     public static partial class Scenes
     {
@@ -47,6 +49,11 @@ namespace Player
             s.freq = 120;
             s.amt = 2;
             s.random_offset = 1f;
+            Npc<DebugNPC>("DebugNPC", new Vector3(4f, 0f, Z), new Vector3(2f, 3f, 4f), "prompt_01");
+            // A slug by the entry that only New Game+ (or a debug build) brings.
+            ExtraEnemy extra = Obj("ExtraEnemy", null, new Vector3(13.5f, 0f, Z), typeof(ExtraEnemy)).GetComponent<ExtraEnemy>();
+            extra.EnemyPrefab = Slug(Vector3.zero, true);
+            extra.SpawnOnNGPlus = true;
         }
 
         /// <summary>A door opened by talking to it (Interact): its solid rises away after a second.</summary>
