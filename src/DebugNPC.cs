@@ -26,7 +26,7 @@ public class DebugNPC : BaseNPC
         dMan.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
 
         dMan.push(new DialogueText(MainScr.GetString("dialogue_test"), offset3));
-        // '#' splits the text into separate pages, so each line here is three pages.
+        // '#' starts a new line in the box, so each text here is one page of three lines.
         dMan.push(new DialogueText("Testing, testing, testing, testing, testing, testing#Testing, testing, testing, testing, testing, testing"
             + "#Testing, testing, testing, testing, testing, testing", offset3));
         dMan.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl2)));

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 namespace Player
 {
     /// <summary>
-    /// Moving between areas and what the world holds for it: ChurchA plays song 0 and opens on its
-    /// left to ChurchC (map.txt's exit), where the music crossfades to song 1 at the entry, a door
+    /// Moving between areas and what the world holds for it: ChurchA plays song 1 and opens on its
+    /// left to ChurchC (map.txt's exit), where the music crossfades to song 2 at the entry, a door
     /// bars the way, and the New Game+ keeper, a lift, a debug spawner with a test speaker (DebugNPC)
     /// and, between the entry and the door, a slug New Game+ brings (ExtraEnemy) stand. The
     /// Persistent scene gets the in-game map overlay (Map button) and the debug shortcuts (Y, debug
