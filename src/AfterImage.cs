@@ -317,7 +317,8 @@ public class AfterImage : MonoBehaviour
         SetVertexPos(currentFrame, bounds.center + Vector3.forward * bounds.extents.z, bounds.extents.x, bounds.extents.y);
         frameLifetime[currentFrame] = FrameStartLifetime;
         // Replaces the slot's texture with a new one each capture; the earlier texture in that
-        // slot is not destroyed here.
+        // slot is destroyed first.
+        Destroy(atlasContent[currentFrame]);
         atlasContent[currentFrame] = new Texture2D(width, height, TextureFormat.ARGB32, false, false);
         atlasContent[currentFrame].filterMode = FilterMode.Point;
         RenderTexture renderTexture = RenderTexture.GetTemporary(width, height, 24, RenderTextureFormat.ARGB32);
