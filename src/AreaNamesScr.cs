@@ -37,9 +37,8 @@ public class AreaNamesScr : MonoBehaviour
         if (mode == "invisible")
         {
             Color col2 = rend.color;
-            // Alpha is forced below zero here, so a later fade-in starts from -1 and stays
-            // invisible for its first stretch.
-            alpha = -1f;
+            // Alpha is held at zero here, so a later fade-in starts from zero.
+            alpha = 0f;
             col2.a = alpha;
             rend.color = col2;
         }
