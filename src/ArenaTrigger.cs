@@ -98,6 +98,7 @@ public class ArenaTrigger : MonoBehaviour
                 Doors[i].transform.gameObject.SetActive(true);
             }
         }
+        checks[0] = true;
         // The track playing before the fight is kept so Unlock can bring it back.
         previousMusicTrack = MJ.currentBGM;
         if (musicTrack != previousMusicTrack)
@@ -119,6 +120,7 @@ public class ArenaTrigger : MonoBehaviour
                     ceObj.ArenaRef = this.GetComponent<ArenaTrigger>();
                 }
             }
+            checks[2] = true;
         }
         MainScr.sys_cutscene = 0;
     }
@@ -130,9 +132,9 @@ public class ArenaTrigger : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        // With InstantTrigger step never advances, so wave 1's timed events do not fire; waves 2
-        // and 3 also depend on step.
-        if (active && !InstantTrigger)
+        // With InstantTrigger, wave 1's doors, music and alerts already happened on entry, so only
+        // its spawn events and waves 2 and 3 still run on step.
+        if (active)
         {
             step += 60f * Time.deltaTime;
         }
@@ -156,10 +158,13 @@ public class ArenaTrigger : MonoBehaviour
             }
             if (step > 180f && !checks[2])
             {
-                previousMusicTrack = MJ.currentBGM;
-                if (musicTrack != previousMusicTrack)
+                if (!InstantTrigger)
                 {
-                    MJ.PlaySong(musicTrack, true, true);
+                    previousMusicTrack = MJ.currentBGM;
+                    if (musicTrack != previousMusicTrack)
+                    {
+                        MJ.PlaySong(musicTrack, true, true);
+                    }
                 }
 
                 if (!SpawnOnFirstWave)
