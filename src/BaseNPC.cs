@@ -98,8 +98,8 @@ public class BaseNPC : MonoBehaviour {
         {
             if (Mathf.Ceil(MainScr.PlayerObj.transform.position.x) == Mathf.Ceil(PlayerTargetPosition))
             {
-                // On arrival the player turns round to face back toward the NPC they walked past.
-                float newFacing = p3d.facingDirection.x * -1;
+                // On arrival the player turns to face the NPC.
+                float newFacing = Mathf.Sign(this.transform.position.x - MainScr.PlayerObj.transform.position.x);
                 p3d.facingDirection.x = newFacing;
                 p3d.intendedFacingDirection.x = newFacing;
                 playerAnim.Play("PlayerIdle");
