@@ -20,6 +20,10 @@ public class BlurIntoRT : MonoBehaviour
         // gives 960x540.
         if( !rt || rt.width != Screen.width / downscale || rt.height != Screen.height / downscale )
         {
+            if( rt )
+                Destroy( rt );
+            if( blurRt )
+                Destroy( blurRt );
             rt = new RenderTexture( Screen.width / downscale, Screen.height / downscale, 16 );
             blurRt = new RenderTexture( Screen.width / downscale, Screen.height / downscale, 16 );
 
