@@ -148,6 +148,7 @@ public class CameraScript2D : MonoBehaviour {
 				// Releasing down or entering a cutscene restarts the crouch delay.
 				crouchTimer = 0;
 			}
+			panningVertical = Mathf.Lerp(panningVertical, tempCameraPanTimer, DeltaTimeGetter.dT*60*0.04f*cameraPanningTimescale);
 		}
 		Vector3 targetPosUnmodded;
 		if(CameraFollowTarget == MainScr.PlayerObj){
@@ -321,9 +322,8 @@ public class CameraScript2D : MonoBehaviour {
 	}
 	public bool IsVectorInView(Vector3 point)
 	{
-		// This compares absolute coordinates, so points on opposite sides of an axis from the
-		// camera can count as in view.
-		Vector2 diff = new Vector2(Mathf.Abs(_transform.position.x) - Mathf.Abs(point.x), Mathf.Abs(_transform.position.y) - Mathf.Abs(point.y));
+		// This compares the distance from the camera on each axis against the half-extents of the view.
+		Vector2 diff = new Vector2(Mathf.Abs(_transform.position.x - point.x), Mathf.Abs(_transform.position.y - point.y));
 		var height = MainScr.MainCameraObj.orthographicSize;
 		var width = height;
 	    var widthOfHeight = height * Screen.width / Screen.height;
