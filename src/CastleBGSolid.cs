@@ -18,6 +18,7 @@ public class CastleBGSolid : MonoBehaviour
 	private bool alwaysEnable = false;
 	bool collisionEnabled;
 	bool canPlaySFX = true;
+	bool finished;
 
 	CharacterController cc;
 	
@@ -59,18 +60,21 @@ public class CastleBGSolid : MonoBehaviour
 		// step counts at 60 per second; with frequency 120 the platform toggles about every two
 		// seconds.
 		step += 60f * Time.deltaTime;
-		if (step > frequency)
+		if (step > frequency && !finished)
 		{
 			MainScr.audioHandler.PlayOneShot(audioSource, sfx, AudioHandler.AudioType.SFX);
 			
 			collisionEnabled = !collisionEnabled;
 			shaking = 15f;
 			
-			// Without loop, step stays above frequency, so the state flips and the sound plays on
-			// every fixed tick.
+			// Without loop, the state flips only once and then stays.
 			if (loop)
 			{
 				step = 0;
+			}
+			else
+			{
+				finished = true;
 			}
 		}
 	}
