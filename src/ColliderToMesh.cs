@@ -10,7 +10,7 @@ public class ColliderToMesh : MonoBehaviour {
 		int pointCount = 0;
 		PolygonCollider2D col = gameObject.GetComponent<PolygonCollider2D>();
 
-		pointCount = col.GetTotalPointCount ();
+		pointCount = col.points.Length;
 		MeshFilter mf = GetComponent<MeshFilter>();
 		Mesh msh = new Mesh();
 
