@@ -69,6 +69,7 @@ public class CommonEnemy : MonoBehaviour
 	private bool overkill;
 	public bool hurt;
 	private bool SpawnedFinalDeathFX = false;
+	private bool killFeedbackPlayed = false;
 	public bool DespawnBlood = false;
 	public bool BossDropItem = true;
 
@@ -326,6 +327,9 @@ public class CommonEnemy : MonoBehaviour
 
 	protected virtual void FixedUpdate ()
 	{		
+		// Re-armed while alive, so a boss that comes back (Poeme's second phase) gets its kill
+		// feedback again.
+		if (hp > 0f) killFeedbackPlayed = false;
 		HideHealthBar();
 		UpdateHealthVisualPosition();
 
@@ -664,8 +668,9 @@ public class CommonEnemy : MonoBehaviour
 			}
 
 			// This plays the kill feedback at once. The dead flag itself is set later in
-			// EnemyDeath during FixedUpdate, so later hits in the same frame can run this again.
-			if (hp <= 0 && !dead) {
+			// EnemyDeath during FixedUpdate, so a separate flag keeps this to a single run.
+			if (hp <= 0 && !dead && !killFeedbackPlayed) {
+				killFeedbackPlayed = true;
 				CameraScript.shakeScreen(30f, 8.5f, 0, 30f);
 				if(!PoemeBoss && HealthBarInstance != null){Destroy (HealthBarInstance.gameObject);}
 				soundInstance = Instantiate(soundPrefab);
