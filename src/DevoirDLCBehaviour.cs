@@ -1122,6 +1122,9 @@ public class DevoirDLCBehaviour : CommonEnemy {
             // the interrupt. maxDistance goes back to 20 in case magic floor had raised it.
             if(hurt && (!dead)) {
                 gravityMultiplier = 1;
+                ModelObj.transform.gameObject.SetActive(true);
+                airGravity = initAirGravity;
+                groundGravity = initGroundGravity;
                 source.maxDistance = 20;
                 step2 = 0;
                 ResetChecks();
