@@ -375,9 +375,9 @@ public class DialogueBox : MonoBehaviour {
     {
         letter_step++;
         
-        // Letters appear on steps 1, 1+letterDelay, 1+2*letterDelay and so on; with a letterDelay
-        // of 1 the remainder is always 0, so no letter appears.
-        if (letter_step % letterDelay == 1 && letter_step > 0 && currentLetter < text.Length)
+        // Letters appear on steps 1, 1+letterDelay, 1+2*letterDelay and so on; a letterDelay
+        // of 1 or less shows a letter every step.
+        if ((letterDelay <= 1 || (letter_step - 1) % letterDelay == 0) && letter_step > 0 && currentLetter < text.Length)
         {
             ShowLetter(currentLetter);
             currentLetter++;
