@@ -401,11 +401,12 @@ public class DialogueBoxAnswer : MonoBehaviour {
 				// b true gives override 0 and false gives 1.
 				menuSelectStates[index].canvasGroupOverride = b?0:1;
 				promptText[index].dia_style_colour = 2;
-				// Assumes the last promptText.Count entries of miscText line up one to one with
-				// the answers, which holds only when every answer had a price column.
-				miscText[index+miscText.Count-promptText.Count].dia_style_colour = 2;
+				// Answers without a price column have no price text to recolour.
+				if (priceState[index] != null) {
+					priceState[index].GetComponent<DialogueChar2>().dia_style_colour = 2;
+				}
 			}
-			if (index < priceState.Length) {
+			if (index < priceState.Length && priceState[index] != null) {
 				priceState[index].canvasGroupOverride = b?0:1;
 			}
 		}
