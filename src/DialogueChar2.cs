@@ -190,6 +190,7 @@ public class DialogueChar2 : MonoBehaviour {
 		if(show == 0){
 			if(immediate){
 				show = 2;
+				alpha.a = 1;
 			}else{
 				show = 1;
 			}
