@@ -35,7 +35,7 @@ public class DialogueCharTMP : MonoBehaviour {
 
 	void Awake(){
 		source = GetComponent<AudioSource> ();
-		GetComponent<Text> ().font = MainScr.GetCurrentLanguageFont();
+		GetComponent<TMPro.TMP_Text> ().font = MainScr.GetCurrentTMPFontAsset();
 
 	}
 
@@ -128,6 +128,7 @@ public class DialogueCharTMP : MonoBehaviour {
 		if(show == 0){
 			if(immediate){
 				show = 2;
+				alpha.a = 1;
 			}else{
 				show = 1;
 			}
