@@ -154,9 +154,13 @@ public class DialogueManager : MonoBehaviour
                 d.currentBox = null;
             }
         }
-        // The queue is emptied before next so nothing starts after the forced end.
+        if (currentAction != null && !skipCloseEvent)
+        {
+            currentAction.onClosed();
+        }
+        // The queue is emptied after the close event and before next so nothing starts after the forced end.
         queue.Clear();
-        next(keepCutsceneState, skipCloseEvent);
+        next(keepCutsceneState, true);
     }
 
     public bool IsInactive
