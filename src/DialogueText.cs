@@ -266,6 +266,9 @@ public class DialogueText : DialogueAction {
 					this.displayPosition = dummyRect;
 				}
 			}
+			if(!this.dynamicSize){
+				this.displayPosition = this.rect;
+			}
             Vector2 pos;
             pos = new Vector2();
             // Keeps the whole box at least dl inside the canvas, whose origin is at its centre.
