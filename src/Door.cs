@@ -33,7 +33,7 @@ public class Door : BaseNPC
     private void Start()
     {
         // The door is removed once opened in an earlier visit, as OpenDoor sets this flag.
-        if (GameData.current.MomoEvent[DestroyFlag] == 1)
+        if (DestroyFlag >= 0 && GameData.current.MomoEvent[DestroyFlag] == 1)
             Destroy(this.gameObject);
 
         p3d = MainScr.PlayerObj.GetComponent<Platformer3D>();
@@ -63,11 +63,12 @@ public class Door : BaseNPC
     }
 
     /// <summary>
-    /// Sets the destroy flag every call, but the sound, effects and opening run only once.
+    /// Sets the destroy flag, if one is given, every call, but the sound, effects and opening run only once.
     /// </summary>
     void OpenDoor()
     {
-        GameData.current.MomoEvent[DestroyFlag] = 1;
+        if (DestroyFlag >= 0)
+            GameData.current.MomoEvent[DestroyFlag] = 1;
 
         if (!open)
         {
