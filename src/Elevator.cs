@@ -154,7 +154,7 @@ public class Elevator : MonoBehaviour
 
                 // Overshoot past the end is cut off so the lift rests exactly at TopY.
                 float d = temp_y - TopY;
-                alignY(d);
+                alignY(-d);
                 temp_y -= d;
                 RestingPos.y = transform.position.y;
                 Active = false;
@@ -166,7 +166,7 @@ public class Elevator : MonoBehaviour
                 MovementType = 1;
 
                 float d = temp_y - BottomY;
-                alignY(d);
+                alignY(-d);
                 temp_y -= d;
                 RestingPos.y = transform.position.y;
                 Active = false;
