@@ -101,7 +101,7 @@ public class FakeWall : MonoBehaviour
         {
             // Saved before anything else, so the wall stays gone on reload.
             GameData.SetFlag(DestroyFlag, 1);
-            secret.enabled = false;
+            if (secret != null) secret.enabled = false;
             MainScr.audioHandler.PlayOneShot(source, sfx[0], AudioHandler.AudioType.SFX);
             DustParticle.transform.gameObject.SetActive(true);
             hit = true;
