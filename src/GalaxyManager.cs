@@ -61,6 +61,7 @@ public class GalaxyManager : MonoBehaviour
 
     void OnDestroy()
     {
+        if (Instance != this) return;
         GalaxyInstance.Shutdown(true);
         Instance = null;
         Destroy(this);
