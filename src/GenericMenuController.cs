@@ -244,7 +244,7 @@ public class GenericMenuController : TimeScaleIndependentUpdate
         }
 
         // The snap ignores menu instance spacing and always uses optionSpacing.
-        if (immediate)
+        if (immediate && selectRT)
         {
 
             Vector2 pos = origin;
