@@ -44,6 +44,10 @@ public class GhostingCreate : MonoBehaviour
                     var mesh = new Mesh();
                     // Keeps one submesh per renderer and applies each transform.
                     mesh.CombineMeshes(combine, false, true);
+                    for (int i = 0; i < combine.Length; i++)
+                    {
+                        Destroy(combine[i].mesh);
+                    }
 
                     var combinedGO = new GameObject();
                     combinedGO.AddComponent<GhostingFade>();
