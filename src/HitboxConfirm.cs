@@ -82,9 +82,9 @@ public class HitboxConfirm : MonoBehaviour {
                 if (step == 0)
                 {
                     Vector3 playerPos = Platformer3D.Platformer3DCurrentPos + new Vector3(0.0f, viewConeHeight, 0.0f);
-                    // enemy is read even when the owner is a partner, so a partner without a
-                    // CommonEnemy on the same parent would hit a null reference here.
-                    if (enemy.forceZDepth)
+                    // enemy is null when the owner is a partner without a CommonEnemy on the
+                    // same parent, and the depth flattening is skipped then.
+                    if (enemy && enemy.forceZDepth)
                     {
                         // Flattens the player onto the enemy's forced depth plane so the ray
                         // direction ignores z drift.
