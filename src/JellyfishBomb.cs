@@ -34,12 +34,12 @@ public class JellyfishBomb : CommonEnemy {
 		float ts_vy = velocityY, ts_vx = 0f;
 		// Vertical speed squared after the height change; its absolute value is taken so a
 		// negative result cannot reach Sqrt.
-		float ts_a = ts_vy * ts_vy + 2 * gravity * ts_dy;
+		float ts_a = ts_vy * ts_vy - 2 * gravity * ts_dy;
 		float ts_b = Mathf.Sqrt(Mathf.Abs(ts_a));
 		
-		// Horizontal speed such that the arc covers the ground distance. If ts_b equals ts_vy, for
-		// example when the target is level with the origin, the divisor is zero.
-		horSpeed = (gravity * ts_dxz) / (ts_b - ts_vy);
+		// Horizontal speed such that the arc covers the ground distance, using the time at which
+		// the falling bomb reaches the target height.
+		horSpeed = (gravity * ts_dxz) / (ts_b + ts_vy);
 		
 		velocity = directionNormalized.normalized;
 		velocity *= horSpeed;
