@@ -62,8 +62,8 @@ public class LimitParticleFramerate : MonoBehaviour
 
                 float size = particles[i].GetCurrentSize(partSys);
                 // Undoes the object rotation, because local-space drawing applies it again in
-                // DrawMesh.
-                Quaternion rot = Quaternion.Inverse(transform.rotation) * Quaternion.Euler(particles[i].rotation3D);
+                // DrawMesh; world-space drawing applies none.
+                Quaternion rot = (partSys.main.simulationSpace == ParticleSystemSimulationSpace.World ? Quaternion.identity : Quaternion.Inverse(transform.rotation)) * Quaternion.Euler(particles[i].rotation3D);
                 // Note also, alot of this doesn't support a transform
                 verts[index + 0] = particles[i].position
                     - (rot * new Vector3(-1f, -1f, 0f) * size);
