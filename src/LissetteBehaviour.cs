@@ -9,6 +9,7 @@ public class LissetteBehaviour : CommonEnemy {
 	[Header("----Lissette Behaviour----")]
 	public bool SecondFight = false;
 	public bool halfwayHealth = false;
+	bool halfwayDialogueQueued = false;
 	
 	float step2;
     float deathSFXstep;
@@ -122,8 +123,7 @@ public class LissetteBehaviour : CommonEnemy {
 		int tempPattern = pattern;
 		
 		if(!SecondFight){
-			// The x gap is exactly 7 units, which matches neither branch, so pattern stays
-			// unchanged and the repeat check below rerolls.
+			// An x gap of exactly 7 units counts as close range.
 			if(dist.sqrMagnitude > 7f*7f){
 			int rand = Random.Range(1, 9);
 			
@@ -151,7 +151,7 @@ public class LissetteBehaviour : CommonEnemy {
 			if(rand == 8){
                 pattern = 2;
             }
-			}else if(dist.sqrMagnitude < 7f*7f){
+			}else if(dist.sqrMagnitude <= 7f*7f){
 				int rand2 = Random.Range(1, 7);
 				
 				if(rand2 == 1){
@@ -201,15 +201,19 @@ public class LissetteBehaviour : CommonEnemy {
 
 
         // The first drop below half health queues a line and forces the bullet storm.
-        // halfwayHealth is set only inside Pattern05, so the line is queued again on every reroll
-        // until that pattern reaches step 71.
+        // halfwayHealth is set only inside Pattern05, so the storm is forced on every reroll
+        // until that pattern reaches step 71; the line is queued only once.
         if (hp < max_hp / 2 && !halfwayHealth && !SecondFight)
         {
+            if (!halfwayDialogueQueued)
+            {
             DialogueManager dialogueStack = main.GetComponent<DialogueManager>();
             dialogueStack.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
             dialogueStack.push(new DialogueWait(30));
             dialogueStack.push(new DialogueTextWait(MainScr.GetString("lisboss_dia13"),this.transform.gameObject, new Vector2(0,0),100, true, false));
             dialogueStack.init();
+            halfwayDialogueQueued = true;
+            }
 
             pattern = 5;
         }
