@@ -134,7 +134,7 @@ public class LustBehaviour : CommonEnemy
                 pattern = 6;
             }
         }
-        else if (dist.sqrMagnitude < 49)
+        else if (dist.sqrMagnitude <= 49)
         {
             // This yields 1 to 7, giving each of the seven close-range patterns the same weight.
             int ran = Random.Range(1, 8);
