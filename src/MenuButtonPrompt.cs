@@ -96,7 +96,7 @@ public class MenuButtonPrompt : MonoBehaviour
         languageUpdateEventListener = new UnityAction(UpdateStrings);
         EventManager.StartListening("UpdateLanguage", languageUpdateEventListener);
 
-        inputUpdateEventListener = new UnityAction(UpdateIcons);
+        inputUpdateEventListener = new UnityAction(Refresh);
         EventManager.StartListening("UpdateInputs", inputUpdateEventListener);
 
         if (!displayBackground)
@@ -146,7 +146,9 @@ public class MenuButtonPrompt : MonoBehaviour
     {
         for (int i = 0; i < buttonPrompts.Length; i++)
         {
-            if (buttonPrompts[i].textReference == string.Empty)
+            if (buttonPrompts[i].textReference == string.Empty
+                || (MainScr.inputType == InputType.Gamepad && buttonPrompts[i].inputType == InputType.Keyboard)
+                || (MainScr.inputType == InputType.Keyboard && buttonPrompts[i].inputType == InputType.Gamepad))
             {
                 textObjects[i].gameObject.SetActive(false);
                 continue;
@@ -252,7 +254,9 @@ public class MenuButtonPrompt : MonoBehaviour
         if (index >= 0 && index < buttonPrompts.Length)
         {
             buttonPrompts[index].textReference = textRef;
-            if (buttonPrompts[index].textReference != string.Empty)
+            if (buttonPrompts[index].textReference != string.Empty
+                && !(MainScr.inputType == InputType.Gamepad && buttonPrompts[index].inputType == InputType.Keyboard)
+                && !(MainScr.inputType == InputType.Keyboard && buttonPrompts[index].inputType == InputType.Gamepad))
             {
                 textObjects[index].text = MainScr.GetString(buttonPrompts[index].textReference);
 
