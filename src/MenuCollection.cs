@@ -46,6 +46,8 @@ public class MenuCollection
 
     public void Update(float deltaTime)
     {
+        if (cursorRT == null) return;
+
         if (prevSelect != select)
         {
             prevPos = cursorRT.anchoredPosition;
@@ -131,8 +133,9 @@ public class MenuCollection
     {
         for (int i = 0; i < menuSelectStates.Length; i++)
         {
-            // Unlike SetSelect, this loop does not skip null entries.
-            menuSelectStates[i].Reset();
+            // Like SetSelect, this loop skips null entries.
+            if (menuSelectStates[i] != null)
+                menuSelectStates[i].Reset();
         }
     }
 }
