@@ -85,6 +85,7 @@ public class PauseScr : MonoBehaviour
                 Controller.resumeRumble();
                 Controller.keyState[26] = 0;
                 cameraModeInput = false;
+                pauseInput = false;
                 playSound = true;
             }
             
@@ -141,6 +142,10 @@ public class PauseScr : MonoBehaviour
                 pauseInput = false;
                 playSound = true;
                 Controller.pauseRumble();
+            }
+            else
+            {
+                pauseInput = false;
             }
         }
 
