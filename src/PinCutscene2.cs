@@ -178,9 +178,9 @@ public class PinCutscene2 : BaseCutscene
             CutsceneBlackScreen.fade = false;
             CutsceneLetterBox.active = false;
 
-            // A skip with status 2 can jump past the queued hand-over, so the item is given here;
-            // the guard stops a second copy if it was already given.
-            if (skipStatus == 2)
+            // A skip with status 2 can jump past the queued hand-over, so the item is given here
+            // while flag 100 is still zero; the guard stops a second copy if it was already given.
+            if (skipStatus == 2 && GameData.current.MomoEvent[100] == 0)
             {
                 GiveBellflower();
             }
