@@ -71,6 +71,12 @@ public class PixelLightCamera : MonoBehaviour
         // matches the screen pixel for pixel.
         if (!renderTarget || renderTarget.width != Screen.width || renderTarget.height != Screen.height)
         {
+            if (renderTarget)
+            {
+                lightCam.targetTexture = null;
+                renderTarget.Release();
+                Destroy(renderTarget);
+            }
             renderTarget = new RenderTexture(Screen.width, Screen.height, 0, RenderTextureFormat.ARGB32);
             lightCam.targetTexture = renderTarget;
             postMat.SetTexture("_LightTex", renderTarget);
