@@ -4285,6 +4285,7 @@ public class Platformer3D : MonoBehaviour
         
         hyperarmorAlwaysOn = false;
         cursed = false;
+        no_status_effects = false;
 
         bonus_mag_defense = 0;
         bonus_phys_defense = 0;
@@ -4428,8 +4429,8 @@ public class Platformer3D : MonoBehaviour
                             xpMultiplierActive = false;
                         }
                         if(item.HasAttribute(ItemAttribute.NoStatusEffects)){
-                            // no_status_effects is never turned off here; only Awake and
-                            // DefaultStats clear it.
+                            // no_status_effects is cleared at the start of each rebuild
+                            // and set again here while the item is equipped.
                             no_status_effects = true;
                         }
                     }
