@@ -161,6 +161,11 @@ public class PlayerArrow : MonoBehaviour
 			{
 				this.hit_target_pos = raycastHit2.transform.position;
 				this.hit_target = raycastHit2.transform.gameObject;
+				// Enemies are left to the trigger, so the arrow reaches them and deals its damage.
+				if (!this.hit_target.GetComponent<CommonEnemy>())
+				{
+					this.ArrowHit();
+				}
 			}
 			if (this.homing)
 			{
