@@ -193,7 +193,7 @@ using SimpleJSON;
 						pattern = 9;
 					}
 				}
-				if (dist.sqrMagnitude < 49f)
+				if (dist.sqrMagnitude <= 49f)
 				{
 					// Range(1, 8) gives 1 to 7. Patterns 5 and 10 each hold two slots (2/7 each);
 					// 6, 2 and 3 hold one each.
