@@ -329,6 +329,7 @@ public class SaoraHumanBehaviour : CommonEnemy {
                 step = 0f;
                 RNG();
                 ResetChecks();
+                return;
             }
             else if (Heal == 4)
             {
