@@ -158,6 +158,8 @@ public class SprayPainter : MonoBehaviour
                 rotation.y = rotation.y + Random.Range(0f, random_rotation.y);
                 rotation.z = rotation.z + Random.Range(0f, random_rotation.z);
                 rot.eulerAngles = rotation;
+                GameObject placed = Instantiate(obj, spawnPoint, rot);
+                tempDecals.Add(placed);
             }
 
             // One undo entry is added per call, even when it is empty.
