@@ -206,7 +206,7 @@ public class DevoirBehaviour : CommonEnemy {
 				}
 
 				//close from player
-				else if(this.dist.sqrMagnitude < 49) {
+				else if(this.dist.sqrMagnitude <= 49) {
 					// Gives 1 to 12: combo 5 has 3/12, projectile 6 has 3/12, horizontal 10 has
 					// 2/12, and the others have 1/12 each.
 					int rand = Random.Range(1, 13);

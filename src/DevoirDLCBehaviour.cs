@@ -186,7 +186,7 @@ public class DevoirDLCBehaviour : CommonEnemy {
                     else if(RNG == 6)
                         pattern = 3;
                 } //going back
-                else if(dist.sqrMagnitude < 7 * 7) {
+                else if(dist.sqrMagnitude <= 7 * 7) {
                     // Within 7 units the 12 outcomes give magic strikes 3/12, slash pair 3/12,
                     // reticule slam 2/12, and one each for single slash, back jump, magic floor
                     // and the long combo.

@@ -173,8 +173,7 @@ public class FrikkaBehaviour : CommonEnemy
         // is 1,3,5,7,4; at short range the melee thrust 2 is added.
         if (phase2Threshold)
         {
-            // Exactly 7 units matches neither range branch, so pattern stays unchanged and the
-            // same-pattern retry below fires.
+            // Exactly 7 units counts as short range.
             if (dist.sqrMagnitude > 7f * 7f)
             {
                 int p = UnityEngine.Random.Range(1, 6);
@@ -200,7 +199,7 @@ public class FrikkaBehaviour : CommonEnemy
                     pattern = 4;
                 }
             }
-            else if (dist.sqrMagnitude < 7f * 7f)
+            else if (dist.sqrMagnitude <= 7f * 7f)
             {
                 int p = UnityEngine.Random.Range(1, 7);
 
@@ -261,7 +260,7 @@ public class FrikkaBehaviour : CommonEnemy
                 pattern = 7;
             }
         }
-        else if (dist.sqrMagnitude < 7f * 7f)
+        else if (dist.sqrMagnitude <= 7f * 7f)
         {
             int p = UnityEngine.Random.Range(1, 6);
 
