@@ -1224,6 +1224,9 @@ public class DevoirBehaviour : CommonEnemy {
 			if (hurt && !dead) {
 				//change attack pattern immediately
 				gravityMultiplier = 1;
+				ModelObj.transform.gameObject.SetActive(true);
+				airGravity = initAirGravity;
+				groundGravity = initGroundGravity;
 				source.maxDistance = 20;
 				step2 = 0;
 				ResetChecks();
