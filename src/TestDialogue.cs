@@ -234,8 +234,8 @@ public class TestDialogue : MonoBehaviour
     private void FixedUpdate()
     {
         letter_step++;
-        // With letterDelay 3, letters show on ticks 1, 4, 7 and so on.
-        if ((letter_step % letterDelay == 1) && (currentLetter < str.Length))
+        // With letterDelay 3, letters show on ticks 1, 4, 7 and so on; 1 or less shows one every tick.
+        if ((letterDelay <= 1 || (letter_step - 1) % letterDelay == 0) && (currentLetter < str.Length))
         {
             ShowLetter(currentLetter);
             currentLetter++;
