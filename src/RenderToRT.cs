@@ -21,6 +21,8 @@ public class RenderToRT : MonoBehaviour
         // downscale 0 throws.
         if(!rt || rt.width != Screen.width / downscale | rt.height != Screen.height / downscale)
         {
+            if(rt)
+                Destroy(rt);
             rt = new RenderTexture(Screen.width / downscale, Screen.height / downscale, 16, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
             cam.targetTexture = rt;
             materialToApply.SetTexture("_MainTex", rt);
