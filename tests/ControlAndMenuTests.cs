@@ -346,9 +346,17 @@ namespace Tests
                 Engine.Run(30);
                 Input.SetKey(KeyCode.RightArrow, false);
                 Assert.True(Game.Player.transform.position.x > at.x + 1f, "play resumed");
+
+                // Photo mode (debug) stops time and refuses Pause, which is not kept for its end.
+                MainScr.sys_debug = 1;
+                Keys(KeyCode.C);
+                Assert.Equal(0f, Time.timeScale);
+                Keys(KeyCode.Escape, KeyCode.C);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal(0, MainScr.sys_paused);
                 NoExceptions();
             }
-            finally { Fresh(); }
+            finally { MainScr.sys_debug = 0; Fresh(); }
         }
 
         [Fact]

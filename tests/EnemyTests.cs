@@ -57,6 +57,27 @@ namespace Tests
                 Assert.True(hurts > 0 && attacks > 1, "hurt by its attacks " + hurts + " times, attacks begun " + attacks);
         }
 
+        [Theory]
+        [InlineData("LustBehaviour", "RNG")]
+        [InlineData("LissetteBehaviour", "LisRNG")]
+        [InlineData("PoemeBehaviour", "RNG")]
+        [InlineData("DevoirBehaviour", "DevoirRNG")]
+        [InlineData("DevoirDLCBehaviour", "DevoirRNG")]
+        [InlineData("FrikkaBehaviour", "RNG")]
+        public void ABossExactlySevenUnitsFromThePlayerStillPicksItsNextPattern(string behaviour, string roll)
+        {
+            Game.NewGame();
+            Vector3 at = Game.Player.transform.position;
+            CommonEnemy e = global::Player.Scenes.Enemy(typeof(CommonEnemy).Assembly.GetType(behaviour), at + new Vector3(3f, 0f, 0f), at);
+            if (e is PoemeBehaviour poeme) poeme.Phase1Check = true; // its second phase picks by distance
+            Game.Player.transform.position = new Vector3(10f, at.y, at.z);
+            e.transform.position = new Vector3(17f, at.y, at.z);
+            FieldInfo pattern = e.GetType().GetField("pattern", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            object before = pattern.GetValue(e);
+            e.GetType().GetMethod(roll, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(e, null); // rerolls until the pattern differs
+            Assert.NotEqual(before, pattern.GetValue(e));
+        }
+
         [Fact]
         public void TheShieldThiefRunsTheWholeWayToThePlayerWithoutRaisingItsGuard()
         {
