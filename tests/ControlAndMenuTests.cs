@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Moving the player with the keys, rebinding them (issue 10); the pause menu and its menus, settings (issue 15).</summary>
+    /// <summary>Moving the player with the keys, rebinding them; the pause menu and its menus, settings.</summary>
     public class ControlAndMenuTests
     {
         static PauseScreen Pause { get { return UnityEngine.Object.FindObjectOfType<PauseScreen>(); } }
@@ -46,7 +46,7 @@ namespace Tests
             Keys(KeyCode.A);
         }
 
-        // ---- issue 10: control the player ----
+        // ---- control the player ----
 
         [Fact]
         public void TimedPressesWalkJumpAndLand()
@@ -202,7 +202,7 @@ namespace Tests
             }
         }
 
-        // ---- issue 10: rebinding ----
+        // ---- rebinding ----
 
         [Fact]
         public void ReboundJumpKeyWorksAfterTheStartIsRunAgain()
@@ -281,7 +281,7 @@ namespace Tests
             Assert.Equal(Controller.GamePadButtons.X, Controller.gamepadMapping[(int)Controller.Keys.MeleeAttack]);
         }
 
-        // ---- issue 15: pause menu and its menus ----
+        // ---- pause menu and its menus ----
 
         [Fact]
         public void PauseOpensEachMenuAndBackThenResumes()
@@ -426,7 +426,7 @@ namespace Tests
             finally { Fresh(); }
         }
 
-        // ---- issue 24: the HUD's parts ----
+        // ---- the HUD's parts ----
 
         [Fact]
         public void TheTutorialShowsAtTheSpawnTheHudSettingHidesAndShowsTheHudAndKeyConfigMovesItsScrollBar()
