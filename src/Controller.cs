@@ -11,8 +11,8 @@ using XInputDotNetPure;
 public static class Controller
 {
     /// <summary>
-    /// Actions. LUp..LRight are the left stick used as directions. Numbers matter: callers index
-    /// keyboardMapping[17] (Interact, the talk prompt) and keyState[26] (Pause) directly.
+    /// Actions. LUp..LRight are the left stick used as directions. Numbers matter: they index the
+    /// mappings and keyState.
     /// </summary>
     public enum Keys
     {

@@ -71,9 +71,9 @@ public class InputBoxPrompt : MonoBehaviour {
         if (MainScr.inputType == InputType.Keyboard) {
             int i = 0;
             Vector2 size = new Vector2 (64f, 64f);
-            // Index 17 of both the keyboard and gamepad mappings is the binding shown in this
+            // The Interact binding of both the keyboard and gamepad mappings is the one shown in this
             // prompt.
-            KeyCode kDef = Controller.keyboardMapping[17];
+            KeyCode kDef = Controller.keyboardMapping[(int)Controller.Keys.Interact];
             string s = kDef.ToString();
 
             if (KeyConfigController.keyStrings.ContainsKey(kDef)) s = KeyConfigController.keyStrings[kDef];
@@ -90,7 +90,7 @@ public class InputBoxPrompt : MonoBehaviour {
         else {
             Vector2 size = new Vector2(64f, 64f);
             buttonIcon.GetComponent<RectTransform>().sizeDelta = size;
-            buttonIcon.sprite = hScr.GetInputButtonSprite(Controller.gamepadMapping[17]);
+            buttonIcon.sprite = hScr.GetInputButtonSprite(Controller.gamepadMapping[(int)Controller.Keys.Interact]);
             buttonText.gameObject.SetActive(false);
             buttonText.text = string.Empty;
             buttonWidth = size.x;

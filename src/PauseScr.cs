@@ -63,9 +63,9 @@ public class PauseScr : MonoBehaviour
                 Time.timeScale = 1;
                 isPressingPause = true;
                 Controller.resumeRumble();
-                // Clears the stored state of key slot 26 so the press that resumed the game is not
+                // Clears the stored state of the Pause key so the press that resumed the game is not
                 // read again as fresh input.
-                Controller.keyState[26] = 0;
+                Controller.keyState[(int)Controller.Keys.Pause] = 0;
             }
             pauseInput = false;
             playSound = true;
@@ -83,7 +83,7 @@ public class PauseScr : MonoBehaviour
                 Time.timeScale = 1;
                 isPressingCamera = true;
                 Controller.resumeRumble();
-                Controller.keyState[26] = 0;
+                Controller.keyState[(int)Controller.Keys.Pause] = 0;
                 cameraModeInput = false;
                 pauseInput = false;
                 playSound = true;
