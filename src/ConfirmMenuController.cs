@@ -136,7 +136,7 @@ public class ConfirmMenuController : TimeScaleIndependentUpdate
 			prevPos = selectRT.anchoredPosition;
 			// The target is one 64-unit row per option below origin, pulled 64 left while hidden;
 			// for example, select 1 shown gives (origin.x, origin.y - 64).
-			nextPos = new Vector2(origin.x - ((!hide) ? 0 : 64), origin.y - (float)(64 * select));
+			nextPos = new Vector2(origin.x - ((!hide) ? 0 : 64), origin.y - 64 * select);
 			state = 0f;
 			prevSelect = select;
 		}
@@ -205,7 +205,7 @@ public class ConfirmMenuController : TimeScaleIndependentUpdate
 				// A prevSelect of -1 never equals select, so the next Update restarts the slide
 				// toward the new target.
 				prevSelect = -1;
-				if ((bool)menuCursor)
+				if (menuCursor)
 				{
 					menuCursor.Reset();
 				}
@@ -221,7 +221,7 @@ public class ConfirmMenuController : TimeScaleIndependentUpdate
 		{
 			Vector2 anchoredPosition = selectRT.anchoredPosition;
 			// Immediate mode snaps only the y row. The x still slides in from the hidden offset.
-			anchoredPosition.y = (float)(select * 64 * -1) + origin.y;
+			anchoredPosition.y = select * 64 * -1 + origin.y;
 			selectRT.anchoredPosition = anchoredPosition;
 			prevPos = anchoredPosition;
 			prevSelect = -1;
