@@ -97,16 +97,16 @@ public class PlayerArrow : MonoBehaviour
 					base.transform.forward = new Vector3(a.x, base.transform.forward.y, base.transform.forward.z);
 					CommonEnemy[] array = UnityEngine.Object.FindObjectsOfType<CommonEnemy>();
 					float num = 0f;
-					float num2 = 0f;
-					float num3 = 0f;
+					float angle = 0f;
+					float closestDistance = 0f;
 					GameObject gameObject = null;
 					foreach (CommonEnemy commonEnemy in array)
 					{
 						num = Vector3.Distance(base.transform.position, commonEnemy.transform.position);
 						// The angle is measured from the player, not from the arrow, so only
 						// enemies inside a 45 degree cone in front of the player qualify.
-						num2 = Vector3.Angle(commonEnemy.transform.position - MainScr.PlayerObj.transform.position, a);
-						if (num < this.homingDistance && num2 < this.homingAngle)
+						angle = Vector3.Angle(commonEnemy.transform.position - MainScr.PlayerObj.transform.position, a);
+						if (num < this.homingDistance && angle < this.homingAngle)
 						{
 							RaycastHit raycastHit;
 							// Any Default-layer collider between the arrow and the enemy's
@@ -120,15 +120,15 @@ public class PlayerArrow : MonoBehaviour
 								if (gameObject == null)
 								{
 									gameObject = commonEnemy.gameObject;
-									num3 = Vector3.Distance(base.transform.position, gameObject.transform.position);
+									closestDistance = Vector3.Distance(base.transform.position, gameObject.transform.position);
 								}
 								else
 								{
 									num = Vector3.Distance(base.transform.position, commonEnemy.transform.position);
-									if (num < num3)
+									if (num < closestDistance)
 									{
 										gameObject = commonEnemy.gameObject;
-										num3 = Vector3.Distance(base.transform.position, gameObject.transform.position);
+										closestDistance = Vector3.Distance(base.transform.position, gameObject.transform.position);
 									}
 								}
 							}
@@ -154,13 +154,13 @@ public class PlayerArrow : MonoBehaviour
 				}
 				this.check = true;
 			}
-			RaycastHit raycastHit2;
+			RaycastHit forwardHit;
 			// Layer mask 1025 selects layers 0 and 10; the ray length equals one frame's step at
 			// speed.
-			if (Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit2, this.speed, 1025))
+			if (Physics.Raycast(base.transform.position, base.transform.forward, out forwardHit, this.speed, 1025))
 			{
-				this.hit_target_pos = raycastHit2.transform.position;
-				this.hit_target = raycastHit2.transform.gameObject;
+				this.hit_target_pos = forwardHit.transform.position;
+				this.hit_target = forwardHit.transform.gameObject;
 				// Enemies are left to the trigger, so the arrow reaches them and deals its damage.
 				if (!this.hit_target.GetComponent<CommonEnemy>())
 				{
