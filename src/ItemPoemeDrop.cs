@@ -45,11 +45,11 @@ public class ItemPoemeDrop : ItemDefinition
             player.SetAttacking(true, 25f);
             player.ResetCombo();
             Vector3 vector = new Vector3(player.transform.position.x + 2f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
-            Vector3 vector2 = new Vector3(player.transform.position.x + 20f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
+            Vector3 finalPos = new Vector3(player.transform.position.x + 20f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
             // Uses a different attack prefab from the laser; the rest of the shot matches it.
             GameObject gameObject = Object.Instantiate(player.attack_prefab[33]);
             gameObject.GetComponent<PlayerBullet>().initPos = vector;
-            gameObject.GetComponent<PlayerBullet>().finalPos = vector2;
+            gameObject.GetComponent<PlayerBullet>().finalPos = finalPos;
             gameObject.transform.position = vector;
             gameObject.GetComponent<PlayerDamage>().rangedAttack = true;
             gameObject.GetComponent<PlayerDamage>().ApplyDamageMods();
