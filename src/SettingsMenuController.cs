@@ -383,18 +383,18 @@ public class SettingsMenuController : GenericMenuController
 				{
 					// The click sound plays only when the clamped value actually changed. Pressing
 					// at 0 or 100 stays silent.
-					int num2 = this.brightness;
+					int previousBrightness = this.brightness;
 					this.SetBrightness(this.brightness + 5 * num);
-					if (num2 != this.brightness)
+					if (previousBrightness != this.brightness)
 					{
 						this.pauseScreen.PlaySFX(0, -1f);
 					}
 				}
 				else if (this.selectOption[this.select] == SettingsMenuController.MenuOptions.SFX)
 				{
-					int num5 = this.sfxVolume;
+					int previousSfxVolume = this.sfxVolume;
 					this.SetSFXVolume(this.sfxVolume + 5 * num);
-					if (num5 != this.sfxVolume)
+					if (previousSfxVolume != this.sfxVolume)
 					{
 						// The preview click plays at the new SFX level, for example 0.35 at 35 %,
 						// so the player hears the result.
@@ -403,27 +403,27 @@ public class SettingsMenuController : GenericMenuController
 				}
 				else if (this.selectOption[this.select] == SettingsMenuController.MenuOptions.BGM)
 				{
-					int num4 = this.bgmVolume;
+					int previousBgmVolume = this.bgmVolume;
 					this.SetBGMVolume(this.bgmVolume + 5 * num);
-					if (num4 != this.bgmVolume)
+					if (previousBgmVolume != this.bgmVolume)
 					{
 						this.pauseScreen.PlaySFX(0, (float)this.bgmVolume / 100f);
 					}
 				}
 				else if (this.selectOption[this.select] == SettingsMenuController.MenuOptions.Master)
 				{
-					int num3 = this.masterVolume;
+					int previousMasterVolume = this.masterVolume;
 					this.SetMasterVolume(this.masterVolume + 5 * num);
-					if (num3 != this.masterVolume)
+					if (previousMasterVolume != this.masterVolume)
 					{
 						this.pauseScreen.PlaySFX(0, (float)this.masterVolume / 100f);
 					}
 				}
 				else if (this.selectOption[this.select] == SettingsMenuController.MenuOptions.Vibration)
 				{
-					int num6 = this.vibration;
+					int previousVibration = this.vibration;
 					this.SetVibration(this.vibration + 5 * num);
-					if (num6 != this.vibration)
+					if (previousVibration != this.vibration)
 					{
 						this.pauseScreen.PlaySFX(0, -1f);
 					}
