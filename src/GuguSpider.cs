@@ -77,7 +77,7 @@ public class GuguSpider : MonoBehaviour
 	private void OnTriggerStay(Collider other)
 	{
 		PlayerDamage component = other.GetComponent<PlayerDamage>();
-		PlayerArrow component2 = other.GetComponent<PlayerArrow>();
+		PlayerArrow playerArrow = other.GetComponent<PlayerArrow>();
 		// step > 30 gives the drop about half a second at 60 steps per second before hits count.
 		if ((Object)component != (Object)null && component.active && component.enabled && !despawn && spawned && step > 30f && !InstancesHit.Contains(component.gameObject))
 		{
