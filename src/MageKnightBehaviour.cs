@@ -151,9 +151,9 @@ public class MageKnightBehaviour : CommonEnemy
 					// finalDir points from the target back toward the spawn point.
 					this.attack_obj_instance.GetComponent<AlrauneProjectile>().finalDir = Vector3.Normalize(this.attack_obj_instance.transform.position - this.attack_obj_instance.GetComponent<AlrauneProjectile>().targetPos);
 					// This prefab carries its damage component on its first child.
-					EnemyDamage component2 = this.attack_obj_instance.transform.GetChild(0).GetComponent<EnemyDamage>();
-					component2.enemy = base.GetComponent<CommonEnemy>();
-					component2.AttackDmg *= this.attack_multiplier;
+					EnemyDamage enemyDamage = this.attack_obj_instance.transform.GetChild(0).GetComponent<EnemyDamage>();
+					enemyDamage.enemy = base.GetComponent<CommonEnemy>();
+					enemyDamage.AttackDmg *= this.attack_multiplier;
 				}
 				this.step_check2 = true;
 			}
