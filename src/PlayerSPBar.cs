@@ -22,8 +22,8 @@ public class PlayerSPBar : MonoBehaviour
 		// Trailing fill moves 0.0015 per fixed step, not per second; at a 50 Hz fixed step that is
 		// 0.075 of full width per second.
 		this.SliderRect2.localScale = new Vector3(Mathf.MoveTowards(this.SliderRect2.localScale.x, Platformer3D.player_sp2 / this.possible_maxsp, 0.0015f), 1f, 1f);
-		RectTransform component2 = this.slider3.GetComponent<RectTransform>();
-		component2.localScale = new Vector3(Platformer3D.player_sp / this.possible_maxsp, 1f, 1f);
+		RectTransform spRect = this.slider3.GetComponent<RectTransform>();
+		spRect.localScale = new Vector3(Platformer3D.player_sp / this.possible_maxsp, 1f, 1f);
 		// Negative values are clamped to zero width so a bar never flips.
 		if (component.localScale.x < 0f)
 		{
@@ -33,11 +33,11 @@ public class PlayerSPBar : MonoBehaviour
 		{
 			this.SliderRect2.localScale = new Vector3(0f, 1f, 1f);
 		}
-		if (component2.localScale.x < 0f)
+		if (spRect.localScale.x < 0f)
 		{
-			component2.localScale = new Vector3(0f, 1f, 1f);
+			spRect.localScale = new Vector3(0f, 1f, 1f);
 		}
-		this.SliderRect4.localPosition = new Vector3(this.SliderRect4StartPos.x + component2.localScale.x * component2.rect.width, this.SliderRect4StartPos.y, 0f);
+		this.SliderRect4.localPosition = new Vector3(this.SliderRect4StartPos.x + spRect.localScale.x * spRect.rect.width, this.SliderRect4StartPos.y, 0f);
 	}
 
 	public Image slider;
