@@ -100,14 +100,14 @@ public class CamphorNPC : BaseNPC
 			}
 			else if (GameData.current.MomoEvent[250] == 1)
 			{
-				DialogueManager component2 = this.main.GetComponent<DialogueManager>();
+				DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
 				Vector3 v2 = new Vector3(0f, 0f, 0f);
-				component2.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
-				component2.push(new DialogueWait(45));
-				component2.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
-				component2.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-				component2.push(new DialogueText(MainScr.GetString("cam_dia18"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-				component2.init();
+				dialogueManager.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
+				dialogueManager.push(new DialogueWait(45));
+				dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("cam_dia18"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
+				dialogueManager.init();
 			}
 		}
 		else
@@ -120,14 +120,14 @@ public class CamphorNPC : BaseNPC
 			}
 			if (GameData.current.MomoEvent[251] == 1)
 			{
-				DialogueManager component3 = this.main.GetComponent<DialogueManager>();
+				DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
 				Vector3 v3 = new Vector3(0f, 0f, 0f);
-				component3.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
-				component3.push(new DialogueWait(45));
-				component3.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
-				component3.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-				component3.push(new DialogueText(MainScr.GetString("cam_dia38"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-				component3.init();
+				dialogueManager.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
+				dialogueManager.push(new DialogueWait(45));
+				dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("cam_dia38"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
+				dialogueManager.init();
 			}
 		}
 	}
