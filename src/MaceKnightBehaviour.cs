@@ -263,9 +263,9 @@ public class MaceKnightBehaviour : CommonEnemy
 							this.attack_obj_instance.transform.SetParent(base.transform, true);
 							this.attack_obj_instance.transform.rotation = Quaternion.Euler(0f, 90f * this.facingDirection.x, 0f);
 							this.attack_obj_instance.GetComponent<EnemyDamage>().enemy = base.GetComponent<CommonEnemy>();
-							EnemyDamage component2 = this.attack_obj_instance.GetComponent<EnemyDamage>();
-							component2.enemy = base.GetComponent<CommonEnemy>();
-							component2.AttackDmg *= this.attack_multiplier;
+							EnemyDamage firstHitboxDamage = this.attack_obj_instance.GetComponent<EnemyDamage>();
+							firstHitboxDamage.enemy = base.GetComponent<CommonEnemy>();
+							firstHitboxDamage.AttackDmg *= this.attack_multiplier;
 							// Pattern 2 spawns two hitboxes, from prefab slots 1 and 3. Both are
 							// tracked so a hit or death removes them.
 							this.attack_obj_instance2 = UnityEngine.Object.Instantiate<GameObject>(this.attack_obj_prefab[3]);
@@ -273,9 +273,9 @@ public class MaceKnightBehaviour : CommonEnemy
 							this.attack_obj_instance2.transform.SetParent(base.transform, true);
 							this.attack_obj_instance2.transform.rotation = Quaternion.Euler(0f, 90f * this.facingDirection.x, 0f);
 							this.attack_obj_instance2.GetComponent<EnemyDamage>().enemy = base.GetComponent<CommonEnemy>();
-							EnemyDamage component3 = this.attack_obj_instance2.GetComponent<EnemyDamage>();
-							component3.enemy = base.GetComponent<CommonEnemy>();
-							component3.AttackDmg *= this.attack_multiplier;
+							EnemyDamage secondHitboxDamage = this.attack_obj_instance2.GetComponent<EnemyDamage>();
+							secondHitboxDamage.enemy = base.GetComponent<CommonEnemy>();
+							secondHitboxDamage.AttackDmg *= this.attack_multiplier;
 							this.step_check2 = true;
 						}
 						if (this.step2 > 210f)
@@ -302,9 +302,9 @@ public class MaceKnightBehaviour : CommonEnemy
 							this.attack_obj_instance.transform.SetParent(base.transform, true);
 							this.attack_obj_instance.transform.rotation = Quaternion.Euler(0f, 90f * this.facingDirection.x, 0f);
 							this.attack_obj_instance.GetComponent<EnemyDamage>().enemy = base.GetComponent<CommonEnemy>();
-							EnemyDamage component4 = this.attack_obj_instance.GetComponent<EnemyDamage>();
-							component4.enemy = base.GetComponent<CommonEnemy>();
-							component4.AttackDmg *= this.attack_multiplier;
+							EnemyDamage roarDamage = this.attack_obj_instance.GetComponent<EnemyDamage>();
+							roarDamage.enemy = base.GetComponent<CommonEnemy>();
+							roarDamage.AttackDmg *= this.attack_multiplier;
 							this.step_check2 = true;
 						}
 						if (this.step2 > 260f)
@@ -321,11 +321,11 @@ public class MaceKnightBehaviour : CommonEnemy
 						// Every ceiling-drop stage is offset by 840: pre-fall effects at 840, fall
 						// at 911, landing at 980, end at 1100 (about 18 seconds).
 						float num = 840f;
-						float num2 = num;
-						float num3 = 71f + num;
-						float num4 = 140f + num;
-						float num5 = 260f + num;
-						if (this.step2 > num2 && !this.step_check4)
+						float preFallStep = num;
+						float fallStep = 71f + num;
+						float landStep = 140f + num;
+						float endStep = 260f + num;
+						if (this.step2 > preFallStep && !this.step_check4)
 						{
 							for (int i = 0; i < this.CeilingFXPreFall.Length; i++)
 							{
@@ -335,7 +335,7 @@ public class MaceKnightBehaviour : CommonEnemy
 							CameraScript.shakeScreen(20f, 5f, 0, 30f);
 							this.step_check4 = true;
 						}
-						if (this.step2 > num3 && !this.step_check1)
+						if (this.step2 > fallStep && !this.step_check1)
 						{
 							this.CanIgnoreStun = true;
 							MainScr.audioHandler.PlayOneShot(this.source, this.sfx[1], AudioHandler.AudioType.SFX, false, true, 0f);
@@ -351,14 +351,14 @@ public class MaceKnightBehaviour : CommonEnemy
 							}
 							this.step_check1 = true;
 						}
-						if (this.step2 > num4 && !this.step_check2)
+						if (this.step2 > landStep && !this.step_check2)
 						{
 							CameraScript.shakeScreen(20f, 5f, 0, 30f);
 							Controller.setRumble(0.5f, 0.5f, 0.1f, 0);
 							this.anim.Play("Land", -1, 0f);
 							this.step_check2 = true;
 						}
-						if (this.step2 > num5)
+						if (this.step2 > endStep)
 						{
 							// After the drop the next pattern is random 1 to 3. Pattern 4 does not
 							// come back on its own.
