@@ -48,16 +48,16 @@ public class PinNPC : BaseNPC
 				}
 				else
 				{
-					DialogueManager component2 = this.main.GetComponent<DialogueManager>();
+					DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
 					Vector3 localPosition2 = new Vector3(0f, 0f, 0f);
-					component2.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
-					component2.push(new DialogueWait(45));
-					component2.push(new DialogueVoice(MainScr.GetVoice(Voice.Boy1)));
-					component2.push(new DialogueAnimMouth(MainScr.NPCPinObj));
-					component2.push(new DialogueText(MainScr.GetString("pin_dia17"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
-					component2.push(new DialogueAnimMouth(MainScr.NPCPinObj));
-					component2.push(new DialogueText(MainScr.GetString("pin_dia18"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
-					component2.init();
+					dialogueManager.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
+					dialogueManager.push(new DialogueWait(45));
+					dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Boy1)));
+					dialogueManager.push(new DialogueAnimMouth(MainScr.NPCPinObj));
+					dialogueManager.push(new DialogueText(MainScr.GetString("pin_dia17"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
+					dialogueManager.push(new DialogueAnimMouth(MainScr.NPCPinObj));
+					dialogueManager.push(new DialogueText(MainScr.GetString("pin_dia18"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
+					dialogueManager.init();
 				}
 			}
 		}
