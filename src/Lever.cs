@@ -53,12 +53,12 @@ public class Lever : BaseNPC
 			CameraScript.shakeScreen(20,20,0, 30f);
 			if (InteractionDia != string.Empty) {
 				DialogueManager d = main.GetComponent<DialogueManager>();
-				Vector3 vector3 = new Vector3 (0, 0, 0);
+				Vector3 textPosition = new Vector3 (0, 0, 0);
 				d.push(new DialogueVoice(MainScr.GetVoice(Voice.System)));
 				d.push(new DialogueSetSpeaker(MainScr.GetString("character_00")));
 				d.push(new DialogueWait(90));
-				if (TextWait) d.push(new DialogueTextWait(MainScr.GetString(InteractionDia), vector3));
-				else d.push(new DialogueText(MainScr.GetString(InteractionDia), vector3));
+				if (TextWait) d.push(new DialogueTextWait(MainScr.GetString(InteractionDia), textPosition));
+				else d.push(new DialogueText(MainScr.GetString(InteractionDia), textPosition));
 				d.init();
 			}
 					
@@ -77,10 +77,10 @@ public class Lever : BaseNPC
 			activated = true;
 		} else if (activated) {
 			DialogueManager d = main.GetComponent<DialogueManager>();
-			Vector3 vector3 = new Vector3 (0, 0, 0);
+			Vector3 textPosition = new Vector3 (0, 0, 0);
 			d.push(new DialogueVoice(MainScr.GetVoice(Voice.System)));
 			d.push(new DialogueSetSpeaker(MainScr.GetString("character_00")));
-			d.push(new DialogueTextWait(MainScr.GetString("sys_dia19"), vector3));
+			d.push(new DialogueTextWait(MainScr.GetString("sys_dia19"), textPosition));
 			d.init();
 		}
 	}
