@@ -39,10 +39,10 @@ public class ItemLaser : ItemDefinition
             // Start point sits 2 units ahead at chest height (1.55), end point 20 units ahead;
             // facing x = -1 mirrors both to the left.
             Vector3 vector = new Vector3(player.transform.position.x + 2f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
-            Vector3 vector2 = new Vector3(player.transform.position.x + 20f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
+            Vector3 finalPos = new Vector3(player.transform.position.x + 20f * (float)player.facingDirection.x, player.transform.position.y + 1.55f, player.transform.position.z);
             GameObject gameObject = Object.Instantiate(player.attack_prefab[10]);
             gameObject.GetComponent<PlayerBullet>().initPos = vector;
-            gameObject.GetComponent<PlayerBullet>().finalPos = vector2;
+            gameObject.GetComponent<PlayerBullet>().finalPos = finalPos;
             gameObject.transform.position = vector;
             gameObject.GetComponent<PlayerDamage>().rangedAttack = true;
             // Applied after the ranged flag is set, so the mods see the projectile as ranged.
