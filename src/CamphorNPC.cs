@@ -40,16 +40,16 @@ public class CamphorNPC : BaseNPC
 		this.dist.y = 0f;
 		if (GameData.current.MomoEvent[179] == 0 && !this.spawnedDia && this.dist.sqrMagnitude < 49f)
 		{
-			DialogueManager component = this.main.GetComponent<DialogueManager>();
-			component.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-			component.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
+			DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
+			dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+			dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
 			DialogueTextWait dialogueTextWait = new DialogueTextWait(MainScr.GetString("cam_dia00"), MainScr.NPCCamphorObj, new Vector2(0f, 1f), 60f, true, false);
 			DialogueTextWait dialogueTextWait2 = new DialogueTextWait(MainScr.GetString("cam_dia01"), MainScr.NPCCamphorObj, new Vector2(0f, 1f), 60f, true, false);
 			dialogueTextWait.SetUnclamp(true);
 			dialogueTextWait2.SetUnclamp(true);
-			component.push(dialogueTextWait);
-			component.push(dialogueTextWait2);
-			component.init();
+			dialogueManager.push(dialogueTextWait);
+			dialogueManager.push(dialogueTextWait2);
+			dialogueManager.init();
 			// Only this field stops a repeat every physics step; it is never reset here, so the
 			// remark plays once per scene load.
 			this.spawnedDia = true;
@@ -65,21 +65,21 @@ public class CamphorNPC : BaseNPC
 		// Flag 102 set means the story part is over, so she acts as shopkeeper with shop 8.
 		if (GameData.current.MomoEvent[102] == 1)
 		{
-			DialogueManager component = this.main.GetComponent<DialogueManager>();
+			DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
 			Vector3 v = new Vector3(0f, 0f, 0f);
-			component.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
-			component.push(new DialogueWait(45));
-			component.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
+			dialogueManager.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
+			dialogueManager.push(new DialogueWait(45));
+			dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Girl1)));
 			// Flag 60 makes the three-line greeting play only on the first shop visit.
 			if (GameData.current.MomoEvent[60] == 0)
 			{
-				component.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-				component.push(new DialogueText(MainScr.GetString("cam_dia40"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-				component.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-				component.push(new DialogueText(MainScr.GetString("cam_dia41"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-				component.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
-				component.push(new DialogueText(MainScr.GetString("cam_dia42"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-				component.push(new DialogueSetFlag(60, 1));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("cam_dia40"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("cam_dia41"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("cam_dia42"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
+				dialogueManager.push(new DialogueSetFlag(60, 1));
 			}
 			DialogueQuestion dialogueQuestion = new DialogueQuestion(MainScr.GetString("cam_dia43"), new string[]
 			{
@@ -89,8 +89,8 @@ public class CamphorNPC : BaseNPC
 			}, base.transform.gameObject, 1, false, false);
 			dialogueQuestion.push(0, new DialogueShop(8, MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
 			dialogueQuestion.push(1, new DialogueText(MainScr.GetString("cam_dia45"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
-			component.push(dialogueQuestion);
-			component.init();
+			dialogueManager.push(dialogueQuestion);
+			dialogueManager.init();
 		}
 		else if (GameData.current.MomoEvent[69] == 0)
 		{

@@ -27,18 +27,18 @@ public class PinNPC : BaseNPC
 			// Before event 94 only the first lines play.
 			if (GameData.current.MomoEvent[94] == 0)
 			{
-				DialogueManager component = this.main.GetComponent<DialogueManager>();
+				DialogueManager dialogueManager = this.main.GetComponent<DialogueManager>();
 				Vector3 localPosition = new Vector3(0f, 0f, 0f);
-				component.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
-				component.push(new DialogueWait(45));
-				component.push(new DialogueVoice(MainScr.GetVoice(Voice.Boy1)));
-				component.push(new DialogueAnimMouth(MainScr.NPCPinObj));
-				component.push(new DialogueText(MainScr.GetString("pin_dia05"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
-				component.push(new DialogueAnimMouth(MainScr.NPCPinObj));
-				component.push(new DialogueText(MainScr.GetString("pin_dia06"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
-				component.push(new DialogueAnimMouth(MainScr.NPCPinObj));
-				component.push(new DialogueText(MainScr.GetString("pin_dia07"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
-				component.init();
+				dialogueManager.push(new DialogueFunction(new Action(this.PlayerWalkToTalk)));
+				dialogueManager.push(new DialogueWait(45));
+				dialogueManager.push(new DialogueVoice(MainScr.GetVoice(Voice.Boy1)));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCPinObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("pin_dia05"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCPinObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("pin_dia06"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
+				dialogueManager.push(new DialogueAnimMouth(MainScr.NPCPinObj));
+				dialogueManager.push(new DialogueText(MainScr.GetString("pin_dia07"), MainScr.NPCPinObj, new Vector2(0f, 2.5f), true, true));
+				dialogueManager.init();
 			}
 			else if (GameData.current.MomoEvent[109] == 0)
 			{
