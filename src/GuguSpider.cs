@@ -77,9 +77,8 @@ public class GuguSpider : MonoBehaviour
 	private void OnTriggerStay(Collider other)
 	{
 		PlayerDamage component = other.GetComponent<PlayerDamage>();
-		PlayerArrow playerArrow = other.GetComponent<PlayerArrow>();
 		// step > 30 gives the drop about half a second at 60 steps per second before hits count.
-		if ((Object)component != (Object)null && component.active && component.enabled && !despawn && spawned && step > 30f && !InstancesHit.Contains(component.gameObject))
+		if (component != null && component.active && component.enabled && !despawn && spawned && step > 30f && !InstancesHit.Contains(component.gameObject))
 		{
 			Vector3 vector = base.transform.position - component.transform.position;
 			vector.y = 0f;
@@ -100,7 +99,7 @@ public class GuguSpider : MonoBehaviour
 			PS.Play();
 			// The parent and children are recorded too, so other colliders of the same attack
 			// don't register a second hit.
-			if ((Object)other.transform.parent != (Object)null)
+			if (other.transform.parent != null)
 			{
 				AddHit(other.transform.parent.gameObject);
 			}

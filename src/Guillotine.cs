@@ -46,11 +46,11 @@ public class Guillotine : MonoBehaviour
 		step += 60f * Time.deltaTime;
 		// check1, check2 and check3 make each stage fire once per cycle until step passes upstep
 		// and resets them.
-		if (step > downstep && !check1 && (Object)base.gameObject != (Object)null)
+		if (step > downstep && !check1 && base.gameObject != null)
 		{
 			Tween rNTween = new Tween("easeInExpo", base.transform.position.y, finalPos.y, 60, -5f, 2f, delegate(float v, float t)
 			{
-				if ((Object)this != (Object)null)
+				if (this != null)
 				{
 					base.transform.position = new Vector3(base.transform.position.x, v, base.transform.position.z);
                 }
@@ -80,7 +80,7 @@ public class Guillotine : MonoBehaviour
 			{
 				Tween rNTween2 = new Tween("easeInExpo", base.transform.position.y, initPos.y, 60, -5f, 2f, delegate(float v, float t)
 				{
-					if ((Object)base.gameObject != (Object)null)
+					if (base.gameObject != null)
 					{
 						base.transform.position = new Vector3(base.transform.position.x, v, base.transform.position.z);
 					}

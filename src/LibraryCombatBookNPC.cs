@@ -15,7 +15,6 @@ public class LibraryCombatBookNPC : BaseNPC
     // Stop the player so they do not slide while reading.
     p3d.ClearVelocities (true);
     DialogueManager d = main.GetComponent<DialogueManager>();
-    Vector3 textPosition = new Vector3 (0, 0, 0);
     d.push(new DialogueWait(30));
     d.push(new DialogueVoice(MainScr.GetVoice(Voice.System)));
     // Array order sets the choice indices pushed below; option 6, the last, is the close entry.
