@@ -105,8 +105,8 @@ public class CamphorCutscene2 : BaseCutscene
 			manager.push(new DialogueAnimMouth(MainScr.NPCCamphorObj));
 			manager.push(new DialogueText(MainScr.GetString("cam_dia37"), MainScr.NPCCamphorObj, new Vector2(0f, 2f), true, true));
 
-			// Setting step back to 0 marks the dialogue as finished; the end check further down
-			// waits for step to pass 30.
+			// ManageStep(0) lets step run again once the dialogue is finished; the end check
+			// further down waits for step to pass 30.
 			manager.push(new DialogueFunction(ManageStep, 0));
 
 			manager.push(new DialogueWait(5, true));

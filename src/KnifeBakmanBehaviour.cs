@@ -155,8 +155,8 @@ public class KnifeBakmanBehaviour : CommonEnemy {
 					enmage.AttackDmg = enmage.AttackDmg*attack_multiplier;
 					float tmp_facing = facingDirection.x;
 					Vector3 tmp_rot = attack_obj_instance.transform.GetChild(0).transform.localRotation.eulerAngles;
-					// Forces the child's x rotation to the sign of the facing; for example x = -30
-					// while facing +1 becomes 30.
+					// eulerAngles are 0..360, so Sign is 1 and the child's x tilt is mirrored with the
+					// facing; for example x = 30 while facing -1 becomes -30.
 					tmp_rot.x = tmp_rot.x * Mathf.Sign(tmp_rot.x) * tmp_facing;
 					attack_obj_instance.transform.GetChild(0).transform.localRotation = Quaternion.Euler(tmp_rot);
 					step_check2 = true;
