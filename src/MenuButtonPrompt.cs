@@ -142,13 +142,20 @@ public class MenuButtonPrompt : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// True for a keyboard-only prompt while the gamepad is used, or the other way round.
+    /// </summary>
+    bool IsForOtherInput(MenuButtonPromptPair prompt)
+    {
+        return (MainScr.inputType == InputType.Gamepad && prompt.inputType == InputType.Keyboard)
+            || (MainScr.inputType == InputType.Keyboard && prompt.inputType == InputType.Gamepad);
+    }
+
     public void UpdateStrings()
     {
         for (int i = 0; i < buttonPrompts.Length; i++)
         {
-            if (buttonPrompts[i].textReference == string.Empty
-                || (MainScr.inputType == InputType.Gamepad && buttonPrompts[i].inputType == InputType.Keyboard)
-                || (MainScr.inputType == InputType.Keyboard && buttonPrompts[i].inputType == InputType.Gamepad))
+            if (buttonPrompts[i].textReference == string.Empty || IsForOtherInput(buttonPrompts[i]))
             {
                 textObjects[i].gameObject.SetActive(false);
                 continue;
@@ -254,9 +261,7 @@ public class MenuButtonPrompt : MonoBehaviour
         if (index >= 0 && index < buttonPrompts.Length)
         {
             buttonPrompts[index].textReference = textRef;
-            if (buttonPrompts[index].textReference != string.Empty
-                && !(MainScr.inputType == InputType.Gamepad && buttonPrompts[index].inputType == InputType.Keyboard)
-                && !(MainScr.inputType == InputType.Keyboard && buttonPrompts[index].inputType == InputType.Gamepad))
+            if (buttonPrompts[index].textReference != string.Empty && !IsForOtherInput(buttonPrompts[index]))
             {
                 textObjects[index].text = MainScr.GetString(buttonPrompts[index].textReference);
 
