@@ -73,8 +73,6 @@ public class PixelLightCamera : MonoBehaviour
         {
             if (renderTarget)
             {
-                lightCam.targetTexture = null;
-                renderTarget.Release();
                 Destroy(renderTarget);
             }
             renderTarget = new RenderTexture(Screen.width, Screen.height, 0, RenderTextureFormat.ARGB32);

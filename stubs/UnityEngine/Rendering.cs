@@ -260,9 +260,6 @@ namespace UnityEngine
             return new RenderTexture(width, height, depthBuffer, format, readWrite) { antiAliasing = antiAliasing };
         }
 
-        /// <summary>Frees the texture's memory on the GPU; the stand-in holds none.</summary>
-        public void Release() { }
-
         public static void ReleaseTemporary(RenderTexture temp)
         {
             if (temp != null && !pool.Contains(temp)) pool.Add(temp);
