@@ -92,8 +92,8 @@ public class PlayerDamage : MonoBehaviour {
 	/// hitboxes skip this and keep their collider as it is.
 	/// </summary>
 	private void Awake() {
+        bc = GetComponent<BoxCollider>();
         if (specialProperty != Property.EnemySpike) {
-            bc = GetComponent<BoxCollider>();
             bc.enabled = false;
         }
 

@@ -90,6 +90,24 @@ namespace Tests
             Assert.True(!Game.Exceptions().Any(), Errors());
         }
 
+        [Fact]
+        public void AnEnemySpikeHitboxHurtsTheSlugItTouchesAndStays()
+        {
+            Game.NewGame();
+            SlugBehaviour slug = Slug;
+            GameObject prefab = Engine.CreatePrefab("Spike");
+            prefab.AddComponent<BoxCollider>().isTrigger = true;
+            PlayerDamage spike = prefab.AddComponent<PlayerDamage>();
+            spike.specialProperty = PlayerDamage.Property.EnemySpike;
+            spike.last_active_frame = 5;
+            spike.death_frame = 5;
+            spike = Object.Instantiate(spike, slug.transform.position, Quaternion.identity);
+            Engine.Run(20);
+            Assert.True(slug.hp < 40f, Errors());
+            Assert.True(spike != null && spike.active);     // a spike is neither switched off nor destroyed
+            Assert.True(!Game.Exceptions().Any(), Errors());
+        }
+
         /// <summary>From a new game: kill the slug, take the gate past it to Harina's arena and walk in
         /// until she wakes. Returns her; the arena door is closed behind the player.</summary>
         static HarinaBehaviour EnterHarinaArena(out GameObject door)
