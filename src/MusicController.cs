@@ -14,6 +14,8 @@ public class MusicController : MonoBehaviour {
     public bool fadeOut;
     private float fadeInSpeed = 0.05f;
     private float fadeOutSpeed = 0.01f;
+    private int leftBGM = -1;
+    private int leftTimer;
     public float volume;
     public AudioClip[] bgm;
 
@@ -35,6 +37,8 @@ public class MusicController : MonoBehaviour {
         source [0].Stop (); // Stop the audio source
         source [0].volume = 0; // Set the source volume to 0
         source [0].clip = bgm [bgmIndex]; // Set the audio source clip to the bgm with corresponding bgmIndex
+        leftBGM = currentBGM; // Keep the song being left and its position for PlaySongExt
+        leftTimer = timer;
         currentBGM = bgmIndex; // Set the currentBGM to corresponding bgmIndex
         source [0].Play (); // Start playing the audio source
         source [0].timeSamples = 0; // Set the source time to 0
@@ -53,8 +57,8 @@ public class MusicController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same as PlaySong, but it resumes from timer, the sample position last saved in FixedUpdate,
-    /// so returning to a song continues where it was.
+    /// Same as PlaySong, but it resumes from timer, the sample position last saved in FixedUpdate;
+    /// returning to the song that PlaySong left continues where that song was.
     /// </summary>
     public void PlaySongExt (int bgmIndex, bool fade, bool looping)
     {
@@ -72,7 +76,7 @@ public class MusicController : MonoBehaviour {
         source [0].Play (); // Start playing the audio source
         // Set after Play, because Stop resets the position; timer is a sample count and only fits
         // a clip of the same sample rate.
-        source [0].timeSamples = timer; // Set the source time to the last saved playback position
+        source [0].timeSamples = bgmIndex == leftBGM ? leftTimer : timer; // Set the source time to the saved playback position
         
         // Set if the song will loop or not
         if (looping) {

@@ -214,6 +214,16 @@ namespace Tests
                 Assert.True(Game.RunUntil(() => Active == "ChurchA" && !DebugMapSelector.loading, 400));
                 Input.SetKey(KeyCode.RightArrow, false);
                 Assert.Equal(1, m.currentBGM);                   // back in ChurchA, its song again
+                // A fight plays its song (ArenaTrigger: PlaySong) and, won, hands back the area's
+                // (PlaySongExt): the area's song goes on from where it was left.
+                m.bgm[1] = AudioClip.Create("song1", 441000, 1, 44100, false);
+                m.PlaySong(1);
+                Engine.Run(60);
+                int left = m.timer;
+                m.PlaySong(3);
+                Engine.Run(90);
+                m.PlaySongExt(1, true, true);
+                Assert.Equal(left / 44100f, m.source[0].time, 2);
             }
             finally { MainScr.bgmVolume = 1f; }
         }
