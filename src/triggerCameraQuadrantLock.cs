@@ -23,11 +23,14 @@ public class triggerCameraQuadrantLock : MonoBehaviour
     {
         if (MainScr.CamMotherObj != null)
         {
-            // An InstantLock zone never sets lockToQuadrants, so teardown only clears the quadrant
-            // lock for the other mode.
+            // Teardown clears the lock this zone's mode sets.
             if(InstantLock == false)
             {
                 c.lockToQuadrants = false;
+            }
+            else
+            {
+                c.disableLerping = false;
             }
         }
     }
@@ -39,6 +42,10 @@ public class triggerCameraQuadrantLock : MonoBehaviour
             if (InstantLock == false)
             {
                 c.lockToQuadrants = false;
+            }
+            else
+            {
+                c.disableLerping = false;
             }
         }
     }

@@ -181,6 +181,18 @@ namespace Tests
             Assert.Equal(PlayerT.position.x + 1f, cam.position.x, 1);
             Assert.Equal(4.5f, cam.position.y, 2);
             Assert.Equal(-110f, cam.position.z);
+            // An InstantLock zone stops the camera easing while the player is in it; switched off
+            // with the player still inside, it gives the easing back.
+            CameraScript2D c = MainScr.CamMotherObj.GetComponent<CameraScript2D>();
+            GameObject zone = new GameObject("InstantLock", typeof(BoxCollider));
+            zone.transform.position = PlayerT.position;
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+            zone.AddComponent<triggerCameraQuadrantLock>().InstantLock = true;
+            Engine.Run(5);
+            Assert.True(c.disableLerping);
+            zone.SetActive(false);
+            Assert.False(c.disableLerping);
         }
 
         [Fact]
