@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Camera image effect that draws the frame through mat when active.
+/// Camera image effect that draws the frame through mat when active, and unchanged otherwise.
 /// </summary>
 public class ForestFog : MonoBehaviour
 {
@@ -10,11 +10,14 @@ public class ForestFog : MonoBehaviour
 
     void OnRenderImage(RenderTexture sourceImage, RenderTexture destinationImage)
     {
-        // When inactive nothing is written to destinationImage, so this depends on Unity's
-        // handling of an unwritten target.
+        // When inactive the frame is copied through unchanged.
         if (active)
         {
             Graphics.Blit(sourceImage, destinationImage, mat);
+        }
+        else
+        {
+            Graphics.Blit(sourceImage, destinationImage);
         }
     }
 }
